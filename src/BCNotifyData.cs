@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using static Studio.Utils;
+
+public class BCNotifyData
+{
+    public EnumNotifyType Type;
+    public int Quantity;
+    public int ID;
+    public int Tournament_Type;
+
+    public BCNotifyData()
+    {
+
+    }
+
+    public BCNotifyData(Dictionary<string, object> data)
+    {
+        Parse(data);
+    }
+
+    /// <summary>
+    /// Quantity is never read here. ID and Tournament_Type keep their previous values when their
+    /// keys are absent.
+    /// </summary>
+    public void Parse(Dictionary<string, object> data)
+    {
+        Type = (EnumNotifyType)Get<Int32>(data, "type");
+        if (data.ContainsKey("id")) ID = Get<int>(data, "id");
+        if (data.ContainsKey("tournament_type")) Tournament_Type = Get<int>(data, "tournament_type");
+    }
+}

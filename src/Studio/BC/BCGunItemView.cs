@@ -1,0 +1,10 @@
+using UnityEngine;
+using Studio.BC;
+
+namespace Studio.BC
+{
+    public class BCGunItemView : BCItemView
+    {
+
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace UiParticles {
+	static class SetPropertyUtility
+	{
+		/// <summary>
+		/// Returns true only when the value actually changed, so callers can skip redundant
+		/// updates.
+		/// </summary>
+		public static bool SetColor(ref Color currentValue, Color newValue)
+		{
+			if (currentValue.r == newValue.r && currentValue.g == newValue.g && currentValue.b == newValue.b && currentValue.a == newValue.a)
+				return false;
+
+			currentValue = newValue;
+			return true;
+		}
+
+		public static bool SetStruct<T>(ref T currentValue, T newValue) where T : struct
+		{
+			if (currentValue.Equals(newValue))
+				return false;
+
+			currentValue = newValue;
+			return true;
+		}
+
+		public static bool SetClass<T>(ref T currentValue, T newValue) where T : class
+		{
+			// Two nulls are equal, and Equals covers non-null values, so reassigning the same
+			// object reports no change.
+			if ((currentValue == null && newValue == null) || (currentValue != null && currentValue.Equals(newValue)))
+				return false;
+
+			currentValue = newValue;
+			return true;
+		}
+	}
+}
