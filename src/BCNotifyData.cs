@@ -26,8 +26,8 @@ public class BCNotifyData
     /// </summary>
     public void Parse(Dictionary<string, object> data)
     {
-        Type = (EnumNotifyType)Get<Int32>(data, "type");
-        if (data.ContainsKey("id")) ID = Get<int>(data, "id");
-        if (data.ContainsKey("tournament_type")) Tournament_Type = Get<int>(data, "tournament_type");
+        Type = (EnumNotifyType)data.Get<Int32>("type");
+        if (data.ContainsKey("id")) ID = data.Get<int>("id");
+        if (data.ContainsKey("tournament_type")) Tournament_Type = data.Get<int>("tournament_type");
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 using Studio.BC;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 
 /// <summary>
 /// Reward popup with one slot per item; the dropped item goes first, then the popup flies to a

@@ -5,7 +5,6 @@ using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
-using Sfs2X.Logging;
 using System;
 using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BlackJack.BJCore.Com.SmartFoxServer.Entities.Data;
 using Studio.Socket;
 using UnityEngine;
 using Firebase.Analytics;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Sfs2X.Entities;
-using Sfs2X.Logging;
 using Sfs2X.Util;
 using Studio.Socket;
 using System;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using InitCustomData;
 using Studio.BC;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Sfs2X.Logging;
 using Sfs2X.Util;
 using Studio.BC;
 using Studio.Socket;
 using UnityEngine;
-using Fentelix;
 
 namespace Studio.BC
 {

@@ -1,6 +1,3 @@
-using Core;
-using CustomLib;
-using Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

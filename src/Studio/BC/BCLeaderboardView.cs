@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using WELRALIX.DynamicScroller;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
 

@@ -1,4 +1,3 @@
-using HedgehogTeam.EasyTouch;
 using Studio.BC;
 using UnityEngine.UI;
 using UnityEngine;

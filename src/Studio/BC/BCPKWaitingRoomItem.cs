@@ -1,4 +1,3 @@
-using HedgehogTeam.EasyTouch;
 using UnityEngine.UI;
 using Studio.BC;
 using WELRALIX.DynamicScroller;

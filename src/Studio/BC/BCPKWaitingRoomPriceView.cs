@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 using System;
 using UnityEngine;
 using Studio.BC;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HedgehogTeam.EasyTouch;
 using UnityEngine.UI;
 using Studio.BC;
 using System;

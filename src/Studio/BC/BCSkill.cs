@@ -1,8 +1,4 @@
-using BansheeGz.BGDatabase;
 using Beebyte.Obfuscator;
-using Core;
-using CustomLib;
-using Data;
 using UnityEngine;
 
 namespace Studio.BC

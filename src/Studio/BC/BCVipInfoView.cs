@@ -130,7 +130,7 @@ namespace Studio.BC
         }
         private void OnClickCharge()
         {
-            Studio.BCSound.Api.PlaySound("button3");
+            Studio.BC.BCSound.Api.PlaySound("button3");
 
             BCGameController.Api.ShowGemView(EnumChargeUnit.Diamond);
         }

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using Studio.BC;
+
+/// <summary>
+/// Socket service of PK battles.
+/// </summary>
+public class BCPKService : BCBaseService
+{
+    private static BCPKService _api;
+    public static BCPKService Api
+    {
+        get
+        {
+            if (_api == null)
+            {
+                _api = new BCPKService();
+            }
+            return _api;
+        }
+    }
+
+    public void SendRequest(Action<Dictionary<string, object>> onComplete, string cmd, params object[] inputParams)
+    {
+        // TODO: pk
+    }
+}

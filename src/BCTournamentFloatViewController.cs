@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The floating tournament panel shown in battle.
+/// </summary>
+public class BCTournamentFloatViewController : MonoBehaviour
+{
+}

@@ -1,0 +1,174 @@
+using System;
+using Studio;
+using Studio.BC;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The game's screen: the view layers Main (lobby screens), Battle, Popup and PopupNotify from
+/// back to front, then the loading cover, fly texts and message boxes in front of them. It keeps
+/// its own object across scene loads; Api builds it on first use.
+/// </summary>
+public class BCViewHelper : MonoBehaviour
+{
+    private static BCViewHelper _api;
+
+    public BCViewLayer Main;
+    public BCViewLayer Battle;
+    public BCViewLayer Popup;
+    public BCViewLayer PopupNotify;
+    public GameObject BattleCanvasGo;
+    public Camera BattleCamera;
+
+    private GameObject _loading;
+
+    public static BCViewHelper Api
+    {
+        get
+        {
+            if (_api == null)
+            {
+                GameObject go = new GameObject("BCViewHelper", typeof(RectTransform));
+                _api = go.AddComponent<BCViewHelper>();
+                DontDestroyOnLoad(go);
+            }
+            return _api;
+        }
+    }
+
+    private void Awake()
+    {
+        Main = CreateLayer("Main");
+        Battle = CreateLayer("Battle");
+        BattleCanvasGo = Battle.gameObject;
+        BattleCamera = new GameObject("BattleCamera").AddComponent<Camera>();
+        BattleCamera.transform.SetParent(transform, false);
+        Popup = CreateLayer("Popup");
+        PopupNotify = CreateLayer("PopupNotify");
+        _loading = new GameObject("Loading", typeof(RectTransform));
+        _loading.transform.SetParent(transform, false);
+        _loading.SetActive(false);
+    }
+
+    private BCViewLayer CreateLayer(string layerName)
+    {
+        GameObject go = new GameObject(layerName, typeof(RectTransform));
+        go.transform.SetParent(transform, false);
+        return go.AddComponent<BCViewLayer>();
+    }
+
+    /// <summary>
+    /// Loads the lobby scene on top of the start scene. The scene brings no objects of its own:
+    /// the helper builds its layers itself.
+    /// </summary>
+    public static void LoadScenAddtive(string sceneName)
+    {
+        SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
+        DebugX.Log("BCViewHelper is up in scene " + sceneName + ": " + Api.name);
+    }
+
+    /// <summary>
+    /// A box with the message and a "CloseButton" whose click closes it, then calls onClose. It
+    /// works before the helper is up: GameActivator puts it under its own objects.
+    /// </summary>
+    public static void ShowMessageBoxStatic(string message, Transform parent, Action onClose)
+    {
+        var box = CreateBox("MessageBox", message, parent);
+        box.SetButton("CloseButton", onClose);
+    }
+
+    public void ShowMessageBox(string message, Action onClose = null, string title = null)
+    {
+        var box = CreateBox("MessageBox", message, transform);
+        if (title != null)
+        {
+            box.SetText("Title", title);
+        }
+        box.SetButton("CloseButton", onClose);
+    }
+
+    /// <summary>
+    /// A box with the message, an "OkButton" and a "CancelButton"; either click closes it, then
+    /// calls its callback.
+    /// </summary>
+    public void ShowConfirmBox(string message, Action onOk, Action onCancel = null)
+    {
+        var box = CreateBox("ConfirmBox", message, transform);
+        box.SetButton("OkButton", onOk);
+        box.SetButton("CancelButton", onCancel);
+    }
+
+    private static BCConfirmBox CreateBox(string boxName, string message, Transform parent)
+    {
+        var go = Instantiate(Resources.Load<GameObject>(boxName), parent, false);
+        go.name = boxName;
+        go.transform.SetAsLastSibling();
+        go.SetActive(true);
+        var box = go.GetComponent<BCConfirmBox>();
+        box.SetText("Text", message);
+        return box;
+    }
+
+    public void ShowLoading()
+    {
+        _loading.transform.SetAsLastSibling();
+        _loading.SetActive(true);
+    }
+
+    public void HideLoading()
+    {
+        _loading.SetActive(false);
+    }
+
+    /// <summary>
+    /// A "FlyText" in front of everything that goes away after duration seconds.
+    /// </summary>
+    public void ShowFlyText(string text, Color color, int fontSize = 30, float duration = 2f)
+    {
+        var go = Instantiate(Resources.Load<GameObject>("FlyText"), transform, false);
+        go.name = "FlyText";
+        go.SetActive(true);
+        go.GetComponent<BCFlyText>().SetData(text, color, fontSize);
+        Destroy(go, duration);
+    }
+
+    /// <summary>
+    /// The size of the screen the views fill, e.g. 1280x720.
+    /// </summary>
+    public Vector2 GetMainSize()
+    {
+        return new Vector2(Screen.width, Screen.height);
+    }
+
+    /// <summary>
+    /// Hides every view of every layer and the loading cover, as on logout.
+    /// </summary>
+    public void Reset()
+    {
+        Main.HideAll(false);
+        Battle.HideAll(false);
+        Popup.HideAll(false);
+        PopupNotify.HideAll(false);
+        HideLoading();
+    }
+
+    public void ShowBattle(bool isShow, Action<GameObject> onShown = null, string backViewName = null)
+    {
+        // TODO: battle
+    }
+
+    public void ShowBattleDemo(bool isShow, Action<GameObject> onShown = null, string backViewName = null)
+    {
+        // TODO: battle
+    }
+
+    public void ShowBroadcast(BroadcastInfo info)
+    {
+        // TODO: lobby
+    }
+
+    public void ShowEquipmentUnlockSuccess(int equipmentId, EQUIPMENT_TYPE type, int totalExp, bool isUnlock)
+    {
+        // TODO: popups
+    }
+}

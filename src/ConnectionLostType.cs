@@ -1,0 +1,7 @@
+public enum ConnectionLostType
+{
+    ConnectFail,
+    LoginError,
+    JoinRoomError,
+    DisconnectServer
+}

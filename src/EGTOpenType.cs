@@ -1,0 +1,6 @@
+public enum EGTOpenType
+{
+    EGT,
+    GOLD,
+    GEM
+}

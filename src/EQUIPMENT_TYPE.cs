@@ -1,0 +1,5 @@
+public enum EQUIPMENT_TYPE
+{
+    GUN = 1,
+    WING
+}

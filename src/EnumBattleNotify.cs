@@ -1,0 +1,5 @@
+public enum EnumBattleNotify
+{
+    KickUser = 1,
+    KillApp = 2
+}

@@ -1,0 +1,6 @@
+public enum EnumChargeUnit
+{
+    None,
+    Gold,
+    Diamond
+}

@@ -1,0 +1,6 @@
+public enum EnumConfigType
+{
+    Beta,
+    EGT,
+    Online
+}

@@ -1,0 +1,8 @@
+public enum EnumDynamicImageType
+{
+    Background,
+    Avatar,
+    Border,
+    Currency,
+    Fish
+}

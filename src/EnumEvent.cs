@@ -1,0 +1,4 @@
+public enum EnumEvent
+{
+    DAILY_LOGIN = 1
+}

@@ -1,0 +1,12 @@
+public enum EnumEventType
+{
+    NONE,
+    DAILY_LOGIN,
+    WEEKLY_EVENT,
+    FIRST_CHARGE,
+    CHARGE,
+    FISH_POINT,
+    TOP_BOSS_REWARD,
+    EXCHANGE_EVENT,
+    EXCHANGE_COIN_FOR_HOA_DAO
+}

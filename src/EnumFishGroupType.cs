@@ -1,0 +1,8 @@
+public enum EnumFishGroupType
+{
+    King = 1,
+    Bomb,
+    BlackHole,
+    Lighting,
+    Wheel
+}

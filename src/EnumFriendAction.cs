@@ -1,0 +1,10 @@
+public enum EnumFriendAction
+{
+    SendRequest,
+    AcceptRequest,
+    DenyRequest,
+    SendGift,
+    ReceiveGift,
+    Chat,
+    UnFriend
+}

@@ -1,0 +1,4 @@
+public enum EnumGunSpeedSource
+{
+    SKILL_SPEED
+}

@@ -1,0 +1,7 @@
+public enum EnumIngameSkillType
+{
+    GUN_SKILL = 1,
+    EFFECT_SKILL,
+    EFFECT_SKILL_CONTROLLER,
+    MULTI_SHOT
+}

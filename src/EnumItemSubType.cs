@@ -1,0 +1,8 @@
+public enum EnumItemSubType
+{
+    Gun = 1,
+    Wing,
+    Card,
+    Hoa_dao,
+    Li_xi
+}

@@ -1,0 +1,11 @@
+public enum EnumItemType
+{
+    None,
+    Consumable,
+    SkillItem,
+    ResourcesGold,
+    ResourcesGem,
+    ResourcesMedal,
+    ResourcesTicket,
+    ResourcesCharm
+}

@@ -1,0 +1,7 @@
+public enum EnumLeaderboardType
+{
+    Level = 1,
+    Gold,
+    Medal,
+    Achievement
+}

@@ -1,0 +1,5 @@
+public enum EnumLimitFunctionType
+{
+    MiniGame = 1,
+    NonBattle
+}

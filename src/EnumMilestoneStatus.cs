@@ -1,0 +1,6 @@
+public enum EnumMilestoneStatus
+{
+    None,
+    Active,
+    Received
+}

@@ -1,0 +1,4 @@
+public enum EnumNotifyType
+{
+    Event = 1
+}

@@ -1,0 +1,6 @@
+public enum EnumPKWaitingStatus
+{
+    NONE,
+    NOT_READY,
+    READY
+}

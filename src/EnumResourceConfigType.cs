@@ -1,0 +1,7 @@
+public enum EnumResourceConfigType
+{
+    Dev,
+    QC,
+    Online,
+    Server
+}

@@ -1,0 +1,5 @@
+public enum EnumResourceType
+{
+    Internal,
+    Local
+}

@@ -1,0 +1,5 @@
+public enum EnumSkillType
+{
+    GunSkill,
+    EffectSkill
+}

@@ -1,0 +1,4 @@
+public enum EnumUserType
+{
+    Facebook = 1
+}

@@ -1,0 +1,5 @@
+public enum FISH_MEDAL_TYPE
+{
+    REGULAR_MEDAL = 1,
+    UNDEAD_BOSS_MEDAL
+}

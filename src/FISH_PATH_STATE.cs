@@ -1,0 +1,7 @@
+public enum FISH_PATH_STATE
+{
+    NONE,
+    SWIM,
+    FUN,
+    SKILL
+}

@@ -1,0 +1,9 @@
+public enum FISH_SIZE
+{
+    NONE,
+    SMALL,
+    MEDIUM,
+    BIG,
+    GOLD,
+    BOSS
+}

@@ -1,0 +1,6 @@
+public enum FISH_STATE
+{
+    DIE = 1,
+    DISAPEAR,
+    SKILL
+}

@@ -1,0 +1,4 @@
+public enum FishGameType
+{
+    ONE_TWO_THREE = 1
+}

@@ -1,0 +1,9 @@
+public enum GAME_STATE
+{
+    LOBBY,
+    BATTLE,
+    CHALLENGE,
+    TOURNAMENT,
+    PK,
+    DEMO
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using Studio.BC;
+
+/// <summary>
+/// What a shot, a catch, a quit or a purchase does in the current battle mode (battle, challenge,
+/// tournament or PK). SetUpBattleData fills the actions when a battle logs in; callers test an
+/// action for null before they call it.
+/// </summary>
+public class GameBattleData
+{
+    public bool isBuyMore;
+    public bool isUseAmmo;
+
+    /// <summary>
+    /// Angles, bullet multiple, gun id, locked fish id, local bullet ids.
+    /// </summary>
+    public Action<List<float>, int, int, int, List<int>> SendUserFire;
+
+    /// <summary>
+    /// Fish ids hit by one net, bullet multiple, gun id, bullet id.
+    /// </summary>
+    public Action<List<int>, int, int, int> AddCatchFish;
+
+    /// <summary>
+    /// Special fish id, effect id, ids of the fish it takes, gun id.
+    /// </summary>
+    public Action<int, int, List<int>, int> SendCatchSpecialFish;
+
+    /// <summary>
+    /// Angle, target x, target y, gun id, skill id.
+    /// </summary>
+    public Action<float, float, float, int, int> SendFireSkill;
+
+    /// <summary>
+    /// Skill id, bullet id, ids of the fish the skill hit.
+    /// </summary>
+    public Action<int, int, List<int>> SendSkillCatchFish;
+
+    public Action<GunKindInfo, bool, List<BuyMoreData>> NotEnoughMoneyAction;
+
+    /// <summary>
+    /// Leaves the battle; the action passed in runs once the server confirms.
+    /// </summary>
+    public Action<Action> QuitBattle;
+
+    public void SetUpBattleData()
+    {
+        // TODO: battle
+    }
+}

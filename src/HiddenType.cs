@@ -1,0 +1,5 @@
+public enum HiddenType
+{
+    hidden,
+    disable
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a listener of lobby server responses (BCGameController.AddServerResponseListener).
+/// </summary>
+public interface ISServerResponse
+{
+}

@@ -1,0 +1,5 @@
+public enum MenuType
+{
+    Quit,
+    End
+}

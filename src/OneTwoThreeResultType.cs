@@ -1,0 +1,6 @@
+public enum OneTwoThreeResultType
+{
+    THANG = 1,
+    THUA,
+    HOA
+}

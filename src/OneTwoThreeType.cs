@@ -1,0 +1,6 @@
+public enum OneTwoThreeType
+{
+    KEO = 1,
+    BUA,
+    BAO
+}

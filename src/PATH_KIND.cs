@@ -1,0 +1,8 @@
+public enum PATH_KIND
+{
+    NONE,
+    FISH,
+    PARADE_FISH,
+    BOSS,
+    LOBBY
+}

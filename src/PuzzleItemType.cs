@@ -1,0 +1,5 @@
+public enum PuzzleItemType
+{
+    NONE,
+    Suite
+}

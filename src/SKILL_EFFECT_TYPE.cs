@@ -1,0 +1,3 @@
+public enum SKILL_EFFECT_TYPE
+{
+}

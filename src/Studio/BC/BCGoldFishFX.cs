@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Studio.BC
+{
+    /// <summary>
+    /// Coins and gold text of a gold fish flying from the fish to the gun.
+    /// </summary>
+    public class BCGoldFishFX : MonoBehaviour
+    {
+        public void Init(long goldReward, Vector3 fishPos, Vector3 gunPos)
+        {
+            // TODO: battle
+        }
+    }
+}

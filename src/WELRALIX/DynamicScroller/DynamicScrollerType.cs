@@ -1,0 +1,8 @@
+namespace WELRALIX.DynamicScroller
+{
+    public enum DynamicScrollerType
+    {
+        Vertical,
+        Horizontal
+    }
+}

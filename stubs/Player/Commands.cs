@@ -1,0 +1,89 @@
+// Stand-in for a player's hands: the input lines that click, tap, type, follow a link and look at the screen.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Commands
+    {
+        public static void Execute(string command, string rest, TextWriter output)
+        {
+            switch (command)
+            {
+                case "click":
+                    var button = Find<Button>(rest).FirstOrDefault(b => b.IsActive() && b.IsInteractable());
+                    if (button == null)
+                    {
+                        output.WriteLine("click: no active, interactable button " + rest);
+                        return;
+                    }
+                    button.onClick.Invoke();
+                    break;
+                case "tap":
+                    var xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    EngineLoop.Tap(xy[0], xy[1]);
+                    EventSystem.current.SimulateTap(new Vector2(xy[0], xy[1]));
+                    break;
+                case "type":
+                    var parts = rest.Split(new[] { ' ' }, 2);
+                    var field = Find<InputField>(parts[0]).FirstOrDefault(f => f.IsActive());
+                    if (field == null)
+                    {
+                        output.WriteLine("type: no active input field " + parts[0]);
+                        return;
+                    }
+                    field.text = parts.Length > 1 ? parts[1] : "";
+                    field.onEndEdit.Invoke(field.text);
+                    break;
+                case "link":
+                    Firebase.DynamicLinks.DynamicLinks.Receive(rest);
+                    break;
+                case "dump":
+                    Dump(output);
+                    break;
+                default:
+                    output.WriteLine("unknown input line: " + command + " " + rest);
+                    break;
+            }
+        }
+
+        // The components T on active objects whose path is the given one or ends with "/" + it.
+        static T[] Find<T>(string path) => EngineLoop.ActiveObjects()
+            .Where(e => e.path == path || e.path.EndsWith("/" + path))
+            .Select(e => e.go.GetComponents<T>().FirstOrDefault())
+            .Where(c => c != null)
+            .ToArray();
+
+        static void Dump(TextWriter output)
+        {
+            foreach (var (path, go) in EngineLoop.ActiveObjects())
+            {
+                var line = new string(' ', 2 * path.Count(c => c == '/')) + go.name;
+                foreach (var c in go.GetComponents<Component>())
+                {
+                    switch (c)
+                    {
+                        case Text t when t.enabled:
+                            line += " \"" + t.text + "\"";
+                            break;
+                        case Image i when i.enabled:
+                            line += " [image " + (i.sprite != null ? i.sprite.name : "none") + "]";
+                            break;
+                        case Button b:
+                            line += b.IsInteractable() ? " [button]" : " [button, not interactable]";
+                            break;
+                        case InputField f:
+                            line += " [input \"" + f.text + "\"]";
+                            break;
+                    }
+                }
+                output.WriteLine(line);
+            }
+        }
+    }
+}

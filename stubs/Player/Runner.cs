@@ -1,0 +1,128 @@
+// Stand-in for the Unity player: starts the stand-in server, lays out the start scene, runs the player loop at ~60 fps and acts on input lines.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    // Settings (JSON; paths relative to the settings file):
+    // {
+    //   "dataFolder": "data",                              Application.persistentDataPath (PlayerPrefs.json lives there)
+    //   "scene": "scene.json",                             the start scene (see SceneFile.cs)
+    //   "resources": "resources.json",                     optional: {"assets": {"<Resources path>": ["<Script.Type>", ...]}}
+    //   "server": {"data": "...", "script": "...", "httpPort": 0, "socketPort": 0},   optional: the stand-in server
+    //   "inspector": {"<Full.Script.Type>": {"<field>": value, ...}}                   values of the scene's scripts
+    // }
+    // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
+    // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | link <url> | dump | quit
+    public static class Runner
+    {
+        const float FrameSeconds = 1f / 60f;
+
+        public static int Run(string[] args, TextWriter output)
+        {
+            var settingsPath = Path.GetFullPath(args[0]);
+            var folder = Path.GetDirectoryName(settingsPath);
+            var text = File.ReadAllText(settingsPath);
+            var settings = JObject.Parse(text);
+            EngineLoop.Output = output;
+            Server.GameServer server = null;
+            if (settings["server"] is JObject s && s["script"] != null)
+            {
+                server = new Server.GameServer(Resolve(folder, s, "data"), Resolve(folder, s, "script"), (int?)s["httpPort"] ?? 0, (int?)s["socketPort"] ?? 0);
+                server.Log = line => output.WriteLine("[server] " + line);
+                server.Start();
+                settings = JObject.Parse(text.Replace("${HTTP_PORT}", server.HttpPort.ToString()).Replace("${SOCKET_PORT}", server.SocketPort.ToString()));
+            }
+            try
+            {
+                AssemblyLoadContext.GetLoadContext(typeof(Runner).Assembly).LoadFromAssemblyName(new AssemblyName("Game"));
+                EngineLoop.Start(Resolve(folder, settings, "dataFolder") ?? folder, ReadOptional(Resolve(folder, settings, "resources")));
+                SceneFile.Load(Resolve(folder, settings, "scene"), settings["inspector"] as JObject ?? new JObject());
+                Loop(args.Length > 1 ? File.ReadLines(args[1]).GetEnumerator() : null, output);
+                EngineLoop.Shutdown();
+            }
+            finally
+            {
+                server?.Dispose();
+            }
+            return 0;
+        }
+
+        static string Resolve(string folder, JObject settings, string key) => settings[key] == null ? null : Path.GetFullPath(Path.Combine(folder, (string)settings[key]));
+
+        static string ReadOptional(string path) => path == null ? null : File.ReadAllText(path);
+
+        static void Loop(System.Collections.Generic.IEnumerator<string> script, TextWriter output)
+        {
+            var stdin = new BlockingCollection<string>();
+            if (script == null)
+            {
+                var reader = new Thread(() =>
+                {
+                    string line;
+                    while ((line = Console.In.ReadLine()) != null)
+                    {
+                        stdin.Add(line);
+                    }
+                    stdin.CompleteAdding();
+                }) { IsBackground = true };
+                reader.Start();
+            }
+            var clock = Stopwatch.StartNew();
+            double last = 0, waitUntil = 0;
+            while (!EngineLoop.HasQuit)
+            {
+                if (clock.Elapsed.TotalSeconds >= waitUntil)
+                {
+                    string line = null;
+                    bool ended = script != null ? !script.MoveNext() : stdin.IsCompleted;
+                    if (ended)
+                    {
+                        return;
+                    }
+                    if (script != null ? (line = script.Current) != null : stdin.TryTake(out line))
+                    {
+                        line = line.Trim();
+                        if (line.Length == 0 || line.StartsWith("#"))
+                        {
+                            continue;
+                        }
+                        output.WriteLine("> " + line);
+                        var parts = line.Split(new[] { ' ' }, 2);
+                        var rest = parts.Length > 1 ? parts[1].Trim() : "";
+                        switch (parts[0])
+                        {
+                            case "wait":
+                                waitUntil = clock.Elapsed.TotalSeconds + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+                                break;
+                            case "quit":
+                                return;
+                            default:
+                                Commands.Execute(parts[0], rest, output);
+                                break;
+                        }
+                        continue;
+                    }
+                }
+                double now = clock.Elapsed.TotalSeconds;
+                EngineLoop.Tick((float)(now - last));
+                last = now;
+                double sleep = last + FrameSeconds - clock.Elapsed.TotalSeconds;
+                if (sleep > 0)
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(sleep));
+                }
+            }
+        }
+    }
+}

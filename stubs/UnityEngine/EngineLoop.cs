@@ -1,0 +1,348 @@
+// Stand-in for Unity's player loop: the frame the host advances (Start, FixedUpdate, Update, coroutines, LateUpdate, destroys).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        internal class Invocation
+        {
+            internal MonoBehaviour owner;
+            internal string methodName;
+            internal float due;
+            internal float repeatRate;
+        }
+
+        internal static readonly List<GameObject> roots = new List<GameObject>();
+        internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Invocation> invokes = new List<Invocation>();
+        static readonly List<(Object obj, float due)> toDestroy = new List<(Object, float)>();
+        static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+        static float fixedAccumulator;
+        internal static bool quitPending;
+        internal static bool quitCancelled;
+        static TextWriter output = TextWriter.Synchronized(Console.Out);
+
+        // Where Debug.Log* and OpenURL write.
+        public static TextWriter Output
+        {
+            get => output;
+            set => output = TextWriter.Synchronized(value);
+        }
+
+        // Set once the game has called Application.Quit and no OnApplicationQuit cancelled it.
+        public static bool HasQuit { get; private set; }
+
+        // dataFolder is Application.persistentDataPath; resourceList, in the asset bundle format, names the scripts on Resources prefabs.
+        public static void Start(string dataFolder, string resourceList)
+        {
+            Application.persistentDataPath = Path.GetFullPath(dataFolder);
+            Resources.list = resourceList == null ? null : AssetBundle.Parse(resourceList, "resources");
+        }
+
+        // Runs one frame of deltaTime seconds.
+        public static void Tick(float deltaTime)
+        {
+            Time.Advance(deltaTime);
+            while (posted.TryDequeue(out var action))
+            {
+                action();
+            }
+            SceneManager.ApplyPending();
+            Input.NextFrame();
+            foreach (var b in behaviours.ToArray())
+            {
+                if (!b.started && b.isActiveAndEnabled)
+                {
+                    b.started = true;
+                    var start = Messages.Find(b.GetType(), "Start", null);
+                    if (start != null && Messages.Call(b, start, null) is System.Collections.IEnumerator routine && b is MonoBehaviour mb && mb.isActiveAndEnabled)
+                    {
+                        mb.StartCoroutine(routine);
+                    }
+                }
+            }
+            fixedAccumulator += Time.deltaTime;
+            for (int steps = 0; fixedAccumulator >= Time.fixedDeltaTime && steps < 5; steps++)
+            {
+                fixedAccumulator -= Time.fixedDeltaTime;
+                CallAll("FixedUpdate");
+                Physics.UpdateTriggers();
+            }
+            CallAll("Update");
+            foreach (var i in invokes.Where(i => i.due <= Time.time).ToArray())
+            {
+                if (i.repeatRate > 0f)
+                {
+                    i.due += i.repeatRate;
+                }
+                else
+                {
+                    invokes.Remove(i);
+                }
+                if (i.owner)
+                {
+                    Messages.Send(i.owner, i.methodName, null);
+                }
+            }
+            StepCoroutines(false);
+            CallAll("LateUpdate");
+            StepCoroutines(true);
+            foreach (var entry in toDestroy.Where(e => e.due <= Time.time).ToArray())
+            {
+                toDestroy.Remove(entry);
+                if (entry.obj)
+                {
+                    DestroyNow(entry.obj);
+                }
+            }
+            if (quitPending)
+            {
+                quitPending = false;
+                quitCancelled = false;
+                CallAll("OnApplicationQuit", false);
+                HasQuit = !quitCancelled;
+            }
+        }
+
+        // Ends the run: OnApplicationQuit (unless the game quit itself), saved prefs, every object destroyed.
+        public static void Shutdown()
+        {
+            if (!HasQuit)
+            {
+                CallAll("OnApplicationQuit", false);
+            }
+            PlayerPrefs.Save();
+            foreach (var go in roots.ToArray())
+            {
+                DestroyNow(go);
+            }
+        }
+
+        // A tap at screen point (x, y): the mouse button goes down on the next frame and up on the one after.
+        public static void Tap(float x, float y) => Input.QueueTap(x, y);
+
+        // A blank placeholder object, as the objects of a scene file or an asset are.
+        public static GameObject Placeholder(string name, Transform parent) => Placeholders.Child(parent?.gameObject, name, 0);
+
+        // A type of the game or the engine by its full name.
+        public static Type FindType(string fullName) => Placeholders.FindType(fullName);
+
+        // Every active object with its path from its root ("Root/Child/Grandchild"), in hierarchy order.
+        public static IEnumerable<(string path, GameObject go)> ActiveObjects()
+        {
+            foreach (var root in roots.ToArray())
+            {
+                foreach (var entry in Paths(root, root.name))
+                {
+                    yield return entry;
+                }
+            }
+        }
+
+        static IEnumerable<(string, GameObject)> Paths(GameObject go, string path)
+        {
+            if (!go.activeInHierarchy)
+            {
+                yield break;
+            }
+            yield return (path, go);
+            foreach (var child in go.transform.children.ToArray())
+            {
+                foreach (var entry in Paths(child.gameObject, path + "/" + child.name))
+                {
+                    yield return entry;
+                }
+            }
+        }
+
+        internal static void Post(Action action) => posted.Enqueue(action);
+
+        static void CallAll(string message, bool needsStart = true)
+        {
+            foreach (var b in behaviours.ToArray())
+            {
+                if (b.isActiveAndEnabled && (b.started || !needsStart))
+                {
+                    Messages.Send(b, message, null);
+                }
+            }
+        }
+
+        internal static void Broadcast(string message, object value)
+        {
+            foreach (var b in behaviours.ToArray())
+            {
+                if (b.isActiveAndEnabled)
+                {
+                    Messages.Send(b, message, value);
+                }
+            }
+        }
+
+        static void StepCoroutines(bool endOfFrame)
+        {
+            foreach (var c in coroutines.ToArray())
+            {
+                if (!c.done && c.WaitsForEndOfFrame == endOfFrame && c.Ready)
+                {
+                    c.Step();
+                }
+            }
+            coroutines.RemoveAll(c => c.done);
+        }
+
+        internal static void AddRoot(GameObject go)
+        {
+            roots.Add(go);
+            go.sceneHandle = SceneManager.GetActiveScene().handle;
+        }
+
+        internal static IEnumerable<GameObject> SceneObjects(bool rootsOnly = false)
+        {
+            foreach (var root in roots.ToArray())
+            {
+                yield return root;
+                if (!rootsOnly)
+                {
+                    foreach (var go in Descendants(root))
+                    {
+                        yield return go;
+                    }
+                }
+            }
+        }
+
+        static IEnumerable<GameObject> Descendants(GameObject go)
+        {
+            foreach (var child in go.transform.children.ToArray())
+            {
+                yield return child.gameObject;
+                foreach (var d in Descendants(child.gameObject))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        internal static void ActiveChanged(GameObject go, bool nowActive)
+        {
+            foreach (var c in go.components.ToArray())
+            {
+                if (go.activeInHierarchy != nowActive)
+                {
+                    return;
+                }
+                if (c is Behaviour b && !b.destroyed)
+                {
+                    if (nowActive)
+                    {
+                        Enable(b);
+                    }
+                    else
+                    {
+                        Disable(b);
+                        StopCoroutines(b);
+                    }
+                }
+            }
+            foreach (var child in go.transform.children.ToArray())
+            {
+                if (child.gameObject.activeSelf && go.activeInHierarchy == nowActive)
+                {
+                    ActiveChanged(child.gameObject, nowActive);
+                }
+            }
+        }
+
+        internal static void Enable(Behaviour b)
+        {
+            if (!b.awoken)
+            {
+                b.awoken = true;
+                Messages.Send(b, "Awake", null);
+            }
+            if (b.enabled && !b.enableSent && b.go.activeInHierarchy && !b.destroyed)
+            {
+                b.enableSent = true;
+                Messages.Send(b, "OnEnable", null);
+            }
+        }
+
+        internal static void Disable(Behaviour b)
+        {
+            if (b.enableSent)
+            {
+                b.enableSent = false;
+                Messages.Send(b, "OnDisable", null);
+            }
+        }
+
+        static void StopCoroutines(Behaviour b)
+        {
+            foreach (var c in coroutines.Where(c => c.owner == b))
+            {
+                c.done = true;
+            }
+        }
+
+        internal static void DestroyLater(Object obj, float t) => toDestroy.Add((obj, Time.time + t));
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj is GameObject go)
+            {
+                if (go.activeInHierarchy)
+                {
+                    go.SetActive(false);
+                }
+                foreach (var child in go.transform.children.ToArray())
+                {
+                    DestroyNow(child.gameObject);
+                }
+                foreach (var c in go.components.ToArray())
+                {
+                    Remove(c);
+                }
+                go.transform.Detach();
+            }
+            else if (obj is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not allowed.");
+                return;
+            }
+            else if (obj is Component c)
+            {
+                Remove(c);
+                c.go.components.Remove(c);
+            }
+            obj.destroyed = true;
+        }
+
+        static void Remove(Component c)
+        {
+            if (c is Behaviour b)
+            {
+                Disable(b);
+                StopCoroutines(b);
+                invokes.RemoveAll(i => i.owner == b);
+                if (b.awoken && b is MonoBehaviour)
+                {
+                    Messages.Send(b, "OnDestroy", null);
+                }
+                behaviours.Remove(b);
+            }
+            if (c is Collider col)
+            {
+                Physics.colliders.Remove(col);
+            }
+            c.destroyed = true;
+        }
+    }
+}

@@ -1,0 +1,144 @@
+// Stand-in for UnityEngine.Physics: box colliders with bounds on layers, ray casts against them, trigger enter/exit by overlap.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        internal bool Active => enabled && !destroyed && gameObject.activeInHierarchy;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                var s = Vector3.Scale(size, transform.lossyScale);
+                return new Bounds(transform.TransformPoint(center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+            }
+        }
+    }
+
+    public struct LayerMask
+    {
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Fish", "FishLobby" };
+
+        public int value { get; set; }
+
+        public static implicit operator int(LayerMask mask) => mask.value;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
+
+        public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName);
+        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
+
+        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (mask, l) => mask | 1 << l);
+    }
+
+    public class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        internal static readonly List<Collider> colliders = new List<Collider>();
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = RaycastAll(ray, maxDistance, layerMask).OrderBy(h => h.distance).FirstOrDefault();
+            return hitInfo.collider != null;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+            => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var c in colliders.Where(c => c.Active && (layerMask & 1 << c.gameObject.layer) != 0))
+            {
+                if (Hit(c.bounds, ray, out float distance) && distance <= maxDistance)
+                {
+                    hits.Add(new RaycastHit { collider = c, distance = distance, point = ray.GetPoint(distance) });
+                }
+            }
+            return hits.ToArray();
+        }
+
+        static bool Hit(Bounds b, Ray ray, out float distance)
+        {
+            float near = 0f, far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = At(ray.origin, i), d = At(ray.direction, i), min = At(b.min, i), max = At(b.max, i);
+                if (Mathf.Abs(d) < 1e-6f)
+                {
+                    if (o < min || o > max)
+                    {
+                        distance = 0f;
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (min - o) / d, t2 = (max - o) / d;
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far;
+        }
+
+        static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
+
+        // OnTriggerEnter/OnTriggerExit to both objects when a pair with a trigger starts or stops overlapping.
+        internal static void UpdateTriggers()
+        {
+            var now = new HashSet<(Collider, Collider)>();
+            var active = colliders.Where(c => c.Active).ToArray();
+            for (int i = 0; i < active.Length; i++)
+            {
+                for (int j = i + 1; j < active.Length; j++)
+                {
+                    if ((active[i].isTrigger || active[j].isTrigger) && active[i].bounds.Intersects(active[j].bounds))
+                    {
+                        now.Add((active[i], active[j]));
+                    }
+                }
+            }
+            foreach (var pair in now.Where(p => !touching.Contains(p)).ToArray())
+            {
+                Notify(pair, "OnTriggerEnter");
+            }
+            foreach (var pair in touching.Where(p => !now.Contains(p)).ToArray())
+            {
+                Notify(pair, "OnTriggerExit");
+            }
+            touching = now;
+        }
+
+        static void Notify((Collider a, Collider b) pair, string message)
+        {
+            if (pair.a && pair.b)
+            {
+                pair.a.gameObject.SendMessage(message, pair.b, SendMessageOptions.DontRequireReceiver);
+                pair.b.gameObject.SendMessage(message, pair.a, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+}
