@@ -32,26 +32,34 @@ public class BCCache
 
     public void GetButtonPrefabAsync(string name, Action<GameObject> onLoaded)
     {
-        // TODO: lobby
+        LoadPrefab(name, onLoaded);
     }
 
     public void GetEffectPrefabAsync(string name, Action<GameObject> onLoaded)
     {
-        // TODO: battle
+        LoadPrefab(name, onLoaded);
     }
 
     public void GetFishPrefabAsync(string name, Action<GameObject> onLoaded)
     {
-        // TODO: popups
+        LoadPrefab(name, onLoaded);
     }
 
     public void GetBulletPrefabAsync(string name, Action<GameObject> onLoaded)
     {
-        // TODO: battle
+        LoadPrefab(name, onLoaded);
     }
 
     public void GetNetPrefabAsync(string name, Action<GameObject> onLoaded)
     {
-        // TODO: battle
+        LoadPrefab(name, onLoaded);
+    }
+
+    /// <summary>
+    /// The prefab itself (BCResource); callers make their own copies.
+    /// </summary>
+    private void LoadPrefab(string name, Action<GameObject> onLoaded)
+    {
+        BCResource.Api.StartCoroutine(BCResource.Api.LoadPrefab(name, onLoaded));
     }
 }

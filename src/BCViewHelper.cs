@@ -91,11 +91,12 @@ public class BCViewHelper : MonoBehaviour
     /// A box with the message, an "OkButton" and a "CancelButton"; either click closes it, then
     /// calls its callback.
     /// </summary>
-    public void ShowConfirmBox(string message, Action onOk, Action onCancel = null)
+    public BCConfirmBox ShowConfirmBox(string message, Action onOk, Action onCancel = null)
     {
         var box = CreateBox("ConfirmBox", message, transform);
         box.SetButton("OkButton", onOk);
         box.SetButton("CancelButton", onCancel);
+        return box;
     }
 
     private static BCConfirmBox CreateBox(string boxName, string message, Transform parent)
