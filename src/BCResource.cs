@@ -92,7 +92,6 @@ public class BCResource : MonoBehaviour
         if (isComplete)
         {
             PlayerPrefs.SetString(BundleListPrefKey, _bundleListText);
-            PlayerPrefs.Save();
         }
     }
 

@@ -9,6 +9,6 @@ public class RequestData
     public RequestData(string cmd, object[] requestParam)
     {
         Cmd = cmd;
-        RequestParam = requestParam ?? new object[0];
+        RequestParam = requestParam;
     }
 }

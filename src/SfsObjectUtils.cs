@@ -76,8 +76,6 @@ public static class SfsObjectUtils
             case float _: return new SFSDataWrapper(SFSDataType.FLOAT, value);
             case double _: return new SFSDataWrapper(SFSDataType.DOUBLE, value);
             case string _: return new SFSDataWrapper(SFSDataType.UTF_STRING, value);
-            case ISFSObject _: return new SFSDataWrapper(SFSDataType.SFS_OBJECT, value);
-            case ISFSArray _: return new SFSDataWrapper(SFSDataType.SFS_ARRAY, value);
             case Dictionary<string, object> dictionary: return new SFSDataWrapper(SFSDataType.SFS_OBJECT, FromHash(dictionary));
             case IList list:
                 var array = SFSArray.NewInstance();

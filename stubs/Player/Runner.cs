@@ -39,7 +39,7 @@ namespace Player
             if (settings["server"] is JObject s && s["script"] != null)
             {
                 server = new Server.GameServer(Resolve(folder, s, "data"), Resolve(folder, s, "script"), (int?)s["httpPort"] ?? 0, (int?)s["socketPort"] ?? 0);
-                server.Log = line => output.WriteLine("[server] " + line);
+                server.Log = output.WriteLine;
                 server.Start();
                 settings = JObject.Parse(text.Replace("${HTTP_PORT}", server.HttpPort.ToString()).Replace("${SOCKET_PORT}", server.SocketPort.ToString()));
             }
