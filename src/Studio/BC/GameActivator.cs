@@ -301,6 +301,7 @@ namespace Studio.BC
         {
             DebugX.LogError("Init assetbundle resource..........");
             yield return StartCoroutine(InitAssetBundle(BCConfig.Api.IsPlayFishHook));
+            if (BCResource.Api.AtlasUI == null) yield break;
 
             var bcLoading = this.gameObject.AddComponent<BCLoading>();
             DownloadStatus.SetDownloadStatus(BCConfig.Api.GetFirstLocalize("ID_GUI_EXCUTING_DATA"));
