@@ -108,7 +108,7 @@ namespace Player
                             case "quit":
                                 return;
                             default:
-                                Commands.Execute(parts[0], rest, output);
+                                EngineLoop.Guard(() => Commands.Execute(parts[0], rest, output));
                                 break;
                         }
                         continue;

@@ -1,26 +1,14 @@
 // Stand-in for legacy UnityEngine.Animation: states with time and speed advance each frame and fire their clip's events by time; a placeholder has every clip asked for.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
-    }
-
     public sealed class AnimationEvent
     {
         public string functionName { get; set; }
         public string stringParameter { get; set; }
         public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public float time { get; set; }
     }
 
@@ -29,18 +17,8 @@ namespace UnityEngine
         internal const float PlaceholderLength = 1f;
         readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
 
-        public float length { get; internal set; } = PlaceholderLength;
-        public bool legacy { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
-        public AnimationEvent[] events
-        {
-            get => clipEvents.ToArray();
-            set
-            {
-                clipEvents.Clear();
-                clipEvents.AddRange(value);
-            }
-        }
+        public float length => PlaceholderLength;
+        internal AnimationEvent[] events => clipEvents.ToArray();
 
         public void AddEvent(AnimationEvent evt) => clipEvents.Add(evt);
     }
@@ -53,7 +31,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float weight { get; set; } = 1f;
         public bool enabled { get; set; }
-        public WrapMode wrapMode { get; set; }
         public float length => clip.length;
 
         public float normalizedTime
@@ -63,13 +40,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         readonly List<AnimationState> states = new List<AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying => states.Any(s => s.enabled);
 
         public AnimationState this[string name]
@@ -89,7 +64,7 @@ namespace UnityEngine
         public void AddClip(AnimationClip clip, string newName)
         {
             states.RemoveAll(s => s.name == newName);
-            states.Add(new AnimationState { name = newName, clip = clip, wrapMode = wrapMode });
+            states.Add(new AnimationState { name = newName, clip = clip });
             if (this.clip == null)
             {
                 this.clip = clip;
@@ -97,8 +72,6 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) => this[name]?.clip;
-        public int GetClipCount() => states.Count;
-        public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 
         public bool Play() => clip != null ? Play(clip.name) : gameObject.isPlaceholder && Play("Default");
 
@@ -151,12 +124,7 @@ namespace UnityEngine
                 {
                     Fire(evt);
                 }
-                var mode = state.wrapMode == WrapMode.Default ? state.clip.wrapMode : state.wrapMode;
-                if (state.time >= state.length && mode == WrapMode.Loop)
-                {
-                    state.time %= state.length;
-                }
-                else if (state.time >= state.length && mode != WrapMode.ClampForever)
+                if (state.time >= state.length)
                 {
                     state.enabled = false;
                     state.time = 0f;

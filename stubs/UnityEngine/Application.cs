@@ -43,18 +43,13 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
         public static bool isMobilePlatform => true;
-        public static bool isPlaying => true;
         public static string persistentDataPath { get; internal set; } = Directory.GetCurrentDirectory();
         public static string dataPath => persistentDataPath;
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
         public static string version { get; internal set; } = "1.0.0";
-        public static string identifier => "com.standin.game";
-        public static string productName => "Game";
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void Quit() => EngineLoop.quitPending = true;
-        public static void Quit(int exitCode) => Quit();
         public static void CancelQuit() => EngineLoop.quitCancelled = true;
 
         public static void OpenURL(string url) => EngineLoop.Output.WriteLine("OpenURL: " + url);

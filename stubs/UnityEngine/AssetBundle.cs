@@ -59,7 +59,6 @@ namespace UnityEngine
 
         internal IEnumerable<string> Scripts(string assetName) => assets.TryGetValue(assetName, out var scripts) ? scripts : null;
 
-        public bool Contains(string name) => assets.ContainsKey(name);
         public string[] GetAllAssetNames() => assets.Keys.ToArray();
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
@@ -82,9 +81,6 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string name, Type type) => Done(new AssetBundleRequest { asset = LoadAsset(name, type) });
-
-        public Object[] LoadAllAssets() => assets.Keys.Select(LoadAsset).ToArray();
-        public T[] LoadAllAssets<T>() where T : Object => assets.Keys.Select(LoadAsset<T>).ToArray();
 
         public void Unload(bool unloadAllLoadedObjects)
         {

@@ -65,11 +65,8 @@ namespace UnityEngine
 
         T Get<T>(string name) => properties.TryGetValue(name, out var v) && v is T t ? t : default;
 
-        public bool HasProperty(string name) => properties.ContainsKey(name);
         public void SetFloat(string name, float value) => properties[name] = value;
         public float GetFloat(string name) => Get<float>(name);
-        public void SetInt(string name, int value) => properties[name] = value;
-        public int GetInt(string name) => Get<int>(name);
         public void SetColor(string name, Color value) => properties[name] = value;
         public Color GetColor(string name) => properties.ContainsKey(name) ? Get<Color>(name) : Color.white;
         public void SetTexture(string name, Texture value) => properties[name] = value;
@@ -95,9 +92,6 @@ namespace UnityEngine
         }
 
         public bool LoadImage(byte[] data) => data != null && data.Length > 0;
-        public void Apply()
-        {
-        }
     }
 
     public sealed class Sprite : Object
@@ -106,13 +100,10 @@ namespace UnityEngine
         {
             texture = new Texture2D();
             rect = new Rect(0f, 0f, texture.width, texture.height);
-            pivot = rect.size / 2f;
         }
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
@@ -120,9 +111,7 @@ namespace UnityEngine
         {
             name = texture.name,
             texture = texture,
-            rect = rect,
-            pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-            pixelsPerUnit = pixelsPerUnit
+            rect = rect
         };
     }
 

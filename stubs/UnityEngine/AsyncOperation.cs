@@ -39,14 +39,7 @@ namespace UnityEngine
             }
             isDone = true;
             progress = 1f;
-            try
-            {
-                onCompleted?.Invoke(this);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
+            EngineLoop.Guard(() => onCompleted?.Invoke(this));
         }
     }
 }

@@ -1,23 +1,14 @@
-// Stand-in for UnityEngine.AudioSource and AudioListener: playing state and settings held, no sound; a clip plays for its length.
+// Stand-in for UnityEngine.AudioSource: playing state and settings held, no sound; a clip plays for its length.
 namespace UnityEngine
 {
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
-
     public sealed class AudioSource : Behaviour
     {
         float playingUntil = -1f;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
         public bool isPlaying => playingUntil >= 0f && (loop || Time.time < playingUntil);
 
         public void Play()
@@ -28,10 +19,8 @@ namespace UnityEngine
             }
         }
 
-        public void Play(ulong delay) => Play();
         public void Stop() => playingUntil = -1f;
         public void Pause() => playingUntil = -1f;
-        public void UnPause() => Play();
 
         public void PlayOneShot(AudioClip clip)
         {

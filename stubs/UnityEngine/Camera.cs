@@ -9,11 +9,6 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 360f;
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -32,8 +27,6 @@ namespace UnityEngine
             var s = WorldToScreenPoint(position);
             return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position) => ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
 
         public Ray ScreenPointToRay(Vector3 pos)
         {

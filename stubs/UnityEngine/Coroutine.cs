@@ -38,6 +38,8 @@ namespace UnityEngine
                 {
                     case WaitForSeconds _:
                         return Time.time >= readyTime;
+                    case WaitForEndOfFrame _:
+                        return true;
                     case Coroutine c:
                         return c.done;
                     case AsyncOperation op:

@@ -52,7 +52,7 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             while (posted.TryDequeue(out var action))
             {
-                action();
+                Guard(action);
             }
             SceneManager.ApplyPending();
             Input.NextFrame();
@@ -75,6 +75,7 @@ namespace UnityEngine
                 CallAll("FixedUpdate");
                 Physics.UpdateTriggers();
             }
+            fixedAccumulator = Math.Min(fixedAccumulator, Time.fixedDeltaTime);
             CallAll("Update");
             foreach (var i in invokes.Where(i => i.due <= Time.time).ToArray())
             {
@@ -164,6 +165,19 @@ namespace UnityEngine
 
         internal static void Post(Action action) => posted.Enqueue(action);
 
+        // Runs game code as the engine does: an exception is logged and the frame goes on.
+        public static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
         static void CallAll(string message, bool needsStart = true)
         {
             foreach (var b in behaviours.ToArray())
@@ -171,17 +185,6 @@ namespace UnityEngine
                 if (b.isActiveAndEnabled && (b.started || !needsStart))
                 {
                     Messages.Send(b, message, null);
-                }
-            }
-        }
-
-        internal static void Broadcast(string message, object value)
-        {
-            foreach (var b in behaviours.ToArray())
-            {
-                if (b.isActiveAndEnabled)
-                {
-                    Messages.Send(b, message, value);
                 }
             }
         }

@@ -13,22 +13,16 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
         Escape = 27,
-        Space = 32,
-        Mouse0 = 323,
-        Mouse1 = 324
+        Space = 32
     }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public class Input
@@ -40,7 +34,6 @@ namespace UnityEngine
         public static bool touchSupported => false;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
-        public static bool multiTouchEnabled { get; set; }
 
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetMouseButtonDown(int button) => button == 0 && Time.frameCount == downFrame;
@@ -48,7 +41,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && Time.frameCount == downFrame + 1;
         public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
 
         internal static void QueueTap(float x, float y) => queuedTap = new Vector3(x, y);
 

@@ -11,8 +11,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         public Material sharedMaterial
         {
@@ -39,21 +37,11 @@ namespace UnityEngine
             }
             set => sharedMaterial = value;
         }
-
-        public Material[] materials
-        {
-            get => sharedMaterials;
-            set => sharedMaterials = value;
-        }
     }
 
     public sealed class LineRenderer : Renderer
     {
         readonly List<Vector3> points = new List<Vector3>();
-
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
 
         public int positionCount
         {
@@ -69,7 +57,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
 
         public void SetPositions(Vector3[] positions)
         {

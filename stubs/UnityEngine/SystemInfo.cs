@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier => "standin-device-0001";
         public static string deviceModel => "StandIn Device";
-        public static string deviceName => "standin";
         public static string operatingSystem => "Android OS 10 / API-29";
-        public static int systemMemorySize => 4096;
     }
 }

@@ -9,15 +9,10 @@ namespace UnityEngine
         static float scale = 1f;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
 
         public static float timeScale
         {
@@ -27,9 +22,7 @@ namespace UnityEngine
 
         internal static void Advance(float seconds)
         {
-            unscaledDeltaTime = Mathf.Min(seconds, maximumDeltaTime);
-            deltaTime = unscaledDeltaTime * scale;
-            unscaledTime += unscaledDeltaTime;
+            deltaTime = Mathf.Min(seconds, 1f / 3f) * scale;
             time += deltaTime;
             frameCount++;
         }

@@ -26,7 +26,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle => sceneHandle;
         public string name => sceneHandle > 0 && sceneHandle < names.Count ? names[sceneHandle] : sceneHandle == DontDestroyHandle ? names[0] : null;
-        public int buildIndex => sceneHandle > 0 ? sceneHandle - 1 : -1;
         public bool isLoaded => sceneHandle == DontDestroyHandle || SceneManager.loaded.Contains(sceneHandle);
         public bool IsValid() => name != null;
         public GameObject[] GetRootGameObjects()
@@ -49,23 +48,8 @@ namespace UnityEngine.SceneManagement
         static int active = 1;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-
-        public static int sceneCount => loaded.Count;
-
         public static Scene GetActiveScene() => new Scene(active);
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded)
-            {
-                return false;
-            }
-            active = scene.handle;
-            return true;
-        }
-
-        public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(h => Scene.names[h] == name));
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName, mode);
@@ -80,7 +64,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
+        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(new Scene(loaded.FirstOrDefault(h => Scene.names[h] == sceneName)));
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
@@ -97,7 +81,6 @@ namespace UnityEngine.SceneManagement
                 Object.DestroyImmediate(go);
             }
             loaded.Remove(scene.handle);
-            sceneUnloaded?.Invoke(scene);
         }
 
         // Loads waiting since an earlier frame, in order; one waiting for allowSceneActivation holds back the ones after it.
@@ -120,10 +103,9 @@ namespace UnityEngine.SceneManagement
                 if (mode == LoadSceneMode.Single)
                 {
                     active = scene.handle;
-                    Time.levelLoadTime = Time.time;
                 }
                 op.Finish();
-                sceneLoaded?.Invoke(scene, mode);
+                EngineLoop.Guard(() => sceneLoaded?.Invoke(scene, mode));
             }
         }
     }

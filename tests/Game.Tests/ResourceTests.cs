@@ -1,0 +1,104 @@
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The sample start-up, run once for the tests that read it.
+    public class SampleStartUp
+    {
+        public readonly string Output = new GameRun().Run("wait 3", "dump");
+    }
+
+    // After the service config: asset bundles, the atlas, BCLoading and the hand-off.
+    public class ResourceTests : IClassFixture<SampleStartUp>
+    {
+        readonly string sample;
+
+        public ResourceTests(SampleStartUp startUp)
+        {
+            sample = startUp.Output;
+        }
+
+        static void InOrder(string output, params string[] texts)
+        {
+            var at = 0;
+            foreach (var text in texts)
+            {
+                at = output.IndexOf(text, at, StringComparison.Ordinal);
+                Assert.True(at >= 0, "missing, or out of order: " + text);
+            }
+        }
+
+        [Fact]
+        public void BundlesDownloadWithProgress()
+        {
+            InOrder(sample, "[server] http /bundles/bundles.json", "[server] http /bundles/atlas", "[server] http /bundles/views", "[server] http /bundles/effects");
+            InOrder(sample, "33%", "67%", "100%");
+            Assert.Contains("ErrorText \"\"", sample);
+        }
+
+        [Fact]
+        public void FailedBundleShowsTheErrorStatus()
+        {
+            var output = new GameRun { ServerFiles = { ["bundles/bundles.json"] = "{\"bundles\": [\"atlas\", \"missing\", \"views\", \"effects\"]}" } }.Run("wait 3", "dump");
+
+            Assert.Matches("ErrorText \"missing :: .+\"", output);
+            InOrder(output, "25%", "50%", "75%", "100%");
+            Assert.Contains("BCGameService.Init", output);
+        }
+
+        [Fact]
+        public void MissingAtlasShowsDownloadFailAndItsCloseRerunsInitResource()
+        {
+            const string fail = "Text \"Khởi tạo dữ liệu thất bại. Vui lòng tải lại dữ liệu!\"";
+            var output = new GameRun { ServerFiles = { ["bundles/atlas"] = "{\"assets\": {}}" } }
+                .Run("wait 3", "dump", "click MessageBox/CloseButton", "wait 2", "dump");
+
+            Assert.Contains(fail, output);
+            Assert.Contains(fail, GameRun.LastDump(output));
+            Assert.Equal(2, GameRun.Count(output, "[server] http /bundles/bundles.json"));
+            Assert.DoesNotContain("[server] http /data_config.json", output);
+            Assert.DoesNotContain("BCGameService.Init", output);
+        }
+
+        [Fact]
+        public void LocalResourcesUseTheInspectorAtlas()
+        {
+            var output = new GameRun { Inspector = { ["Resource"] = "Local" } }.Run("wait 3", "dump");
+
+            Assert.DoesNotContain("[server] http /bundles/", output);
+            Assert.Contains("\n_AtlasUI", GameRun.LastDump(output));
+            Assert.Contains("BCGameService.Init", output);
+        }
+
+        [Fact]
+        public void LoadingLoadsTheDataConfigAndTheLanguageTable()
+        {
+            InOrder(sample, "[server] http /bundles/effects", "[server] http /data_config.json", "[server] http /resource/language.json", "BCGameService.Init");
+            Assert.DoesNotContain("BCLoading ", sample);
+            Assert.Contains("StatusText \"Processing data\"", sample);
+            Assert.Contains("PercentText \"100%\"", sample);
+        }
+
+        [Fact]
+        public void FishHookShowsFishHookGoInsteadOfTheLobby()
+        {
+            var config = GameRun.Config(new JObject { ["is_play_fish_hook"] = 1 });
+            var output = new GameRun { ServerFiles = { ["service_config.json"] = config } }.Run("wait 3", "dump");
+            var dump = GameRun.LastDump(output);
+
+            Assert.Contains("[server] http /resource/language.json", output);
+            Assert.Contains("  FishHookGo\n    LoginObject", dump.Replace("\r", ""));
+            Assert.DoesNotContain("LoadingContainerGo", dump);
+            Assert.DoesNotContain("BCGameService.Init", output);
+        }
+
+        [Fact]
+        public void OtherwiseBCGameControllerInitRuns()
+        {
+            InOrder(sample, "BCGameService.Init", "BCGameService.CheckFirstOpen", "BCViewHelper is up in scene BC2D");
+            InOrder(GameRun.LastDump(sample), "\nBCViewHelper", "  Main", "  Popup");
+            Assert.DoesNotContain("FishHookGo", sample);
+        }
+    }
+}
