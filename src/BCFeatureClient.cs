@@ -1,7 +1,10 @@
+using UnityEngine;
+
 /// <summary>
-/// Client of the feature server.
+/// Socket client of the feature server, made on first use and kept alive across scene loads;
+/// LogOut and Disconnect are those of SmartfoxServerClient.
 /// </summary>
-public class BCFeatureClient
+public class BCFeatureClient : SmartfoxServerClient
 {
     private static BCFeatureClient _api;
     public static BCFeatureClient Api
@@ -10,19 +13,11 @@ public class BCFeatureClient
         {
             if (_api == null)
             {
-                _api = new BCFeatureClient();
+                GameObject g = new GameObject("_BCFeatureClient");
+                _api = g.AddComponent<BCFeatureClient>();
+                GameObject.DontDestroyOnLoad(g);
             }
             return _api;
         }
-    }
-
-    public void LogOut()
-    {
-        // TODO: lobby
-    }
-
-    public void Disconnect()
-    {
-        // TODO: lobby
     }
 }

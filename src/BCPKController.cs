@@ -1,3 +1,5 @@
+using Studio.BC;
+
 /// <summary>
 /// The PK event: its id and data, the lobby button and leaving.
 /// </summary>
@@ -19,9 +21,15 @@ public class BCPKController
     public int PKID;
     public BCPKData CurrentPKData;
 
+    /// <summary>
+    /// A Central screen that shows later finds PKID set and shows the button itself.
+    /// </summary>
     public void ShowPKButton()
     {
-        // TODO: pk
+        if (BCGameController.Api.CentralView != null)
+        {
+            BCGameController.Api.CentralView.ShowPKButton(true);
+        }
     }
 
     public void Leave()

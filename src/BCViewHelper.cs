@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The game's screen: the view layers Main (lobby screens), Battle, Popup and PopupNotify from
-/// back to front, then the loading cover, fly texts and message boxes in front of them. It keeps
-/// its own object across scene loads; Api builds it on first use.
+/// back to front, then the broadcast ticker, the loading cover, fly texts and message boxes in
+/// front of them. It keeps its own object across scene loads; Api builds it on first use.
 /// </summary>
 public class BCViewHelper : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class BCViewHelper : MonoBehaviour
     public Camera BattleCamera;
 
     private GameObject _loading;
+    private BCBroadcast _broadcast;
 
     public static BCViewHelper Api
     {
@@ -45,6 +46,12 @@ public class BCViewHelper : MonoBehaviour
         BattleCamera.transform.SetParent(transform, false);
         Popup = CreateLayer("Popup");
         PopupNotify = CreateLayer("PopupNotify");
+        _broadcast = Instantiate(Resources.Load<GameObject>("Broadcast"), transform, false).GetComponent<BCBroadcast>();
+        _broadcast.name = "Broadcast";
+        // The ticker spans the screen: messages come in at its right edge and leave at its left.
+        _broadcast.Start.position = new Vector3(GetMainSize().x / 2, 0, 0);
+        _broadcast.End.position = new Vector3(-GetMainSize().x / 2, 0, 0);
+        _broadcast.Init();
         _loading = new GameObject("Loading", typeof(RectTransform));
         _loading.transform.SetParent(transform, false);
         _loading.SetActive(false);
@@ -165,7 +172,7 @@ public class BCViewHelper : MonoBehaviour
 
     public void ShowBroadcast(BroadcastInfo info)
     {
-        // TODO: lobby
+        _broadcast.Show(info);
     }
 
     public void ShowEquipmentUnlockSuccess(int equipmentId, EQUIPMENT_TYPE type, int totalExp, bool isUnlock)

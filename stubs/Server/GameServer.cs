@@ -18,6 +18,7 @@
 // A {reply}, login, join or {params} may be given as a list: each request takes the next item, the last repeats.
 // action: { "delay": seconds after the previous action (optional), and one of
 //   "push": "<cmd>", "params": {...}    an EXTENSION_RESPONSE nobody asked for
+//   "join": "<room>"                    the server joins the user to a room (as a server-side join): as "join" above
 //   "close": "<reason>"                 drops the connection; the client reports CONNECTION_LOST with this reason
 //   "event": "retry" | "resume"         CONNECTION_RETRY / CONNECTION_RESUME }
 // On the socket whole numbers go as INT (LONG beyond its range), other numbers as DOUBLE, objects as SFSObject and
@@ -306,14 +307,7 @@ namespace Server
                         _ = Perform(script.Actions("socket", "after_login"));
                         break;
                     case "join":
-                        var join = script.Next("socket", "join") as JObject ?? new JObject();
-                        if (join["error"] != null)
-                        {
-                            Send("join_error", new JObject { ["errorMessage"] = join["error"] });
-                            break;
-                        }
-                        Send("join", new JObject { ["id"] = join["id"] ?? 1, ["name"] = fields["room"]?.ToString() });
-                        _ = Perform(script.Actions("socket", "after_join"));
+                        Join(fields["room"]?.ToString());
                         break;
                     case "ext":
                         var cmd = (string)fields["cmd"];
@@ -330,6 +324,18 @@ namespace Server
                 }
             }
 
+            private void Join(string room)
+            {
+                var join = server.script.Next("socket", "join") as JObject ?? new JObject();
+                if (join["error"] != null)
+                {
+                    Send("join_error", new JObject { ["errorMessage"] = join["error"] });
+                    return;
+                }
+                Send("join", new JObject { ["id"] = join["id"] ?? 1, ["name"] = room });
+                _ = Perform(server.script.Actions("socket", "after_join"));
+            }
+
             // Runs in order; everything up to the first delay is sent before the next request is read.
             private async Task Perform(JArray actions)
             {
@@ -343,6 +349,10 @@ namespace Server
                     if (action["push"] != null)
                     {
                         Send("ext", new JObject { ["cmd"] = action["push"], ["params"] = action["params"] ?? new JObject() });
+                    }
+                    else if (action["join"] != null)
+                    {
+                        Join((string)action["join"]);
                     }
                     else if (action["close"] != null)
                     {

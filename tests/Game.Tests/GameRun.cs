@@ -6,15 +6,22 @@ using Newtonsoft.Json.Linq;
 namespace Game.Tests
 {
     // One run of the game as the host lays it out: the sample settings (stubs/Player/settings.json) with a variant's
-    // inspector values, a copy of the sample server data (stubs/Server/data) with files replaced, and an input script.
+    // inspector values, a copy of the sample server data (stubs/Server/data) with files replaced, a server script,
+    // its own data folder (PlayerPrefs) and an input script.
     public class GameRun
     {
         public static readonly string Root = FindRoot(AppContext.BaseDirectory);
 
         public JObject Inspector = new JObject();
         public Dictionary<string, string> ServerFiles = new Dictionary<string, string>();
+        public string Script = "stubs/Server/scripts/lobby.json";
+        public string ScriptText;
         public JObject Prefs;
+        public JObject PrefsAfter;
         public bool BrokenStorage;
+
+        // The sample data folder's prefs (a saved login), to seed a run with.
+        public static JObject SamplePrefs => JObject.Parse(File.ReadAllText(Path.Combine(Root, "stubs/Player/data/PlayerPrefs.json")));
 
         // The printed log of the run.
         public string Run(params string[] input)
@@ -39,12 +46,18 @@ namespace Game.Tests
                 settings["dataFolder"] = "data";
                 settings["scene"] = Path.Combine(Root, "stubs/Player/scene.json");
                 settings["server"]["data"] = "server";
-                settings["server"]["script"] = Path.Combine(Root, "stubs/Server/scripts/lobby.json");
+                settings["server"]["script"] = ScriptText == null ? Path.Combine(Root, Script) : "script.json";
+                if (ScriptText != null)
+                {
+                    Write(Path.Combine(dir, "script.json"), ScriptText);
+                }
                 ((JObject)settings["inspector"]["Studio.BC.GameActivator"]).Merge(Inspector);
                 Write(Path.Combine(dir, "settings.json"), settings.ToString());
                 Write(Path.Combine(dir, "input.txt"), string.Join("\n", input));
                 var output = new StringWriter();
                 Player.Host.Run(new[] { Path.Combine(dir, "settings.json"), Path.Combine(dir, "input.txt") }, TextWriter.Synchronized(output));
+                var prefs = Path.Combine(dir, "data/PlayerPrefs.json");
+                PrefsAfter = File.Exists(prefs) ? JObject.Parse(File.ReadAllText(prefs)) : null;
                 return output.ToString();
             }
             finally

@@ -88,7 +88,8 @@ namespace Game.Tests
             var dump = GameRun.LastDump(output);
 
             Assert.Contains("[server] http /resource/language.json", output);
-            Assert.Contains("  FishHookGo\n    LoginObject", dump.Replace("\r", ""));
+            InOrder(dump, "\n  FishHookGo", "\n    LoginObject", "\n    FishHook_NameView", "\n  DownloadStatus");
+            Assert.DoesNotContain("GamePlayObject", dump);
             Assert.DoesNotContain("LoadingContainerGo", dump);
             Assert.DoesNotContain("BCGameService.Init", output);
         }

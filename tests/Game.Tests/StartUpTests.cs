@@ -18,7 +18,7 @@ namespace Game.Tests
         {
             var output = new GameRun
             {
-                Inspector = { ["ServiceConfigVersion"] = "123", ["GameVersion"] = "2.0.1", ["DefaultLanguage"] = "VN", ["ResourceConfigType"] = "Dev" },
+                Inspector = { ["ServiceConfigVersion"] = "123", ["GameVersion"] = "2.0.1", ["ResourceConfigType"] = "Dev" },
                 ServerFiles =
                 {
                     ["service_config.json"] = GameRun.Config(new JObject { ["dataconfigurl_dev"] = GameRun.Url("data_config_dev.json") }),
@@ -26,28 +26,24 @@ namespace Game.Tests
                 },
             }.Run("wait 3", "dump");
 
-            Assert.Matches(@"\[server\] http /service_config.json \{""gameVersion"":""123"",""gameOS"":""android"",""emulator"":""0"",""language"":""vn"",""rnd"":""\d{14}", output);
+            Assert.Matches(@"\[server\] http /service_config.json \{""gameVersion"":""123"",""gameOS"":""android"",""emulator"":""0"",""language"":""en"",""rnd"":""\d{14}", output);
             Assert.Contains("[server] http /data_config_dev.json", output);
             Assert.DoesNotContain("[server] http /data_config.json", output);
             Assert.Contains("VersionText \"v.2.0.1.123\"", output);
         }
 
         [Theory]
-        [InlineData("vn", "EN", "vn", "Tải config từ máy chủ")]
-        [InlineData("en", "VN", "en", "Loading config from server")]
-        [InlineData("", "VN", "vn", null)]
-        public void SavedLanguageWinsOverDefaultLanguage(string saved, string defaultLanguage, string locale, string status)
+        [InlineData("vn", "vn", "Tải config từ máy chủ")]
+        [InlineData("", "en", "Loading config from server")]
+        [InlineData(null, "en", "Loading config from server")]
+        public void SavedLanguageWinsOverDefaultLanguage(string saved, string locale, string status)
         {
             var run = StopsAtMaintenance();
-            run.Inspector["DefaultLanguage"] = defaultLanguage;
-            run.Prefs = new JObject { ["language"] = saved };
+            run.Prefs = saved == null ? null : new JObject { ["language"] = saved };
             var output = run.Run("wait 1.5", "dump");
 
             Assert.Contains("\"language\":\"" + locale + "\"", output);
-            if (status != null)
-            {
-                Assert.Contains("StatusText \"" + status, output);
-            }
+            Assert.Contains("StatusText \"" + status, output);
         }
 
         [Theory]
