@@ -1,8 +1,9 @@
 using System;
+using Facebook.Unity;
 using UnityEngine;
 
 /// <summary>
-/// Facebook sign-in and avatars.
+/// Facebook sign-in (the SDK's session) and avatars.
 /// </summary>
 public class BCFacebook
 {
@@ -21,11 +22,17 @@ public class BCFacebook
 
     public void Init()
     {
-        // TODO: lobby
+        if (!FB.IsInitialized)
+        {
+            FB.Init();
+        }
     }
 
+    /// <summary>
+    /// Only Facebook accounts show Facebook avatars, and they sign in only with an SDK session.
+    /// </summary>
     public void GetAvatar(string facebookId, Action<Sprite> onLoaded)
     {
-        // TODO: lobby
+        // TODO: popups
     }
 }

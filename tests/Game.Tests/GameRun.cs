@@ -70,7 +70,7 @@ namespace Game.Tests
         public static string Config(JObject changes, string sample = "service_config.json")
         {
             var config = JObject.Parse(File.ReadAllText(Path.Combine(Root, "stubs/Server/data", sample)));
-            config.Merge(changes);
+            config.Merge(changes, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
             return config.ToString();
         }
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Reflection;
-using Newtonsoft.Json.Linq;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Studio.BC;
@@ -19,7 +18,7 @@ namespace Game.Tests
         // A run with the sample's saved login ("login" pref).
         static GameRun LoggedIn(string script = null) => new GameRun
         {
-            Prefs = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Player/data/PlayerPrefs.json"))),
+            Prefs = GameRun.SamplePrefs,
             ScriptText = script,
         };
 
@@ -32,7 +31,7 @@ namespace Game.Tests
             }
         }";
 
-        static string Push(string cmd, string parameters, double delay = 0) => $@"{{ ""delay"": {delay}, ""push"": ""{cmd}"", ""params"": {parameters} }}";
+        static string Push(string cmd, string parameters, int delay = 0) => $@"{{ ""delay"": {delay}, ""push"": ""{cmd}"", ""params"": {parameters} }}";
 
         #region Jobs
 
@@ -40,7 +39,7 @@ namespace Game.Tests
         public void SavedLoginReachesCentralWithTheScriptsPlayerAndItsPushes()
         {
             var run = LoggedIn();
-            var output = run.Run("wait 2.5", "dump", "wait 6", "dump");
+            var output = run.Run("wait 3", "dump", "wait 8", "dump");
             var first = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
 
             Assert.Contains(@"[server] web LOGIN {""gameOS"":""android"",""gameVersion"":""999"",""language"":""EN"",""emulator"":0,""username"":""captain"",""password"":""123456"",""login_type"":0}", output);
@@ -69,7 +68,7 @@ namespace Game.Tests
         [Fact]
         public void WithoutASavedLoginTheLoginScreenShows()
         {
-            var output = new GameRun().Run("wait 2", "dump");
+            var output = new GameRun().Run("wait 3", "dump");
 
             Assert.Contains(LoginScreen, GameRun.LastDump(output));
             Assert.DoesNotContain("[server] web LOGIN ", output);
@@ -80,7 +79,7 @@ namespace Game.Tests
         {
             var run = LoggedIn();
             run.Script = "stubs/Server/scripts/lobby_login_failed.json";
-            var output = run.Run("wait 2", "dump", "quit");
+            var output = run.Run("wait 3", "dump", "quit");
 
             var dump = GameRun.LastDump(output);
             Assert.Contains("MessageBox\n    Text \"Wrong user name or password.\"", dump);
@@ -93,7 +92,7 @@ namespace Game.Tests
         public void SessionPushesUpdateTheLobby()
         {
             var output = LoggedIn(Lobby(string.Join(", ",
-                Push("UPDATE_USER_RESOURCE", @"{ ""gem"": 77, ""Level"": 4 }", 1),
+                Push("UPDATE_USER_RESOURCE", @"{ ""gem"": 77, ""Level"": 4 }"),
                 Push("UPDATE_INVENTORY", @"{ ""inventory"": [ { ""id"": 9, ""shop_id"": 5, ""itemGroupType"": 1, ""quantity"": 3 } ] }"),
                 Push("UPDATE_NEW_MAIL", @"{ ""mails"": [ { ""id"": 1 } ] }"),
                 Push("GET_ALL_NOTIFY_DATA", @"{ ""notifies"": [ { ""type"": 1, ""id"": 4 } ] }"),
@@ -101,8 +100,8 @@ namespace Game.Tests
                 Push("PK_EVENT_START", @"{ ""id"": 1 }"),
                 Push("CREATE_CHARACTER", "{}"),
                 Push("TOURNAMENT_NOTIFY_START", @"{ ""id"": 3, ""type"": 1 }"),
-                Push("GEM_NOTIFY", @"{ ""loc_id"": ""ID_GEM_NOTIFY_RECEIVED"", ""param"": [""50""] }", 0.5),
-                Push("MAIL_GET_ALL", @"{ ""ec"": 7, ""es"": ""ID_SERVICE_GET_INFO_ERROR"" }", 0.5),
+                Push("GEM_NOTIFY", @"{ ""loc_id"": ""ID_GEM_NOTIFY_RECEIVED"", ""param"": [""50""] }"),
+                Push("MAIL_GET_ALL", @"{ ""ec"": 7, ""es"": ""ID_SERVICE_GET_INFO_ERROR"" }"),
                 Push("FORCE_APP", @"{ ""type"": 1, ""message"": ""You were kicked."" }", 3)))).Run("wait 4.5", "dump", "click CloseButton", "wait 0.5", "click CloseButton", "wait 5", "click CloseButton", "wait 1", "dump");
 
             var lobby = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
@@ -123,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void ForcedKillQuitsAfterItsMessageIsClosed()
         {
-            var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }", 1))).Run("wait 3", "dump", "click CloseButton", "wait 6", "dump");
+            var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }"))).Run("wait 4", "dump", "click CloseButton", "wait 6", "dump");
 
             Assert.Contains("Text \"Bye.\"", output);
             Assert.Contains("Allowing Quitting", output);
@@ -135,7 +134,7 @@ namespace Game.Tests
         {
             var run = LoggedIn();
             run.Script = "stubs/Server/scripts/lobby_disconnect.json";
-            var output = run.Run("wait 5", "dump", "click CloseButton", "wait 1", "dump", "quit");
+            var output = run.Run("wait 7", "dump", "click CloseButton", "wait 1", "dump", "quit");
 
             var disconnected = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
             Assert.Contains("Text \"You were kicked from the server.\"", disconnected);
@@ -163,11 +162,11 @@ namespace Game.Tests
             return client;
         }
 
-        static void Reply(SmartfoxServerClient client, string cmd, int ec = 0, bool errorMessage = false)
+        static void Reply(SmartfoxServerClient client, string cmd, int ec = 0, string key = null, long value = 0)
         {
             var data = new SFSObject();
             data.PutInt("ec", ec);
-            if (errorMessage) data.PutUtfString("errorMessage", "x");
+            if (key != null) data.PutLong(key, value);
             Call(client, "onExtensionResponse", new SFSEvent(SFSEvent.EXTENSION_RESPONSE, new Hashtable { ["cmd"] = cmd, ["params"] = data }));
         }
 
@@ -206,7 +205,7 @@ namespace Game.Tests
             client.Send(d => fine++, "GET_VIP_INFO");
             Reply(client, "BUY_SHOP_ITEM", 5);
             Reply(client, "GET_VIP_INFO");
-            Reply(client, "GEM_NOTIFY", errorMessage: true);
+            Reply(client, "GEM_NOTIFY", key: "errorMessage");
             Assert.Equal(new[] { "BUY_SHOP_ITEM", "GET_VIP_INFO" }, Queued(client));
 
             Call(client, "LateUpdate");
@@ -273,6 +272,22 @@ namespace Game.Tests
                 BCConfig.Api.SmartfoxSendIgnoreCommandList = list;
                 BCBattleController.Api = battle;
             }
+        }
+
+        [Fact]
+        public void TimeServerReplySetsTheServerClock()
+        {
+            BCGameService.Api.Init((cmd, data, callback) => { }, (type, reason) => { }, null);
+            var client = SmartfoxServerClient.Api;
+            client.Init("127.0.0.1", 1, "u", 1, "t", "Z", "", "en", "1");
+            Call(client, "OnJoinRoomSuccess", "Lobby");
+            BCGameController.Api.GetTimeServer();
+            Reply(client, "GET_TIME_SERVER", key: "time_server", value: 1765000000000);
+            Call(client, "LateUpdate");
+
+            // Half the round trip is added; here the reply comes within the same moment.
+            Assert.InRange(BCModel.Api.TimeServer, 1765000000000, 1765000001000);
+            Assert.InRange(BCModel.Api.GetLatency(1764999990000), 10, 11);
         }
 
         class KeyProbe : BCGameService

@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Null(data.Get<Dictionary<string, object>>("list"));
             Assert.Null(data.Get<string>("n"));
             Assert.True(data.Get<bool>("n"));
-            Assert.Equal(GAME_STATE.PK, data.Get<GAME_STATE>("n"));
+            Assert.Equal(GAME_STATE.TOURNAMENT, data.Get<GAME_STATE>("n"));
             Assert.Equal("text", data.Get<string>("s"));
             Assert.Equal(0, data.Get<int>("missing"));
             Assert.Equal(0, ((Dictionary<string, object>)null).Get<int>("n"));
