@@ -14,6 +14,7 @@ public class DownloadStatusView : MonoBehaviour
     public void SetDownloadStatus(string status)
     {
         StatusText.text = status;
+        Studio.DebugX.Log("Download status: " + status);
     }
 
     /// <summary>
@@ -23,6 +24,7 @@ public class DownloadStatusView : MonoBehaviour
     {
         ProgressBar.fillAmount = progress;
         PercentText.text = Mathf.RoundToInt(progress * 100) + "%";
+        Studio.DebugX.Log("Download progress: " + PercentText.text);
     }
 
     /// <summary>
@@ -32,5 +34,6 @@ public class DownloadStatusView : MonoBehaviour
     public void SetErrorStatus(string error, bool isReplace = false)
     {
         ErrorText.text = isReplace || string.IsNullOrEmpty(ErrorText.text) ? error : ErrorText.text + "\n" + error;
+        Studio.DebugX.Log("Download error: " + ErrorText.text);
     }
 }

@@ -33,7 +33,7 @@ namespace Game.Tests
         public void BundlesDownloadWithProgress()
         {
             InOrder(sample, "[server] http /bundles/bundles.json", "[server] http /bundles/atlas", "[server] http /bundles/views", "[server] http /bundles/effects");
-            InOrder(sample, "33%", "67%", "100%");
+            InOrder(sample, "Download status: Updating data", "Download progress: 33%", "Download progress: 67%", "Download progress: 100%");
             Assert.Contains("ErrorText \"\"", sample);
         }
 
@@ -43,7 +43,7 @@ namespace Game.Tests
             var output = new GameRun { ServerFiles = { ["bundles/bundles.json"] = "{\"bundles\": [\"atlas\", \"missing\", \"views\", \"effects\"]}" } }.Run("wait 3", "dump");
 
             Assert.Matches("ErrorText \"missing :: .+\"", output);
-            InOrder(output, "25%", "50%", "75%", "100%");
+            InOrder(output, "Download progress: 25%", "Download progress: 50%", "Download progress: 75%", "Download progress: 100%");
             Assert.Contains("BCGameService.Init", output);
         }
 
@@ -75,9 +75,8 @@ namespace Game.Tests
         public void LoadingLoadsTheDataConfigAndTheLanguageTable()
         {
             InOrder(sample, "[server] http /bundles/effects", "[server] http /data_config.json", "[server] http /resource/language.json", "BCGameService.Init");
+            InOrder(sample, "Download status: Processing data", "Download progress: 0%", "[server] http /data_config.json", "Download progress: 50%", "Download progress: 100%");
             Assert.DoesNotContain("BCLoading ", sample);
-            Assert.Contains("StatusText \"Processing data\"", sample);
-            Assert.Contains("PercentText \"100%\"", sample);
         }
 
         [Fact]
