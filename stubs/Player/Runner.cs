@@ -17,6 +17,7 @@ namespace Player
     // Settings (JSON; paths relative to the settings file):
     // {
     //   "dataFolder": "data",                              Application.persistentDataPath (PlayerPrefs.json lives there)
+    //   "freshData": true,                                 optional: the run works on a temporary copy of the data folder
     //   "scene": "scene.json",                             the start scene (see SceneFile.cs)
     //   "resources": "resources.json",                     optional: {"assets": {"<Resources path>": ["<Script.Type>", ...]}}
     //   "server": {"data": "...", "script": "...", "httpPort": 0, "socketPort": 0},   optional: the stand-in server
@@ -36,6 +37,15 @@ namespace Player
             var settings = JObject.Parse(text);
             EngineLoop.Output = output;
             Server.GameServer server = null;
+            string data = Resolve(folder, settings, "dataFolder") ?? folder, fresh = null;
+            if ((bool?)settings["freshData"] == true)
+            {
+                data = fresh = Directory.CreateTempSubdirectory("player-data-").FullName;
+                foreach (var file in Directory.GetFiles(Resolve(folder, settings, "dataFolder") ?? folder))
+                {
+                    File.Copy(file, Path.Combine(fresh, Path.GetFileName(file)));
+                }
+            }
             if (settings["server"] is JObject s && s["script"] != null)
             {
                 server = new Server.GameServer(Resolve(folder, s, "data"), Resolve(folder, s, "script"), (int?)s["httpPort"] ?? 0, (int?)s["socketPort"] ?? 0);
@@ -46,7 +56,7 @@ namespace Player
             try
             {
                 AssemblyLoadContext.GetLoadContext(typeof(Runner).Assembly).LoadFromAssemblyName(new AssemblyName("Game"));
-                EngineLoop.Start(Resolve(folder, settings, "dataFolder") ?? folder, ReadOptional(Resolve(folder, settings, "resources")));
+                EngineLoop.Start(data, ReadOptional(Resolve(folder, settings, "resources")));
                 SceneFile.Load(Resolve(folder, settings, "scene"), settings["inspector"] as JObject ?? new JObject());
                 Loop(args.Length > 1 ? File.ReadLines(args[1]).GetEnumerator() : null, output);
                 EngineLoop.Shutdown();
@@ -54,6 +64,10 @@ namespace Player
             finally
             {
                 server?.Dispose();
+                if (fresh != null)
+                {
+                    Directory.Delete(fresh, true);
+                }
             }
             return 0;
         }

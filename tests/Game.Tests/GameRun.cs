@@ -44,6 +44,7 @@ namespace Game.Tests
                 }
                 var settings = JObject.Parse(File.ReadAllText(Path.Combine(Root, "stubs/Player/settings.json")));
                 settings["dataFolder"] = "data";
+                settings.Remove("freshData");
                 settings["scene"] = Path.Combine(Root, "stubs/Player/scene.json");
                 settings["server"]["data"] = "server";
                 settings["server"]["script"] = ScriptText == null ? Path.Combine(Root, Script) : "script.json";
