@@ -1,5 +1,5 @@
 /// <summary>
-/// Bridge to the native side of the app.
+/// Bridge to the native side of the app; the store page opens outside the game.
 /// </summary>
 public class UnityNativeCommunicationSharpe
 {
@@ -18,6 +18,6 @@ public class UnityNativeCommunicationSharpe
 
     public void ShowStore(string url)
     {
-        // TODO: lobby
+        UnityEngine.Application.OpenURL(url);
     }
 }
