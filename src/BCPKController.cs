@@ -1,8 +1,5 @@
 using Studio.BC;
 
-/// <summary>
-/// The PK event: its id and data, the lobby button and leaving.
-/// </summary>
 public class BCPKController
 {
     private static BCPKController _api;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using Studio.BC;
 
-/// <summary>
-/// Socket service of PK battles.
-/// </summary>
 public class BCPKService : BCBaseService
 {
     private static BCPKService _api;

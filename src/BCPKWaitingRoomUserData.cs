@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Studio;
 
-/// <summary>
-/// A player in the PK waiting room.
-/// </summary>
 public class BCPKWaitingRoomUserData
 {
     public int UserID;

@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// The tournament mode: joining, entering and leaving, and its views.
-/// </summary>
 public class BCTournamentController
 {
     private static BCTournamentController _api;

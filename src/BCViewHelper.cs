@@ -165,7 +165,7 @@ public class BCViewHelper : MonoBehaviour
         // TODO: battle
     }
 
-    public void ShowBattleDemo(bool isShow, Action<GameObject> onShown = null, string backViewName = null)
+    public void ShowBattleDemo(bool isShow, Action<GameObject> onShown, string backViewName)
     {
         // TODO: battle
     }

@@ -89,7 +89,7 @@ public class BCViewLayer : MonoBehaviour
         }
     }
 
-    public void HideAll(bool isTransition = true)
+    public void HideAll(bool isTransition)
     {
         foreach (var viewName in _views.Keys.ToList())
         {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Studio;
 
-/// <summary>
-/// One row of a challenge leaderboard.
-/// </summary>
 public class ChallengeLeaderboardData
 {
     public int Rank;

@@ -1,3 +1,4 @@
+using Studio;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +15,7 @@ public class DownloadStatusView : MonoBehaviour
     public void SetDownloadStatus(string status)
     {
         StatusText.text = status;
-        Studio.DebugX.Log("Download status: " + status);
+        DebugX.Log("Download status: " + status);
     }
 
     /// <summary>
@@ -24,7 +25,7 @@ public class DownloadStatusView : MonoBehaviour
     {
         ProgressBar.fillAmount = progress;
         PercentText.text = Mathf.RoundToInt(progress * 100) + "%";
-        Studio.DebugX.Log("Download progress: " + PercentText.text);
+        DebugX.Log("Download progress: " + PercentText.text);
     }
 
     /// <summary>
@@ -34,6 +35,6 @@ public class DownloadStatusView : MonoBehaviour
     public void SetErrorStatus(string error, bool isReplace = false)
     {
         ErrorText.text = isReplace || string.IsNullOrEmpty(ErrorText.text) ? error : ErrorText.text + "\n" + error;
-        Studio.DebugX.Log("Download error: " + ErrorText.text);
+        DebugX.Log("Download error: " + ErrorText.text);
     }
 }

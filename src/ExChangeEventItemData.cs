@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// One exchange offer of the exchange event.
-/// </summary>
 public class ExChangeEventItemData
 {
     public ExChangeEventItemData Parse(Dictionary<string, object> data)

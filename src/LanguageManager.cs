@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Studio;
-using Studio.BC;
 
 /// <summary>
 /// The language table: { "en": { key: text }, "vn": { key: text } }, looked up in the current

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Studio;
 
-/// <summary>
-/// One leaderboard row: rank, the player and the ranked value.
-/// </summary>
 public class LeaderboardItemData
 {
     public int Rank;

@@ -43,17 +43,10 @@ public class PlayerInfoBase
         AvatarBorder = data.Get<int>("avatar_border");
         Gold = data.Get<long>("Gold");
         Gem = data.Get<int>("gem");
-        Medal = data.Get<int>("medal");
-        Ticket = data.Get<int>("ticket");
-        Charm = data.Get<int>("charm");
         Level = data.Get<int>("Level");
-        LevelExp = data.Get<int>("Exp");
-        LevelTotalExp = data.Get<int>("level_total_exp");
         VIPLevel = data.Get<int>("vip_level");
         VIPExp = data.Get<int>("vip_exp");
         VipLevelTotalExp = data.Get<int>("vip_level_total_exp");
-        Active_GunGroup = data.Get<int>("active_gun_group");
-        Active_Gun = data.Get<int>("active_gun");
         Active_Wing = data.Get<int>("active_wing");
         Key1 = data.Get<string>("key1");
         Key2 = data.Get<string>("key2");

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Studio;
 
-/// <summary>
-/// The store's gem and gold products.
-/// </summary>
 public class PurchaseFullData
 {
     public List<PurchaseItemData> gems = new List<PurchaseItemData>();

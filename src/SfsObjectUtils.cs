@@ -5,7 +5,7 @@ using Sfs2X.Entities.Data;
 
 /// <summary>
 /// Converts between SFSObject and the game's dictionaries. Objects become
-/// Dictionary&lt;string, object&gt;, arrays (SFSArray or typed arrays) become List&lt;object&gt;, and
+/// Dictionary&lt;string, object&gt;, SFSArrays become List&lt;object&gt;, and
 /// numbers keep their SmartFox type (int, long, double...).
 /// </summary>
 public static class SfsObjectUtils
@@ -51,13 +51,6 @@ public static class SfsObjectUtils
                     list.Add(Unwrap(array.GetWrappedElementAt(i)));
                 }
                 return list;
-        }
-        var values = wrapper.Data as Array;
-        if (values != null)
-        {
-            var list = new List<object>();
-            foreach (var value in values) list.Add(value);
-            return list;
         }
         return wrapper.Data;
     }

@@ -25,7 +25,6 @@ public class UserInfo
         if (data.ContainsKey("bullet_left")) this.Gold = Utils.Get<long>(data, "bullet_left");
         this.Gem = Utils.Get<long>(data, "gem");
         this.Level = Utils.Get<int>(data, "Level");
-        this.Exp = Utils.Get<long>(data, "Exp");
         this.ActiveGun = Utils.Get<int>(data, "active_gun");
         this.UserSkillPercent = Utils.Get<int>(data, "energy");
         return this;

@@ -1,8 +1,8 @@
 // Stand-in for OneSignal (OneSignal Unity SDK 2.x): no pushes; IdsAvailable answers with fixed ids on a later frame.
 public class OneSignal
 {
-    public const string PlayerId = "standin-onesignal-player";
-    public const string PushToken = "standin-onesignal-token";
+    private const string PlayerId = "standin-onesignal-player";
+    private const string PushToken = "standin-onesignal-token";
 
     public delegate void NotificationReceived(OSNotification notification);
 
@@ -12,12 +12,10 @@ public class OneSignal
 
     public enum OSInFocusDisplayOption
     {
-        None,
-        InAppAlert,
         Notification
     }
 
-    public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
+    public static UnityBuilder StartInit(string appID)
     {
         return new UnityBuilder();
     }

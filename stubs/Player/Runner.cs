@@ -3,14 +3,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace Player
 {
@@ -19,9 +16,8 @@ namespace Player
     //   "dataFolder": "data",                              Application.persistentDataPath (PlayerPrefs.json lives there)
     //   "freshData": true,                                 optional: the run works on a temporary copy of the data folder
     //   "scene": "scene.json",                             the start scene (see SceneFile.cs)
-    //   "resources": "resources.json",                     optional: {"assets": {"<Resources path>": ["<Script.Type>", ...]}}
-    //   "server": {"data": "...", "script": "...", "httpPort": 0, "socketPort": 0},   optional: the stand-in server
-    //   "inspector": {"<Full.Script.Type>": {"<field>": value, ...}}                   values of the scene's scripts
+    //   "server": {"data": "...", "script": "..."},        optional: the stand-in server (free ports)
+    //   "inspector": {"<Full.Script.Type>": {"<field>": value, ...}}   values of the scene's scripts
     // }
     // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
     // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | link <url> | dump | quit
@@ -37,18 +33,19 @@ namespace Player
             var settings = JObject.Parse(text);
             EngineLoop.Output = output;
             Server.GameServer server = null;
-            string data = Resolve(folder, settings, "dataFolder") ?? folder, fresh = null;
+            string data = Resolve(folder, settings, "dataFolder"), fresh = null;
             if ((bool?)settings["freshData"] == true)
             {
-                data = fresh = Directory.CreateTempSubdirectory("player-data-").FullName;
-                foreach (var file in Directory.GetFiles(Resolve(folder, settings, "dataFolder") ?? folder))
+                fresh = Directory.CreateTempSubdirectory("player-data-").FullName;
+                foreach (var file in Directory.GetFiles(data))
                 {
                     File.Copy(file, Path.Combine(fresh, Path.GetFileName(file)));
                 }
+                data = fresh;
             }
             if (settings["server"] is JObject s && s["script"] != null)
             {
-                server = new Server.GameServer(Resolve(folder, s, "data"), Resolve(folder, s, "script"), (int?)s["httpPort"] ?? 0, (int?)s["socketPort"] ?? 0);
+                server = new Server.GameServer(Resolve(folder, s, "data"), Resolve(folder, s, "script"));
                 server.Log = output.WriteLine;
                 server.Start();
                 settings = JObject.Parse(text.Replace("${HTTP_PORT}", server.HttpPort.ToString()).Replace("${SOCKET_PORT}", server.SocketPort.ToString()));
@@ -56,7 +53,7 @@ namespace Player
             try
             {
                 AssemblyLoadContext.GetLoadContext(typeof(Runner).Assembly).LoadFromAssemblyName(new AssemblyName("Game"));
-                EngineLoop.Start(data, ReadOptional(Resolve(folder, settings, "resources")));
+                EngineLoop.Start(data);
                 SceneFile.Load(Resolve(folder, settings, "scene"), settings["inspector"] as JObject ?? new JObject());
                 Loop(args.Length > 1 ? File.ReadLines(args[1]).GetEnumerator() : null, output);
                 EngineLoop.Shutdown();
@@ -73,8 +70,6 @@ namespace Player
         }
 
         static string Resolve(string folder, JObject settings, string key) => settings[key] == null ? null : Path.GetFullPath(Path.Combine(folder, (string)settings[key]));
-
-        static string ReadOptional(string path) => path == null ? null : File.ReadAllText(path);
 
         static void Loop(System.Collections.Generic.IEnumerator<string> script, TextWriter output)
         {

@@ -1,4 +1,4 @@
-// Stand-in for ScriptOrderAttribute (a script execution-order marker): a plain attribute holding the order.
+// Stand-in for ScriptOrderAttribute (a script execution-order marker): a plain attribute.
 using System;
 
 [AttributeUsage(AttributeTargets.Class)]
@@ -6,8 +6,5 @@ public class ScriptOrderAttribute : Attribute
 {
     public ScriptOrderAttribute(int order)
     {
-        Order = order;
     }
-
-    public int Order { get; }
 }

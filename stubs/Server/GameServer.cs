@@ -9,8 +9,8 @@
 // {
 //   "web": { "<command>": {reply} },             a command not listed answers {"ec": 1}
 //   "socket": {
-//     "login": {} | {"error": "<message>"},      LOGIN (optional "reconnection_seconds") or LOGIN_ERROR; default LOGIN
-//     "join": {} | {"error": "<message>"},       ROOM_JOIN (optional room "id", default 1) or ROOM_JOIN_ERROR
+//     "login": {} | {"error": true},             LOGIN (optional "reconnection_seconds") or LOGIN_ERROR; default LOGIN
+//     "join": {} | {"error": true},              ROOM_JOIN (optional room "id", default 1) or ROOM_JOIN_ERROR
 //     "replies": { "<cmd>": {params} },          the EXTENSION_RESPONSE of that cmd; null or not listed: no reply
 //     "after_login": [action...], "after_join": [action...], "after": { "<cmd>": [action...] }
 //   }
@@ -22,7 +22,9 @@
 //   "close": "<reason>"                 drops the connection; the client reports CONNECTION_LOST with this reason
 //   "event": "retry" | "resume"         CONNECTION_RETRY / CONNECTION_RESUME }
 // On the socket whole numbers go as INT (LONG beyond its range), other numbers as DOUBLE, objects as SFSObject and
-// lists as SFSArray. Pings are answered and not recorded; every other request is (Requests).
+// lists as SFSArray. Pings are answered; every other request goes to Log as "[server] <channel> <command> <params>",
+// the params as plain JSON: channel http (a file: its path and query), web (a command and its fields) or socket (an
+// extension command and its params, or $login, $join, $logout, $pubmsg, $privmsg, $uvars and the request's fields).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +44,6 @@ namespace Server
 
         private readonly string dataFolder;
         private readonly string scriptPath;
-        private readonly List<ReceivedRequest> requests = new List<ReceivedRequest>();
         private readonly List<Connection> connections = new List<Connection>();
         private HttpListener http;
         private TcpListener socket;
@@ -60,19 +61,8 @@ namespace Server
 
         public int SocketPort { get; private set; }
 
-        /// <summary>Called with each request as it is recorded.</summary>
+        /// <summary>Called with each request received.</summary>
         public Action<string> Log { get; set; }
-
-        public IReadOnlyList<ReceivedRequest> Requests
-        {
-            get
-            {
-                lock (requests)
-                {
-                    return requests.ToArray();
-                }
-            }
-        }
 
         public void Start()
         {
@@ -89,7 +79,7 @@ namespace Server
             http = new HttpListener();
             http.Prefixes.Add("http://127.0.0.1:" + HttpPort + "/");
             http.Start();
-            script = new Script(scriptPath == null ? "{}" : Fill(File.ReadAllText(scriptPath)));
+            script = new Script(Fill(File.ReadAllText(scriptPath)));
             Task.Run(ServeHttp);
             Task.Run(AcceptSockets);
         }
@@ -116,12 +106,7 @@ namespace Server
 
         private void Record(string channel, string command, Dictionary<string, object> parameters)
         {
-            var request = new ReceivedRequest(channel, command, parameters);
-            lock (requests)
-            {
-                requests.Add(request);
-            }
-            Log?.Invoke("[server] " + request);
+            Log?.Invoke("[server] " + channel + " " + command + " " + JsonConvert.SerializeObject(parameters));
         }
 
         private async Task ServeHttp()
@@ -259,7 +244,7 @@ namespace Server
                     while ((line = reader.ReadLine()) != null)
                     {
                         var message = (JObject)Json.Parse(line);
-                        Handle((string)message["t"], (JObject)message["p"] ?? new JObject());
+                        Handle((string)message["t"], (JObject)message["p"]);
                     }
                 }
                 catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is JsonException)
@@ -300,7 +285,7 @@ namespace Server
                         var login = script.Next("socket", "login") as JObject ?? new JObject();
                         if (login["error"] != null)
                         {
-                            Send("login_error", new JObject { ["errorMessage"] = login["error"] });
+                            Send("login_error", new JObject());
                             break;
                         }
                         Send("login", new JObject { ["reconnectionSeconds"] = login["reconnection_seconds"] ?? 0 });
@@ -329,7 +314,7 @@ namespace Server
                 var join = server.script.Next("socket", "join") as JObject ?? new JObject();
                 if (join["error"] != null)
                 {
-                    Send("join_error", new JObject { ["errorMessage"] = join["error"] });
+                    Send("join_error", new JObject());
                     return;
                 }
                 Send("join", new JObject { ["id"] = join["id"] ?? 1, ["name"] = room });

@@ -18,11 +18,6 @@ namespace Server
             return JToken.ReadFrom(reader);
         }
 
-        public static string Plain(object value)
-        {
-            return JsonConvert.SerializeObject(value);
-        }
-
         public static object ToPlain(JToken token)
         {
             switch (token)

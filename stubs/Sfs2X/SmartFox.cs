@@ -136,14 +136,14 @@ namespace Sfs2X
                     connected = true;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 lock (sync)
                 {
                     if (client != tcp) return;
                     client = null;
                 }
-                Dispatch(SFSEvent.CONNECTION, "success", false, "errorMessage", e.Message);
+                Dispatch(SFSEvent.CONNECTION, "success", false);
                 return;
             }
             Dispatch(SFSEvent.CONNECTION, "success", true);
@@ -154,7 +154,7 @@ namespace Sfs2X
                 while ((line = reader.ReadLine()) != null)
                 {
                     var msg = Wire.Parse(line);
-                    Receive((string)msg["t"], Wire.ReadObject((JObject)msg["p"] ?? new JObject()));
+                    Receive((string)msg["t"], Wire.ReadObject((JObject)msg["p"]));
                 }
             }
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is JsonException)
@@ -169,10 +169,10 @@ namespace Sfs2X
             {
                 case "login":
                     reconnectionSeconds = p.GetInt("reconnectionSeconds");
-                    Dispatch(SFSEvent.LOGIN, "data", p.GetSFSObject("data") ?? new SFSObject());
+                    Dispatch(SFSEvent.LOGIN);
                     break;
                 case "login_error":
-                    Dispatch(SFSEvent.LOGIN_ERROR, "errorMessage", p.GetUtfString("errorMessage"));
+                    Dispatch(SFSEvent.LOGIN_ERROR);
                     break;
                 case "join":
                     var room = new SFSRoom(p.GetInt("id"), p.GetUtfString("name"));
@@ -180,10 +180,10 @@ namespace Sfs2X
                     Dispatch(SFSEvent.ROOM_JOIN, "room", room);
                     break;
                 case "join_error":
-                    Dispatch(SFSEvent.ROOM_JOIN_ERROR, "errorMessage", p.GetUtfString("errorMessage"));
+                    Dispatch(SFSEvent.ROOM_JOIN_ERROR);
                     break;
                 case "ext":
-                    Dispatch(SFSEvent.EXTENSION_RESPONSE, "cmd", p.GetUtfString("cmd"), "params", p.GetSFSObject("params") ?? new SFSObject());
+                    Dispatch(SFSEvent.EXTENSION_RESPONSE, "cmd", p.GetUtfString("cmd"), "params", p.GetSFSObject("params"));
                     break;
                 case "logout":
                     LastJoinedRoom = null;

@@ -7,9 +7,6 @@ namespace UnityEngine
     {
         public static Camera main => EngineLoop.behaviours.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 360f;
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             var p = transform.position;
@@ -20,12 +17,6 @@ namespace UnityEngine
         {
             var p = transform.position;
             return new Vector3(position.x - p.x + Screen.width / 2f, position.y - p.y + Screen.height / 2f, position.z - p.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         }
 
         public Ray ScreenPointToRay(Vector3 pos)

@@ -3,55 +3,26 @@ using System;
 
 namespace UnityEngine
 {
-    public interface ILogger
-    {
-        bool logEnabled { get; set; }
-    }
-
-    public class Logger : ILogger
+    public class Logger
     {
         public bool logEnabled { get; set; } = true;
     }
 
     public static class Debug
     {
-        public static ILogger unityLogger { get; } = new Logger();
+        public static Logger unityLogger { get; } = new Logger();
 
-        static void Write(LogType type, object message, string stackTrace = "")
+        static void Write(string prefix, object message)
         {
-            if (!unityLogger.logEnabled)
+            if (unityLogger.logEnabled)
             {
-                return;
-            }
-            var text = message?.ToString() ?? "Null";
-            EngineLoop.Output.WriteLine(type == LogType.Log ? text : type + ": " + text);
-            Application.RaiseLog(text, stackTrace, type);
-        }
-
-        public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogException(Exception exception) => Write(LogType.Exception, exception, exception.StackTrace);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, "Assertion failed");
+                EngineLoop.Output.WriteLine(prefix + (message?.ToString() ?? "Null"));
             }
         }
 
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, message);
-            }
-        }
+        public static void Log(object message) => Write("", message);
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogException(Exception exception) => Write("Exception: ", exception);
     }
 }

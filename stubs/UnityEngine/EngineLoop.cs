@@ -4,24 +4,14 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal class Invocation
-        {
-            internal MonoBehaviour owner;
-            internal string methodName;
-            internal float due;
-            internal float repeatRate;
-        }
-
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object obj, float due)> toDestroy = new List<(Object, float)>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         static float fixedAccumulator;
@@ -39,12 +29,8 @@ namespace UnityEngine
         // Set once the game has called Application.Quit and no OnApplicationQuit cancelled it.
         public static bool HasQuit { get; private set; }
 
-        // dataFolder is Application.persistentDataPath; resourceList, in the asset bundle format, names the scripts on Resources prefabs.
-        public static void Start(string dataFolder, string resourceList)
-        {
-            Application.persistentDataPath = Path.GetFullPath(dataFolder);
-            Resources.list = resourceList == null ? null : AssetBundle.Parse(resourceList, "resources");
-        }
+        // dataFolder is Application.persistentDataPath.
+        public static void Start(string dataFolder) => Application.persistentDataPath = Path.GetFullPath(dataFolder);
 
         // Runs one frame of deltaTime seconds.
         public static void Tick(float deltaTime)
@@ -54,18 +40,13 @@ namespace UnityEngine
             {
                 Guard(action);
             }
-            SceneManager.ApplyPending();
             Input.NextFrame();
             foreach (var b in behaviours.ToArray())
             {
                 if (!b.started && b.isActiveAndEnabled)
                 {
                     b.started = true;
-                    var start = Messages.Find(b.GetType(), "Start", null);
-                    if (start != null && Messages.Call(b, start, null) is System.Collections.IEnumerator routine && b is MonoBehaviour mb && mb.isActiveAndEnabled)
-                    {
-                        mb.StartCoroutine(routine);
-                    }
+                    Messages.Send(b, "Start", null);
                 }
             }
             fixedAccumulator += Time.deltaTime;
@@ -77,24 +58,8 @@ namespace UnityEngine
             }
             fixedAccumulator = Math.Min(fixedAccumulator, Time.fixedDeltaTime);
             CallAll("Update");
-            foreach (var i in invokes.Where(i => i.due <= Time.time).ToArray())
-            {
-                if (i.repeatRate > 0f)
-                {
-                    i.due += i.repeatRate;
-                }
-                else
-                {
-                    invokes.Remove(i);
-                }
-                if (i.owner)
-                {
-                    Messages.Send(i.owner, i.methodName, null);
-                }
-            }
-            StepCoroutines(false);
+            StepCoroutines();
             CallAll("LateUpdate");
-            StepCoroutines(true);
             foreach (var entry in toDestroy.Where(e => e.due <= Time.time).ToArray())
             {
                 toDestroy.Remove(entry);
@@ -126,7 +91,7 @@ namespace UnityEngine
             }
         }
 
-        // A tap at screen point (x, y): the mouse button goes down on the next frame and up on the one after.
+        // A tap at screen point (x, y): the mouse button is down on the next frame.
         public static void Tap(float x, float y) => Input.QueueTap(x, y);
 
         // A blank placeholder object, as the objects of a scene file or an asset are.
@@ -189,49 +154,16 @@ namespace UnityEngine
             }
         }
 
-        static void StepCoroutines(bool endOfFrame)
+        static void StepCoroutines()
         {
             foreach (var c in coroutines.ToArray())
             {
-                if (!c.done && c.WaitsForEndOfFrame == endOfFrame && c.Ready)
+                if (!c.done && c.Ready)
                 {
                     c.Step();
                 }
             }
             coroutines.RemoveAll(c => c.done);
-        }
-
-        internal static void AddRoot(GameObject go)
-        {
-            roots.Add(go);
-            go.sceneHandle = SceneManager.GetActiveScene().handle;
-        }
-
-        internal static IEnumerable<GameObject> SceneObjects(bool rootsOnly = false)
-        {
-            foreach (var root in roots.ToArray())
-            {
-                yield return root;
-                if (!rootsOnly)
-                {
-                    foreach (var go in Descendants(root))
-                    {
-                        yield return go;
-                    }
-                }
-            }
-        }
-
-        static IEnumerable<GameObject> Descendants(GameObject go)
-        {
-            foreach (var child in go.transform.children.ToArray())
-            {
-                yield return child.gameObject;
-                foreach (var d in Descendants(child.gameObject))
-                {
-                    yield return d;
-                }
-            }
         }
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
@@ -315,11 +247,6 @@ namespace UnityEngine
                 }
                 go.transform.Detach();
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed.");
-                return;
-            }
             else if (obj is Component c)
             {
                 Remove(c);
@@ -334,11 +261,6 @@ namespace UnityEngine
             {
                 Disable(b);
                 StopCoroutines(b);
-                invokes.RemoveAll(i => i.owner == b);
-                if (b.awoken && b is MonoBehaviour)
-                {
-                    Messages.Send(b, "OnDestroy", null);
-                }
                 behaviours.Remove(b);
             }
             if (c is Collider col)

@@ -1,24 +1,16 @@
-// Stand-in for UnityEngine.GameObject: active state, components, tags, layers and messages.
+// Stand-in for UnityEngine.GameObject: active state, components, tags and layers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal readonly bool isAsset;
-        internal bool isPlaceholder;
+        internal readonly bool isPlaceholder;
         internal int fieldDepth;
-        internal int sceneHandle;
         bool active = true;
 
         public GameObject() : this("New Game Object")
@@ -45,7 +37,7 @@ namespace UnityEngine
             Attach(placeholder ? new RectTransform() : new Transform());
             if (!asset)
             {
-                EngineLoop.AddRoot(this);
+                EngineLoop.roots.Add(this);
             }
         }
 
@@ -55,7 +47,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => active;
         public bool activeInHierarchy => !isAsset && !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene(transform.root.gameObject.sceneHandle);
 
         public bool CompareTag(string tag) => this.tag == tag;
 
@@ -137,132 +128,45 @@ namespace UnityEngine
             return found;
         }
 
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 
-        public void GetComponents<T>(List<T> results)
+        public T GetComponentInChildren<T>()
         {
-            results.Clear();
-            results.AddRange(components.OfType<T>());
-        }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            var found = GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            var found = GetComponentsInChildren<T>(false).FirstOrDefault();
             return found == null && isPlaceholder ? GetComponent<T>() : found;
         }
 
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).OfType<T>().ToArray();
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var found = new List<Component>();
-            Collect(this, type, includeInactive, found);
+            var found = new List<T>();
+            Collect(this, includeInactive, found);
             return found.ToArray();
         }
 
-        static void Collect(GameObject go, Type type, bool includeInactive, List<Component> found)
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
             if (!includeInactive && !go.activeInHierarchy)
             {
                 return;
             }
-            found.AddRange(go.components.Where(type.IsInstanceOfType));
+            found.AddRange(go.components.OfType<T>());
             foreach (Transform child in go.transform)
             {
-                Collect(child.gameObject, type, includeInactive, found);
+                Collect(child.gameObject, includeInactive, found);
             }
         }
 
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var found = t.gameObject.components.FirstOrDefault(type.IsInstanceOfType);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        public T[] GetComponentsInParent<T>()
         {
             var found = new List<T>();
             for (var t = transform; t != null; t = t.parent)
             {
-                if (includeInactive || t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy)
                 {
                     found.AddRange(t.gameObject.components.OfType<T>());
                 }
             }
             return found.ToArray();
-        }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var c in components.OfType<MonoBehaviour>().ToArray())
-            {
-                received |= Messages.Send(c, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transform)
-            {
-                if (child.gameObject.activeInHierarchy)
-                {
-                    child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-                }
-            }
-        }
-
-        public static GameObject Find(string name)
-        {
-            var segments = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (var go in EngineLoop.SceneObjects(name.StartsWith("/")))
-            {
-                if (go.activeInHierarchy && go.name == segments[0])
-                {
-                    var found = segments.Length == 1 ? go.transform : go.transform.FindPath(segments[1], false);
-                    if (found != null && found.gameObject.activeInHierarchy)
-                    {
-                        return found.gameObject;
-                    }
-                }
-            }
-            return null;
         }
     }
 }

@@ -36,19 +36,18 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException, target);
+                Debug.LogException(e.InnerException);
                 return null;
             }
         }
 
-        internal static bool Send(Component target, string name, object arg)
+        internal static void Send(Component target, string name, object arg)
         {
             var method = Find(target.GetType(), name, arg);
             if (method != null)
             {
                 Call(target, method, arg);
             }
-            return method != null;
         }
     }
 }

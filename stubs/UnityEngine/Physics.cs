@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics: box colliders with bounds on layers, ray casts against them, trigger enter/exit by overlap.
+// Stand-in for UnityEngine.Physics: box colliders with bounds on layers, ray casts against them, trigger enter by overlap.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,17 +7,13 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        internal bool Active => enabled && !destroyed && gameObject.activeInHierarchy;
+        internal bool Active => !destroyed && gameObject.activeInHierarchy;
     }
 
     public class BoxCollider : Collider
@@ -39,43 +35,30 @@ namespace UnityEngine
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Fish", "FishLobby" };
 
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
-
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(names, layerName);
         public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
-
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (mask, l) => mask | 1 << l);
     }
 
     public class Physics
     {
-        public const int DefaultRaycastLayers = -5;
         internal static readonly List<Collider> colliders = new List<Collider>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-
+        // The nearest active collider on a layer of the mask that the ray meets within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = RaycastAll(ray, maxDistance, layerMask).OrderBy(h => h.distance).FirstOrDefault();
-            return hitInfo.collider != null;
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = new List<RaycastHit>();
+            Collider nearest = null;
+            float nearestDistance = float.PositiveInfinity;
             foreach (var c in colliders.Where(c => c.Active && (layerMask & 1 << c.gameObject.layer) != 0))
             {
-                if (Hit(c.bounds, ray, out float distance) && distance <= maxDistance)
+                if (Hit(c.bounds, ray, out float distance) && distance <= maxDistance && distance < nearestDistance)
                 {
-                    hits.Add(new RaycastHit { collider = c, distance = distance, point = ray.GetPoint(distance) });
+                    nearest = c;
+                    nearestDistance = distance;
                 }
             }
-            return hits.ToArray();
+            hitInfo = new RaycastHit { collider = nearest };
+            return nearest != null;
         }
 
         static bool Hit(Bounds b, Ray ray, out float distance)
@@ -103,7 +86,7 @@ namespace UnityEngine
 
         static float At(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
-        // OnTriggerEnter/OnTriggerExit to both objects when a pair with a trigger starts or stops overlapping.
+        // OnTriggerEnter to both objects when a pair with a trigger starts overlapping.
         internal static void UpdateTriggers()
         {
             var now = new HashSet<(Collider, Collider)>();
@@ -118,23 +101,19 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (var pair in now.Where(p => !touching.Contains(p)).ToArray())
+            foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToArray())
             {
-                Notify(pair, "OnTriggerEnter");
-            }
-            foreach (var pair in touching.Where(p => !now.Contains(p)).ToArray())
-            {
-                Notify(pair, "OnTriggerExit");
+                Enter(a, b);
+                Enter(b, a);
             }
             touching = now;
         }
 
-        static void Notify((Collider a, Collider b) pair, string message)
+        static void Enter(Collider target, Collider other)
         {
-            if (pair.a && pair.b)
+            foreach (var script in target.GetComponents<MonoBehaviour>())
             {
-                pair.a.gameObject.SendMessage(message, pair.b, SendMessageOptions.DontRequireReceiver);
-                pair.b.gameObject.SendMessage(message, pair.a, SendMessageOptions.DontRequireReceiver);
+                Messages.Send(script, "OnTriggerEnter", other);
             }
         }
     }

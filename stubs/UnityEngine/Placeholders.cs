@@ -119,7 +119,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            var asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+            var asset = (Object)Activator.CreateInstance(type, true);
             asset.name = name;
             return asset;
         }

@@ -26,20 +26,12 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v.Type == JTokenType.Integer ? (int)v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && (v.Type == JTokenType.Float || v.Type == JTokenType.Integer) ? (float)v : defaultValue;
+        public static int GetInt(string key) => Values.TryGetValue(key, out var v) && v.Type == JTokenType.Integer ? (int)v : 0;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v.Type == JTokenType.String ? (string)v : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => changed |= Values.Remove(key);
-
-        public static void DeleteAll()
-        {
-            changed |= Values.Count > 0;
-            Values.Clear();
-        }
 
         static void Set(string key, JToken value)
         {

@@ -3,12 +3,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
-
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
@@ -54,59 +48,13 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - sizeDelta * pivot;
-            set
-            {
-                var offset = value - offsetMin;
-                sizeDelta -= offset;
-                anchoredPosition += offset * pivot;
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + sizeDelta * (Vector2.one - pivot);
-            set
-            {
-                var offset = value - offsetMax;
-                sizeDelta += offset;
-                anchoredPosition += offset * (Vector2.one - pivot);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var parentSize = ParentRect.size;
-            var s = sizeDelta;
-            if (axis == Axis.Horizontal)
-            {
-                s.x = size - parentSize.x * (anchorMax.x - anchorMin.x);
-            }
-            else
-            {
-                s.y = size - parentSize.y * (anchorMax.y - anchorMin.y);
-            }
-            sizeDelta = s;
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin);
-        }
-
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-            }
+            var r = rect;
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
 
         internal override void CopyTo(Transform t)

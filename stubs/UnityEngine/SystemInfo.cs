@@ -4,7 +4,5 @@ namespace UnityEngine
     public sealed class SystemInfo
     {
         public static string deviceUniqueIdentifier => "standin-device-0001";
-        public static string deviceModel => "StandIn Device";
-        public static string operatingSystem => "Android OS 10 / API-29";
     }
 }

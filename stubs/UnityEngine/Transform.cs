@@ -5,12 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -20,13 +14,7 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
-
-        public Transform root => parentTransform == null ? this : parentTransform.root;
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
 
         public Vector3 position
@@ -43,21 +31,13 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 localEulerAngles
         {
             get => localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -80,7 +60,7 @@ namespace UnityEngine
             }
             else if (!go.isAsset)
             {
-                EngineLoop.AddRoot(go);
+                EngineLoop.roots.Add(go);
             }
             if (worldPositionStays)
             {
@@ -115,27 +95,24 @@ namespace UnityEngine
             return parentTransform == null ? local : parentTransform.TransformPoint(local);
         }
 
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var local = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
             return Divide(Quaternion.Inverse(localRotation) * (local - localPosition), localScale);
         }
 
-
         public Transform GetChild(int index) => children[index];
 
-        public Transform Find(string n) => FindPath(n, go.isPlaceholder);
-
-        internal Transform FindPath(string path, bool create)
+        // On a placeholder the missing children are made.
+        public Transform Find(string n)
         {
             var t = this;
-            foreach (var segment in path.Split('/').Where(s => s.Length > 0))
+            foreach (var segment in n.Split('/').Where(s => s.Length > 0))
             {
                 var next = t.children.FirstOrDefault(c => c.name == segment);
                 if (next == null)
                 {
-                    if (!create)
+                    if (!go.isPlaceholder)
                     {
                         return null;
                     }
@@ -175,42 +152,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (var child in children.ToArray())
-            {
-                child.SetParent(null);
-            }
-        }
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : rotation * translation;
-        }
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRotation * Quaternion.Euler(eulers);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(eulers) * rotation;
-            }
-        }
-
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 

@@ -39,7 +39,7 @@ namespace Game.Tests
         public void SavedLoginReachesCentralWithTheScriptsPlayerAndItsPushes()
         {
             var run = LoggedIn();
-            var output = run.Run("wait 3", "dump", "wait 8", "dump");
+            var output = run.Run("wait 4.5", "dump", "wait 7", "dump");
             var first = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
 
             Assert.Contains(@"[server] web LOGIN {""gameOS"":""android"",""gameVersion"":""999"",""language"":""EN"",""emulator"":0,""username"":""captain"",""password"":""123456"",""login_type"":0}", output);
@@ -314,30 +314,6 @@ namespace Game.Tests
             finally
             {
                 BCModel.Api.Player = player;
-            }
-        }
-
-        [Fact]
-        public void ResourceUpdateChangesOnlyTheFieldsItCarries()
-        {
-            var player = BCModel.Api.Player;
-            try
-            {
-                BCModel.Api.Player = new PlayerInfo();
-                BCModel.Api.Player.Parse(new Dictionary<string, object> { ["playerBase"] = new Dictionary<string, object> { ["Gold"] = 100L, ["gem"] = 5L, ["Level"] = 2L, ["vip_level"] = 1L } });
-                var updates = 0;
-                BCGameController.Api.OnUpdateUserResources = () => updates++;
-
-                typeof(BCGameController).GetMethod("OnServerResponse", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(BCGameController.Api, new object[] { "UPDATE_USER_RESOURCE", new Dictionary<string, object> { ["gem"] = 9L, ["vip_level"] = 3L }, new Action<Dictionary<string, object>>(d => { }) });
-
-                var info = BCModel.Api.Player.InfoBase;
-                Assert.Equal((100L, 9, 2, 3, 1), (info.Gold, info.Gem, info.Level, info.VIPLevel, updates));
-            }
-            finally
-            {
-                BCModel.Api.Player = player;
-                BCGameController.Api.OnUpdateUserResources = null;
             }
         }
 

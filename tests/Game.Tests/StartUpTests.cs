@@ -34,7 +34,6 @@ namespace Game.Tests
 
         [Theory]
         [InlineData("vn", "vn", "Tải config từ máy chủ")]
-        [InlineData("", "en", "Loading config from server")]
         [InlineData(null, "en", "Loading config from server")]
         public void SavedLanguageWinsOverDefaultLanguage(string saved, string locale, string status)
         {

@@ -87,9 +87,9 @@ namespace Studio.BC
         public int RandomTutorialDurationTime;
         public int RandomTutorialMaxTime;
         public int MaxBuyQuantity = 99;
-        public int MaxChatMessage = 50;
-        public int MaxChatMessageLength = 100;
-        public int Max_item_mail_receive_all = 50;
+        public int MaxChatMessage;
+        public int MaxChatMessageLength;
+        public int Max_item_mail_receive_all;
         public int AdCountDown = 60;
         public int TotalAdViewToday = 5;
         public long GoldAddViewAd;
@@ -99,8 +99,8 @@ namespace Studio.BC
         public int LinkFacebookSuiteID;
         public int AFKKickThreshHold = 300;
         public bool IsUseMultipleShotInBattle = true;
-        public bool IsUseMultipleShotInChallenge = true;
-        public bool IsUseMultipleShotInTournament = true;
+        public bool IsUseMultipleShotInChallenge;
+        public bool IsUseMultipleShotInTournament;
         public bool IsUseMultipleShotInPK = true;
         public float MaxMultipleShotAngle = 30f;
         public int MaxBulletOnScreen = 30;

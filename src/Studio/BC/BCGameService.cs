@@ -12,43 +12,6 @@ namespace Studio.BC
     /// </summary>
     public class BCGameService : BCBaseService
     {
-        #region Commands
-
-        private const string WebLogin = "LOGIN";
-        private const string WebLoginWebGame = "LOGIN_WEB_GAME";
-        private const string WebRegisterPushNotification = "REGISTER_PUSH_NOTIFICATION";
-        private const string CmdCreatePlayer = "CREATE_PLAYER";
-        private const string CmdGetTimeServer = "GET_TIME_SERVER";
-        private const string CmdPing = "PING";
-        private const string CmdChangeLanguage = "CHANGE_LANGUAGE";
-        private const string CmdBroadcastReady = "BROADCAST_READY";
-        private const string CmdExtendServerJoined = "EXTEND_SERVER_JOINED";
-        private const string CmdExtendServerLeft = "EXTEND_SERVER_LEFT";
-        private const string CmdMailGetAll = "MAIL_GET_ALL";
-        private const string CmdGetLeaderboard = "GET_LEADERBOARD";
-        private const string CmdGetVipInfo = "GET_VIP_INFO";
-        private const string CmdGetOtherUserInfo = "GET_OTHER_USER_INFO";
-        private const string CmdBuyShopItem = "BUY_SHOP_ITEM";
-        private const string CmdInventoryUseItem = "INVENTORY_USE_ITEM";
-        private const string CmdGiftCode = "GIFT_CODE";
-        private const string CmdAchievementTitle = "ACHIEVEMENT_TITLE";
-        private const string CmdGetListEvent = "GET_LIST_EVENT";
-        private const string CmdGetEventDetail = "GET_EVENT_DETAIL";
-        private const string CmdReceiveEventReward = "RECEIVE_EVENT_REWARD";
-        private const string CmdGetEventDailyWheel = "GET_EVENT_DAILY_WHEEL";
-        private const string CmdEventDailyWheelSpin = "EVENT_DAILY_WHEEL_SPIN";
-        private const string CmdCardPuzzleShow = "CARD_PUZZLE_SHOW";
-        private const string CmdCardPuzzleUse = "CARD_PUZZLE_USE";
-        private const string CmdFriendGetList = "FRIEND_GET_LIST";
-        private const string CmdFriendSendRequest = "FRIEND_SEND_REQUEST";
-        private const string CmdFriendAcceptRequest = "FRIEND_ACCEPT_REQUEST";
-        private const string CmdFriendDenyRequest = "FRIEND_DENY_REQUEST";
-        private const string CmdFriendRemove = "FRIEND_REMOVE";
-        private const string CmdFriendSendGift = "FRIEND_SEND_GIFT";
-        private const string CmdFriendReceiveGift = "FRIEND_RECEIVE_GIFT";
-
-        #endregion
-
         private static BCGameService _api;
         public static BCGameService Api
         {
@@ -105,7 +68,7 @@ namespace Studio.BC
         private void Login()
         {
             var account = BCModel.Api.AccountInfo;
-            SendWebRequest(OnLoginComplete, OnLoginError, WebLogin, "username", account.BaseUserName, "password", account.BasePassword, "login_type", (int)account.UserLoginType);
+            SendWebRequest(OnLoginComplete, OnLoginError, "LOGIN", "username", account.BaseUserName, "password", account.BasePassword, "login_type", (int)account.UserLoginType);
         }
 
         private void OnLoginComplete(Dictionary<string, object> data)
@@ -118,7 +81,7 @@ namespace Studio.BC
             account.CurrentServer = new ServerData();
             account.CurrentServer.Parse((Dictionary<string, object>)data.Get<List<object>>("servers")[0]);
 
-            if (_onWebResponse != null) _onWebResponse(WebLogin, data);
+            if (_onWebResponse != null) _onWebResponse("LOGIN", data);
             if (account.UserLoginType != EnumUserType.Facebook)
             {
                 LoginLobby();
@@ -132,7 +95,7 @@ namespace Studio.BC
         private void OnLoginError(Dictionary<string, object> data)
         {
             BCViewHelper.Api.Main.Show("Login");
-            if (_onWebserviceError != null) _onWebserviceError(WebLogin, data);
+            if (_onWebserviceError != null) _onWebserviceError("LOGIN", data);
         }
 
         private void LoginLobby()
@@ -164,13 +127,13 @@ namespace Studio.BC
 
         public void LoginWebGame()
         {
-            SendWebRequest(null, WebLoginWebGame, "uid", BCModel.Api.Player.InfoBase.PlayerId, "token", BCModel.Api.AccountInfo.LoginToken,
+            SendWebRequest(null, "LOGIN_WEB_GAME", "uid", BCModel.Api.Player.InfoBase.PlayerId, "token", BCModel.Api.AccountInfo.LoginToken,
                 "serverId", BCModel.Api.AccountInfo.CurrentServer.Id);
         }
 
         public void CreatePlayer()
         {
-            SendServerRequest(CmdCreatePlayer);
+            SendServerRequest("CREATE_PLAYER");
         }
 
         /// <summary>
@@ -187,22 +150,22 @@ namespace Studio.BC
 
         public void GetTimeServer(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGetTimeServer);
+            SendServerRequest(onComplete, "GET_TIME_SERVER");
         }
 
         public void PingServer()
         {
-            SendServerRequest(CmdPing);
+            SendServerRequest("PING");
         }
 
         public void SendChangeLanguage()
         {
-            SendServerRequest(CmdChangeLanguage, "language", BCConfig.Api.M_Language);
+            SendServerRequest("CHANGE_LANGUAGE", "language", BCConfig.Api.M_Language);
         }
 
         public void SendBroadcastReady(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdBroadcastReady);
+            SendServerRequest(onComplete, "BROADCAST_READY");
         }
 
         /// <summary>
@@ -210,17 +173,17 @@ namespace Studio.BC
         /// </summary>
         public void RegisterPushNotification(Action<Dictionary<string, object>> onComplete, int accountId, string playerId, string pushToken)
         {
-            SendWebRequest(onComplete, WebRegisterPushNotification, "accountId", accountId, "playerId", playerId, "pushToken", pushToken);
+            SendWebRequest(onComplete, "REGISTER_PUSH_NOTIFICATION", "accountId", accountId, "playerId", playerId, "pushToken", pushToken);
         }
 
         public void ExtendServerJoined(int serverType)
         {
-            SendServerRequest(CmdExtendServerJoined, "type", serverType);
+            SendServerRequest("EXTEND_SERVER_JOINED", "type", serverType);
         }
 
         public void ExtendServerLeft(int serverType)
         {
-            SendServerRequest(CmdExtendServerLeft, "type", serverType);
+            SendServerRequest("EXTEND_SERVER_LEFT", "type", serverType);
         }
 
         #endregion
@@ -229,67 +192,67 @@ namespace Studio.BC
 
         public void MailGetAll(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdMailGetAll);
+            SendServerRequest(onComplete, "MAIL_GET_ALL");
         }
 
         public void GetLeaderboard(int type, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGetLeaderboard, "type", type);
+            SendServerRequest(onComplete, "GET_LEADERBOARD", "type", type);
         }
 
         public void GetVipInfo(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGetVipInfo);
+            SendServerRequest(onComplete, "GET_VIP_INFO");
         }
 
         public void GetOtherUserInfo(Action<Dictionary<string, object>> onComplete, int userId)
         {
-            SendServerRequest(onComplete, CmdGetOtherUserInfo, "UserID", userId);
+            SendServerRequest(onComplete, "GET_OTHER_USER_INFO", "UserID", userId);
         }
 
         public void BuyShopItem(int shopItemId, int quantity, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdBuyShopItem, "shop_id", shopItemId, "quantity", quantity);
+            SendServerRequest(onComplete, "BUY_SHOP_ITEM", "shop_id", shopItemId, "quantity", quantity);
         }
 
         public void InventoryUseItem(int itemId, int quantity, EnumItemType itemType, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdInventoryUseItem, "id", itemId, "quantity", quantity, "itemGroupType", (int)itemType);
+            SendServerRequest(onComplete, "INVENTORY_USE_ITEM", "id", itemId, "quantity", quantity, "itemGroupType", (int)itemType);
         }
 
         public void SendGiftCode(string code, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGiftCode, "code", code);
+            SendServerRequest(onComplete, "GIFT_CODE", "code", code);
         }
 
         public void SendAchievementTitle(int titleId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdAchievementTitle, "id", titleId);
+            SendServerRequest(onComplete, "ACHIEVEMENT_TITLE", "id", titleId);
         }
 
         public void GetListEvent(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGetListEvent);
+            SendServerRequest(onComplete, "GET_LIST_EVENT");
         }
 
         public void GetEventDetail(int eventType, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGetEventDetail, "type", eventType);
+            SendServerRequest(onComplete, "GET_EVENT_DETAIL", "type", eventType);
         }
 
         public void ReceiveEventReward(int eventType, int eventDetailId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdReceiveEventReward, "type", eventType, "event_detail_id", eventDetailId);
+            SendServerRequest(onComplete, "RECEIVE_EVENT_REWARD", "type", eventType, "event_detail_id", eventDetailId);
         }
 
         public void GetEventDailyWheel(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdGetEventDailyWheel);
+            SendServerRequest(onComplete, "GET_EVENT_DAILY_WHEEL");
         }
 
         public void SendEventDailyWheelSpin(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdEventDailyWheelSpin);
+            SendServerRequest(onComplete, "EVENT_DAILY_WHEEL_SPIN");
         }
 
         /// <summary>
@@ -297,47 +260,47 @@ namespace Studio.BC
         /// </summary>
         public void SendCardPuzzleShow(Action<Dictionary<string, object>> onComplete, int shopId)
         {
-            SendServerRequest(onComplete, CmdCardPuzzleShow, "shop_id", shopId);
+            SendServerRequest(onComplete, "CARD_PUZZLE_SHOW", "shop_id", shopId);
         }
 
         public void SendCardPuzzleUse(Action<Dictionary<string, object>> onComplete, int shopId, int itemId)
         {
-            SendServerRequest(onComplete, CmdCardPuzzleUse, "shop_id", shopId, "item_id", itemId);
+            SendServerRequest(onComplete, "CARD_PUZZLE_USE", "shop_id", shopId, "item_id", itemId);
         }
 
         public void FriendGetList(Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendGetList);
+            SendServerRequest(onComplete, "FRIEND_GET_LIST");
         }
 
         public void FriendSendRequest(int playerId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendSendRequest, "UserID", playerId);
+            SendServerRequest(onComplete, "FRIEND_SEND_REQUEST", "UserID", playerId);
         }
 
         public void FriendAcceptRequest(int playerId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendAcceptRequest, "UserID", playerId);
+            SendServerRequest(onComplete, "FRIEND_ACCEPT_REQUEST", "UserID", playerId);
         }
 
         public void FriendDenyRequest(int playerId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendDenyRequest, "UserID", playerId);
+            SendServerRequest(onComplete, "FRIEND_DENY_REQUEST", "UserID", playerId);
         }
 
         public void FriendRemove(int playerId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendRemove, "UserID", playerId);
+            SendServerRequest(onComplete, "FRIEND_REMOVE", "UserID", playerId);
         }
 
         public void FriendSendGift(int playerId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendSendGift, "UserID", playerId);
+            SendServerRequest(onComplete, "FRIEND_SEND_GIFT", "UserID", playerId);
         }
 
         public void FriendReceiveGift(int playerId, Action<Dictionary<string, object>> onComplete)
         {
-            SendServerRequest(onComplete, CmdFriendReceiveGift, "UserID", playerId);
+            SendServerRequest(onComplete, "FRIEND_RECEIVE_GIFT", "UserID", playerId);
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace WELRALIX.DynamicScroller
         /// dataIndex sits at scrollerOffset (0 start, 1 end) of the visible area, then calls
         /// onComplete.
         /// </summary>
-        public void JumpToDataIndex(int dataIndex, float scrollerOffset = 0, Action onComplete = null, float cellOffset = 0)
+        public void JumpToDataIndex(int dataIndex, float scrollerOffset, Action onComplete, float cellOffset)
         {
             int line = dataIndex / Mathf.Max(1, CellPerLine);
             var contentRect = Content as RectTransform;

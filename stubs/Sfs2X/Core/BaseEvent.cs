@@ -13,6 +13,6 @@ namespace Sfs2X.Core
 
         public string Type { get; }
 
-        public IDictionary Params { get; set; }
+        public IDictionary Params { get; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the SmartFoxServer 2X client's serializer: SFSObject to and from one JSON line, each value as [typeCode, value].
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -13,12 +12,10 @@ namespace Sfs2X.Protocol
 {
     internal static class Wire
     {
-        // Value types by SFSDataType code; BYTE_ARRAY is not carried.
+        // Value types by SFSDataType code, up to UTF_STRING.
         private static readonly Type[] Types =
         {
-            null, typeof(bool), typeof(byte), typeof(short), typeof(int), typeof(long), typeof(float), typeof(double),
-            typeof(string), typeof(bool[]), null, typeof(short[]), typeof(int[]), typeof(long[]), typeof(float[]),
-            typeof(double[]), typeof(string[])
+            null, typeof(bool), typeof(byte), typeof(short), typeof(int), typeof(long), typeof(float), typeof(double), typeof(string)
         };
 
         public static JObject Parse(string line)
@@ -70,10 +67,10 @@ namespace Sfs2X.Protocol
 
         private static SFSDataWrapper Read(JArray pair)
         {
-            var type = (int)pair[0];
+            var type = (SFSDataType)(int)pair[0];
             var value = pair[1];
             object data;
-            switch ((SFSDataType)type)
+            switch (type)
             {
                 case SFSDataType.NULL:
                     data = null;
@@ -90,15 +87,13 @@ namespace Sfs2X.Protocol
                     data = arr;
                     break;
                 default:
-                    data = value.ToObject(Types[type]);
+                    data = value.ToObject(Types[(int)type]);
                     break;
             }
             return new SFSDataWrapper(type, data);
         }
 
         public static string Dump(ISFSObject obj) => Dump(Items(obj), "");
-
-        public static string Dump(ISFSArray arr) => Dump(Items(arr), "");
 
         private static IEnumerable<KeyValuePair<string, SFSDataWrapper>> Items(ISFSObject obj) =>
             obj.GetKeys().Select(k => new KeyValuePair<string, SFSDataWrapper>(k, obj.GetData(k)));
@@ -121,8 +116,7 @@ namespace Sfs2X.Protocol
                 }
                 else
                 {
-                    var text = data is IEnumerable list && !(data is string) ? string.Join(", ", list.Cast<object>()) : data ?? "null";
-                    sb.Append(' ').Append(text).Append('\n');
+                    sb.Append(' ').Append(data ?? "null").Append('\n');
                 }
             }
             return sb.ToString();

@@ -6,7 +6,7 @@ namespace Sfs2X.Requests
     public abstract class BaseRequest : IRequest
     {
         internal readonly string Kind;
-        internal readonly ISFSObject Fields = new SFSObject();
+        internal readonly SFSObject Fields = new SFSObject();
 
         protected BaseRequest(string kind)
         {

@@ -10,10 +10,7 @@ namespace Sfs2X.Requests
             Fields.PutUtfString("user", userName);
             Fields.PutUtfString("pass", password);
             Fields.PutUtfString("zone", zoneName);
-            if (parameters != null)
-            {
-                Fields.PutSFSObject("params", parameters);
-            }
+            Fields.PutSFSObject("params", parameters);
         }
     }
 }

@@ -5,14 +5,11 @@ namespace Sfs2X.Requests
 {
     public class PrivateMessageRequest : BaseRequest
     {
-        public PrivateMessageRequest(string message, int recipientId, ISFSObject parameters = null) : base("privmsg")
+        public PrivateMessageRequest(string message, int recipientId, ISFSObject parameters) : base("privmsg")
         {
             Fields.PutUtfString("msg", message);
             Fields.PutInt("to", recipientId);
-            if (parameters != null)
-            {
-                Fields.PutSFSObject("params", parameters);
-            }
+            Fields.PutSFSObject("params", parameters);
         }
     }
 }

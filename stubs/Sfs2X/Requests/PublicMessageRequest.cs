@@ -5,13 +5,10 @@ namespace Sfs2X.Requests
 {
     public class PublicMessageRequest : BaseRequest
     {
-        public PublicMessageRequest(string message, ISFSObject parameters = null) : base("pubmsg")
+        public PublicMessageRequest(string message, ISFSObject parameters) : base("pubmsg")
         {
             Fields.PutUtfString("msg", message);
-            if (parameters != null)
-            {
-                Fields.PutSFSObject("params", parameters);
-            }
+            Fields.PutSFSObject("params", parameters);
         }
     }
 }

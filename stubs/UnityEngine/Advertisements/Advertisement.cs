@@ -17,23 +17,15 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isSupported => false;
-        public static bool isInitialized { get; private set; }
-
         public static void Initialize(string gameId, bool testMode)
         {
-            isInitialized = true;
         }
 
         public static bool IsReady() => false;
-        public static bool IsReady(string placementId) => false;
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            if (showOptions != null && showOptions.resultCallback != null)
-            {
-                showOptions.resultCallback(ShowResult.Failed);
-            }
+            showOptions?.resultCallback?.Invoke(ShowResult.Failed);
         }
     }
 }

@@ -22,10 +22,9 @@ namespace UnityEngine.EventSystems
                 }
                 return s_Current;
             }
-            set => s_Current = value;
         }
 
-        protected override void OnEnable()
+        void OnEnable()
         {
             if (s_Current == null)
             {
@@ -33,7 +32,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        protected override void OnDisable()
+        void OnDisable()
         {
             if (s_Current == this)
             {
@@ -65,45 +64,29 @@ namespace UnityEngine.EventSystems
             var hits = FindObjectsOfType<Graphic>()
                 .Where(g => g.isActiveAndEnabled && g.raycastTarget && g.rectTransform != null && Contains(g.rectTransform, world)
                     && BlocksRaycasts(g.transform))
-                .Select(g => (graphic: g, order: SortingOrder(g.transform), path: HierarchyPath(g.transform)))
-                .OrderByDescending(h => h.order)
-                .ThenByDescending(h => h.path, Comparer<List<int>>.Create(ComparePaths))
-                .ToList();
-            for (int i = 0; i < hits.Count; i++)
+                .OrderByDescending(g => SortingOrder(g.transform))
+                .ThenByDescending(g => HierarchyPath(g.transform), Comparer<List<int>>.Create(ComparePaths));
+            foreach (Graphic hit in hits)
             {
-                raycastResults.Add(new RaycastResult
-                {
-                    gameObject = hits[i].graphic.gameObject,
-                    depth = hits[i].path.Count,
-                    sortingOrder = hits[i].order,
-                    index = i,
-                    screenPosition = eventData.position
-                });
+                raycastResults.Add(new RaycastResult { gameObject = hit.gameObject });
             }
         }
 
-        // Taps the UI at a screen point as a pointer press and release would: down, up, then click on the pressed object.
+        // Taps the UI at a screen point as a pointer press and release would: down, then click on the pressed object.
         public void SimulateTap(Vector2 screenPosition)
         {
-            var data = new PointerEventData(this) { position = screenPosition, pressPosition = screenPosition, clickCount = 1 };
+            var data = new PointerEventData(this) { position = screenPosition };
             var results = new List<RaycastResult>();
             RaycastAll(data, results);
             if (results.Count == 0)
             {
                 return;
             }
-            data.pointerCurrentRaycast = results[0];
             GameObject target = results[0].gameObject;
-            data.pointerPress = Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data))
-                ?? HandlerOf<IPointerClickHandler>(target);
-            if (data.pointerPress == null)
+            GameObject pressed = Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data)) ?? HandlerOf<IPointerClickHandler>(target);
+            if (pressed != null && HandlerOf<IPointerClickHandler>(target) == pressed)
             {
-                return;
-            }
-            Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
-            if (HandlerOf<IPointerClickHandler>(target) == data.pointerPress)
-            {
-                Execute<IPointerClickHandler>(data.pointerPress, h => h.OnPointerClick(data));
+                Execute<IPointerClickHandler>(pressed, h => h.OnPointerClick(data));
             }
         }
 
@@ -166,7 +149,7 @@ namespace UnityEngine.EventSystems
 
         static bool IsLive(Component c) => !(c is Behaviour b) || b.isActiveAndEnabled;
 
-        static GameObject HandlerOf<T>(GameObject go) where T : class, IEventSystemHandler
+        static GameObject HandlerOf<T>(GameObject go) where T : class
         {
             for (Transform t = go.transform; t != null; t = t.parent)
             {
@@ -178,7 +161,7 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        static GameObject Execute<T>(GameObject go, Action<T> handle) where T : class, IEventSystemHandler
+        static GameObject Execute<T>(GameObject go, Action<T> handle) where T : class
         {
             GameObject handler = HandlerOf<T>(go);
             if (handler != null)

@@ -6,24 +6,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    [Serializable]
     public abstract class UnityEventBase
     {
-        [NonSerialized] readonly List<Delegate> calls = new List<Delegate>();
-
-        protected void AddCall(Delegate call)
-        {
-            calls.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            calls.RemoveAll(c => c.Equals(call));
-        }
-
-        protected Delegate[] Calls => calls.ToArray();
+        protected readonly List<Delegate> calls = new List<Delegate>();
 
         public void RemoveAllListeners()
         {
@@ -31,47 +17,28 @@ namespace UnityEngine.Events
         }
     }
 
-    [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) => AddCall(call);
-        public void RemoveListener(UnityAction call) => RemoveCall(call);
+        public void AddListener(UnityAction call) => calls.Add(call);
 
         public void Invoke()
         {
-            foreach (UnityAction call in Calls)
+            foreach (UnityAction call in calls.ToArray())
             {
                 call();
             }
         }
     }
 
-    [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
+        public void AddListener(UnityAction<T0> call) => calls.Add(call);
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in Calls)
+            foreach (UnityAction<T0> call in calls.ToArray())
             {
                 call(arg0);
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveCall(call);
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (UnityAction<T0, T1> call in Calls)
-            {
-                call(arg0, arg1);
             }
         }
     }

@@ -3,12 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random rng = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
+        static readonly System.Random rng = new System.Random();
 
         public static float value => (float)rng.NextDouble();
 
@@ -28,16 +23,6 @@ namespace UnityEngine
                 return (int)(maxExclusive + 1 + rng.NextInt64((long)minInclusive - maxExclusive));
             }
             return minInclusive;
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * 2f * Mathf.PI;
-                float r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
         }
     }
 }

@@ -3,24 +3,15 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        private Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
             this.origin = origin;
-            m_Direction = direction.normalized;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin { get; set; }
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
 
-        public Vector3 direction
-        {
-            get => m_Direction;
-            set => m_Direction = value.normalized;
-        }
-
-        public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
-
-        public override string ToString() => "Origin: " + origin + ", Dir: " + m_Direction;
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 }

@@ -3,12 +3,6 @@ namespace UnityEngine.Networking
 {
     public static class UnityWebRequestAssetBundle
     {
-        public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, 0u);
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc) => GetAssetBundle(uri, 0u, crc);
-
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc)
-        {
-            return new UnityWebRequest(uri, "GET", new DownloadHandlerAssetBundle(uri, version, crc), null);
-        }
+        public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerAssetBundle() };
     }
 }

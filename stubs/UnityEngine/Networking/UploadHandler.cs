@@ -1,16 +1,10 @@
 // Stand-in for UnityEngine.Networking's upload handlers: the raw request body and its content type.
-using System;
-
 namespace UnityEngine.Networking
 {
-    public abstract class UploadHandler : IDisposable
+    public abstract class UploadHandler
     {
         public byte[] data { get; protected set; }
         public string contentType { get; set; }
-
-        public virtual void Dispose()
-        {
-        }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler

@@ -4,11 +4,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler
     {
         [field: SerializeField] public bool interactable { get; set; } = true;
 
-        public virtual bool IsInteractable()
+        public bool IsInteractable()
         {
             if (!interactable)
             {
@@ -31,11 +31,8 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
+        // A press lands on the nearest Selectable, as in Unity, so a click reaches its own object.
+        public void OnPointerDown(PointerEventData eventData)
         {
         }
     }
@@ -46,11 +43,11 @@ namespace UnityEngine.UI
         {
         }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
-        public virtual void OnPointerClick(PointerEventData eventData)
+        public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+            if (IsActive() && IsInteractable())
             {
                 onClick.Invoke();
             }

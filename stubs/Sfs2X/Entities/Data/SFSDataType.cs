@@ -12,14 +12,6 @@ namespace Sfs2X.Entities.Data
         FLOAT = 6,
         DOUBLE = 7,
         UTF_STRING = 8,
-        BOOL_ARRAY = 9,
-        BYTE_ARRAY = 10,
-        SHORT_ARRAY = 11,
-        INT_ARRAY = 12,
-        LONG_ARRAY = 13,
-        FLOAT_ARRAY = 14,
-        DOUBLE_ARRAY = 15,
-        UTF_STRING_ARRAY = 16,
         SFS_ARRAY = 17,
         SFS_OBJECT = 18
     }

@@ -3,14 +3,10 @@ namespace Sfs2X.Entities.Data
 {
     public class SFSDataWrapper
     {
-        public SFSDataWrapper(int type, object data)
+        public SFSDataWrapper(SFSDataType type, object data)
         {
-            Type = type;
+            Type = (int)type;
             Data = data;
-        }
-
-        public SFSDataWrapper(SFSDataType type, object data) : this((int)type, data)
-        {
         }
 
         public int Type { get; }
