@@ -1,4 +1,4 @@
-// Stand-in for a player's hands: the input lines that click, tap, type, follow a link and look at the screen.
+// Stand-in for a player's hands: the input lines that click (pointer down and click), tap, type, follow a link and look at the screen.
 using System;
 using System.Globalization;
 using System.IO;
@@ -16,13 +16,13 @@ namespace Player
             switch (command)
             {
                 case "click":
-                    var button = Find<Button>(rest).FirstOrDefault(b => b.IsActive() && b.IsInteractable());
+                    var button = Find<Selectable>(rest).FirstOrDefault(b => (b is Button || b is Toggle) && b.IsActive() && b.IsInteractable());
                     if (button == null)
                     {
                         output.WriteLine("click: no active, interactable button " + rest);
                         return;
                     }
-                    button.onClick.Invoke();
+                    EventSystem.current.SimulateClick(button.gameObject);
                     break;
                 case "tap":
                     var xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
@@ -76,6 +76,12 @@ namespace Player
                             break;
                         case Button b:
                             line += b.IsInteractable() ? " [button]" : " [button, not interactable]";
+                            break;
+                        case Toggle toggle:
+                            line += (toggle.isOn ? " [toggle on" : " [toggle off") + (toggle.IsInteractable() ? "]" : ", not interactable]");
+                            break;
+                        case Dropdown d:
+                            line += " [dropdown \"" + (d.value < d.options.Count ? d.options[d.value].text : "") + "\"]";
                             break;
                         case InputField f:
                             line += " [input \"" + f.text + "\"]";

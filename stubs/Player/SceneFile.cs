@@ -1,4 +1,4 @@
-// Stand-in for a Unity scene file: {"objects": [{"name", "tag", "active", "scripts": ["<Full.Type>"], "children": [...]}]} laid out as blank placeholders.
+// Stand-in for a Unity scene file: {"objects": [{"name", and the prefab data of an object (stubs/UnityEngine/PrefabData.cs)}]} laid out as blank placeholders.
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -8,10 +8,10 @@ namespace Player
 {
     public static class SceneFile
     {
-        // Builds every object inactive, gives the scripts their inspector values, then activates the roots (Awake, OnEnable).
+        // Builds every object inactive, gives the scripts the settings' inspector values, then activates the roots (Awake, OnEnable).
         public static void Load(string path, JObject inspector)
         {
-            var roots = JObject.Parse(File.ReadAllText(path))["objects"].Select(o => (spec: (JObject)o, go: Build((JObject)o, null))).ToArray();
+            var roots = JObject.Parse(File.ReadAllText(path))["objects"].Select(o => (spec: (JObject)o, go: PrefabData.Build((string)o["name"], o, null, false))).ToArray();
             foreach (var entry in inspector.Properties())
             {
                 var script = roots.SelectMany(r => r.go.GetComponentsInChildren<MonoBehaviour>(true)).FirstOrDefault(m => m.GetType().FullName == entry.Name);
@@ -37,30 +37,6 @@ namespace Player
             {
                 go.SetActive((bool?)spec["active"] ?? true);
             }
-        }
-
-        static GameObject Build(JObject spec, Transform parent)
-        {
-            var go = EngineLoop.Placeholder((string)spec["name"], parent);
-            go.tag = (string)spec["tag"] ?? go.tag;
-            go.SetActive(parent != null && ((bool?)spec["active"] ?? true));
-            foreach (JObject child in spec["children"] ?? new JArray())
-            {
-                Build(child, go.transform);
-            }
-            foreach (string script in spec["scripts"] ?? new JArray())
-            {
-                var type = EngineLoop.FindType(script);
-                if (type == null)
-                {
-                    Debug.LogWarning("Scene: unknown script " + script);
-                }
-                else
-                {
-                    go.AddComponent(type);
-                }
-            }
-            return go;
         }
     }
 }

@@ -13,7 +13,10 @@
 //     "join": {} | {"error": true},              ROOM_JOIN (optional room "id", default 1) or ROOM_JOIN_ERROR
 //     "replies": { "<cmd>": {params} },          the EXTENSION_RESPONSE of that cmd; null or not listed: no reply
 //     "after_login": [action...], "after_join": [action...], "after": { "<cmd>": [action...] }
-//   }
+//   },
+//   "zones": { "<zone>": { as "socket" } },      a connection logging into a listed zone ($login "zone") is answered
+//                                                from its part, lists counted apart; any other from "socket"
+//   "after_web": { "<command>": [action...] }    done after that web reply on each connection answered from "socket"
 // }
 // A {reply}, login, join or {params} may be given as a list: each request takes the next item, the last repeats.
 // action: { "delay": seconds after the previous action (optional), and one of
@@ -21,9 +24,11 @@
 //   "join": "<room>"                    the server joins the user to a room (as a server-side join): as "join" above
 //   "close": "<reason>"                 drops the connection; the client reports CONNECTION_LOST with this reason
 //   "event": "retry" | "resume"         CONNECTION_RETRY / CONNECTION_RESUME }
-// On the socket whole numbers go as INT (LONG beyond its range), other numbers as DOUBLE, objects as SFSObject and
-// lists as SFSArray. Pings are answered; every other request goes to Log as "[server] <channel> <command> <params>",
-// the params as plain JSON: channel http (a file: its path and query), web (a command and its fields) or socket (an
+// On the socket whole numbers go as INT (LONG beyond its range), other numbers as DOUBLE, {"$float": n} as FLOAT,
+// other objects as SFSObject and lists as SFSArray. A string "$now", "$now+<ms>" or "$now-<ms>" in a web reply or in
+// anything sent on the socket becomes, when sent, the current Unix time in milliseconds plus or minus ms (a LONG).
+// Pings are answered; every other request goes to Log as "[server] <channel> <command> <params>", the params as plain
+// JSON: channel http (a file: its path and query), web (a command and its fields) or socket, whatever the zone (an
 // extension command and its params, or $login, $join, $logout, $pubmsg, $privmsg, $uvars and the request's fields).
 using System;
 using System.Collections.Generic;
@@ -138,13 +143,13 @@ namespace Server
             }
             var encoded = false;
             var command = request.HttpMethod == "POST" ? ReadCommand(body, out encoded) : null;
+            var name = (string)command?["command"];
             byte[] content;
             if (command != null)
             {
-                var name = (string)command["command"];
                 command.Remove("command");
                 Record("web", name, (Dictionary<string, object>)Json.ToPlain(command));
-                var reply = (script.Next("web", name) as JObject ?? new JObject { ["ec"] = 1 }).ToString(Formatting.None);
+                var reply = Json.Now(script.Next("web", name) as JObject ?? new JObject { ["ec"] = 1 }).ToString(Formatting.None);
                 if (encoded)
                 {
                     reply = EncodingPrefix + Convert.ToBase64String(Encoding.UTF8.GetBytes(reply));
@@ -174,6 +179,18 @@ namespace Server
             response.ContentLength64 = content.Length;
             response.OutputStream.Write(content, 0, content.Length);
             response.Close();
+            if (command != null)
+            {
+                Connection[] open;
+                lock (connections)
+                {
+                    open = connections.Where(c => c.InLobby).ToArray();
+                }
+                foreach (var c in open)
+                {
+                    _ = c.Perform(script.Actions("after_web", name));
+                }
+            }
         }
 
         // The command object of a web-service body, or null; a form-url-encoded body is decoded first.
@@ -226,6 +243,7 @@ namespace Server
             private readonly GameServer server;
             private readonly TcpClient client;
             private readonly StreamWriter writer;
+            private volatile string[] part = { "socket" };
             private bool closed;
 
             public Connection(GameServer server, TcpClient client)
@@ -252,6 +270,9 @@ namespace Server
                 }
                 Close();
             }
+
+            /// <summary>Answered from the script's "socket" part (not a zone's).</summary>
+            public bool InLobby => part.Length == 1;
 
             public void Close()
             {
@@ -282,14 +303,16 @@ namespace Server
                 switch (kind)
                 {
                     case "login":
-                        var login = script.Next("socket", "login") as JObject ?? new JObject();
+                        var zone = fields.TryGetValue("zone", out var z) ? z as string : null;
+                        part = zone != null && script.Next("zones", zone) is JObject ? new[] { "zones", zone } : new[] { "socket" };
+                        var login = script.Next(At("login")) as JObject ?? new JObject();
                         if (login["error"] != null)
                         {
                             Send("login_error", new JObject());
                             break;
                         }
                         Send("login", new JObject { ["reconnectionSeconds"] = login["reconnection_seconds"] ?? 0 });
-                        _ = Perform(script.Actions("socket", "after_login"));
+                        _ = Perform(script.Actions(At("after_login")));
                         break;
                     case "join":
                         Join(fields["room"]?.ToString());
@@ -297,11 +320,11 @@ namespace Server
                     case "ext":
                         var cmd = (string)fields["cmd"];
                         server.Record("socket", cmd, fields["params"] as Dictionary<string, object>);
-                        if (script.Next("socket", "replies", cmd) is JObject reply)
+                        if (script.Next(At("replies", cmd)) is JObject reply)
                         {
                             Send("ext", new JObject { ["cmd"] = cmd, ["params"] = reply });
                         }
-                        _ = Perform(script.Actions("socket", "after", cmd));
+                        _ = Perform(script.Actions(At("after", cmd)));
                         break;
                     case "logout":
                         Send("logout", new JObject());
@@ -311,18 +334,24 @@ namespace Server
 
             private void Join(string room)
             {
-                var join = server.script.Next("socket", "join") as JObject ?? new JObject();
+                var join = server.script.Next(At("join")) as JObject ?? new JObject();
                 if (join["error"] != null)
                 {
                     Send("join_error", new JObject());
                     return;
                 }
                 Send("join", new JObject { ["id"] = join["id"] ?? 1, ["name"] = room });
-                _ = Perform(server.script.Actions("socket", "after_join"));
+                _ = Perform(server.script.Actions(At("after_join")));
+            }
+
+            // A path of the script under this connection's part.
+            private string[] At(params string[] names)
+            {
+                return part.Concat(names).ToArray();
             }
 
             // Runs in order; everything up to the first delay is sent before the next request is read.
-            private async Task Perform(JArray actions)
+            public async Task Perform(JArray actions)
             {
                 foreach (var action in actions.OfType<JObject>())
                 {

@@ -1,5 +1,7 @@
 // Stand-in for the game's servers: JSON helpers, plain values and the Sfs2X stand-in's typed values ([typeCode, value]).
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -10,7 +12,7 @@ namespace Server
     internal static class Json
     {
         // Type codes of the Sfs2X stand-in (SFSDataType).
-        private const int Null = 0, Bool = 1, Int = 4, Long = 5, Double = 7, UtfString = 8, SfsArray = 17, SfsObject = 18;
+        private const int Null = 0, Bool = 1, Int = 4, Long = 5, Float = 6, Double = 7, UtfString = 8, SfsArray = 17, SfsObject = 18;
 
         public static JToken Parse(string text)
         {
@@ -29,6 +31,35 @@ namespace Server
                 default:
                     return ((JValue)token).Value;
             }
+        }
+
+        /// <summary>A copy with each "$now", "$now+<ms>" or "$now-<ms>" string as the current Unix time in milliseconds.</summary>
+        public static JToken Now(JToken token)
+        {
+            switch (token)
+            {
+                case JObject obj:
+                    return new JObject(obj.Properties().Select(p => new JProperty(p.Name, Now(p.Value))));
+                case JArray arr:
+                    return new JArray(arr.Select(Now));
+                default:
+                    return NowValue((token as JValue)?.Value as string) is long t ? new JValue(t) : token;
+            }
+        }
+
+        private static long? NowValue(string text)
+        {
+            if (text == null || !text.StartsWith("$now"))
+            {
+                return null;
+            }
+            var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            if (text == "$now")
+            {
+                return now;
+            }
+            var offset = text.Substring(4);
+            return (offset.StartsWith("+") || offset.StartsWith("-")) && long.TryParse(offset, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out var ms) ? now + ms : (long?)null;
         }
 
         /// <summary>Typed SFSObject fields to plain values.</summary>
@@ -52,7 +83,7 @@ namespace Server
 
         /// <summary>
         /// Plain JSON to typed SFSObject fields: whole numbers become INT (LONG beyond its range), other numbers DOUBLE,
-        /// objects SFS_OBJECT and lists SFS_ARRAY.
+        /// {"$float": n} FLOAT, "$now[+-ms]" LONG (see Now), other objects SFS_OBJECT and lists SFS_ARRAY.
         /// </summary>
         public static JObject ToTyped(JObject plain)
         {
@@ -64,7 +95,8 @@ namespace Server
             switch (v.Type)
             {
                 case JTokenType.Object:
-                    return new JArray(SfsObject, ToTyped((JObject)v));
+                    var obj = (JObject)v;
+                    return obj.Count == 1 && obj["$float"] != null ? new JArray(Float, obj["$float"]) : new JArray(SfsObject, ToTyped(obj));
                 case JTokenType.Array:
                     return new JArray(SfsArray, new JArray(v.Select(ToTypedValue)));
                 case JTokenType.Integer:
@@ -77,7 +109,7 @@ namespace Server
                 case JTokenType.Null:
                     return new JArray(Null, JValue.CreateNull());
                 default:
-                    return new JArray(UtfString, v.ToString());
+                    return NowValue(v.ToString()) is long t ? new JArray(Long, t) : new JArray(UtfString, v.ToString());
             }
         }
     }

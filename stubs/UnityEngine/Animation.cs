@@ -15,11 +15,14 @@ namespace UnityEngine
     {
         internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 
-        public float length => 1f;
+        internal float clipLength = 1f;
+
+        public float length => clipLength;
 
         public void AddEvent(AnimationEvent evt) => events.Add(evt);
     }
 
+    [System.Serializable]
     public sealed class AnimationState
     {
         internal string name;
@@ -48,6 +51,8 @@ namespace UnityEngine
                 return state;
             }
         }
+
+        internal void AddClip(string clipName, float length) => states.Add(new AnimationState { name = clipName, clip = new AnimationClip { name = clipName, clipLength = length } });
 
         // Plays the first clip (the default one).
         public bool Play() => states.Count > 0 ? Play(states[0].name) : gameObject.isPlaceholder && Play("Default");

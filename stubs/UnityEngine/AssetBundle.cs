@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine.AssetBundle: a JSON file {"assets": {"<AssetName>": ["<Script.Type>", ...]}} whose assets are blank placeholders.
+// Stand-in for UnityEngine.AssetBundle: a JSON file {"assets": {"<AssetName>": ["<Script.Type>", ...] or {prefab data}}} whose assets are blank placeholders built from their data (PrefabData).
 using System;
 using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -10,10 +11,10 @@ namespace UnityEngine
     {
         class Data
         {
-            public Dictionary<string, List<string>> assets;
+            public Dictionary<string, JToken> assets;
         }
 
-        Dictionary<string, List<string>> assets;
+        Dictionary<string, JToken> assets;
         readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
         public static AssetBundle LoadFromMemory(byte[] binary)
@@ -23,7 +24,7 @@ namespace UnityEngine
                 var data = JsonConvert.DeserializeObject<Data>(Encoding.UTF8.GetString(binary));
                 if (data?.assets != null)
                 {
-                    return new AssetBundle { name = "bundle", assets = new Dictionary<string, List<string>>(data.assets, StringComparer.OrdinalIgnoreCase) };
+                    return new AssetBundle { name = "bundle", assets = new Dictionary<string, JToken>(data.assets, StringComparer.OrdinalIgnoreCase) };
                 }
             }
             catch (JsonException)
@@ -35,14 +36,14 @@ namespace UnityEngine
 
         public T LoadAsset<T>(string name) where T : Object
         {
-            if (!assets.TryGetValue(name, out var scripts))
+            if (!assets.TryGetValue(name, out var spec))
             {
                 return null;
             }
             var key = (name.ToLowerInvariant(), typeof(T));
             if (!loaded.TryGetValue(key, out var asset) || !asset)
             {
-                asset = Placeholders.Asset(typeof(T), name, scripts);
+                asset = Placeholders.Asset(typeof(T), name, spec);
                 loaded[key] = asset;
             }
             return (T)asset;

@@ -5,12 +5,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
     internal static class Placeholders
     {
-        const int MaxDepth = 3;
+        const int MaxDepth = 12;
+        internal static int deferred;
 
         internal static GameObject Child(GameObject parent, string name, int depth)
         {
@@ -43,7 +45,7 @@ namespace UnityEngine
         internal static void Fill(Component c)
         {
             var go = c.gameObject;
-            if (!go.isPlaceholder || go.fieldDepth >= MaxDepth)
+            if (!go.isPlaceholder || go.fieldDepth >= MaxDepth || deferred > 0)
             {
                 return;
             }
@@ -83,7 +85,7 @@ namespace UnityEngine
             {
                 return Asset(type, name, null);
             }
-            if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type) && !CanAdd(type))
+            if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type) && (!CanAdd(type) || type.Assembly != typeof(Object).Assembly && Enclosing(go, type)))
             {
                 return null;
             }
@@ -91,24 +93,25 @@ namespace UnityEngine
             return type == typeof(GameObject) ? child : typeof(Transform).IsAssignableFrom(type) ? child.transform : child.GetComponent(type);
         }
 
-        // A blank asset of the type asked for; a GameObject (or a component of one) carries the listed scripts on its root.
-        internal static Object Asset(Type type, string name, IEnumerable<string> scripts)
+        // A placeholder inside one with a script of the same type would repeat it without end.
+        static bool Enclosing(GameObject go, Type type)
+        {
+            for (var t = go.transform; t != null && t.gameObject.isPlaceholder; t = t.parent)
+            {
+                if (t.gameObject.components.Any(type.IsInstanceOfType))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // A blank asset of the type asked for; a GameObject (or a component of one) is built from its prefab data (PrefabData).
+        internal static Object Asset(Type type, string name, JToken spec)
         {
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                var go = new GameObject(name, true, true);
-                foreach (var script in scripts ?? Enumerable.Empty<string>())
-                {
-                    var scriptType = FindType(script);
-                    if (scriptType == null)
-                    {
-                        Debug.LogWarning("Unknown script " + script + " on " + name);
-                    }
-                    else
-                    {
-                        go.GetComponent(scriptType);
-                    }
-                }
+                var go = PrefabData.Build(name, spec, null, true);
                 return type == typeof(Object) || type == typeof(GameObject) ? go : go.GetComponent(type);
             }
             if (type == typeof(Texture))

@@ -90,6 +90,14 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        // A click on the object itself, as a press and release on it: pointer down, then click.
+        public void SimulateClick(GameObject target)
+        {
+            var data = new PointerEventData(this) { position = Input.mousePosition };
+            Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            Execute<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+        }
+
         static bool Contains(RectTransform rt, Vector2 point)
         {
             var corners = new Vector3[4];

@@ -39,11 +39,12 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
+        [System.Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+        [field: SerializeField] public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         public void OnPointerClick(PointerEventData eventData)
         {

@@ -5,6 +5,7 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
+        [System.Serializable]
         public class SliderEvent : UnityEvent<float>
         {
         }
@@ -13,7 +14,7 @@ namespace UnityEngine.UI
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public SliderEvent onValueChanged { get; } = new SliderEvent();
+        [field: SerializeField] public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public float minValue
         {

@@ -6,13 +6,16 @@ namespace UnityEngine.UI
 {
     public class Toggle : Selectable, IPointerClickHandler
     {
+        [System.Serializable]
         public class ToggleEvent : UnityEvent<bool>
         {
         }
 
         [SerializeField] bool m_IsOn;
 
-        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
+        [field: SerializeField] public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public bool isOn => m_IsOn;
 
         public void OnPointerClick(PointerEventData eventData)
         {
