@@ -1,4 +1,4 @@
-// Stand-in for Facebook.Unity.FB (Facebook SDK for Unity): initialises at once, is never logged in and has no app link.
+// Stand-in for Facebook.Unity.FB (Facebook SDK for Unity): initialises at once, is never logged in; the app link is the host's setting (none by default).
 namespace Facebook.Unity
 {
     public delegate void InitDelegate();
@@ -13,6 +13,9 @@ namespace Facebook.Unity
 
         public static bool IsLoggedIn => false;
 
+        // The link the app was opened with, as the host's settings give it.
+        public static string AppLinkUrl { get; set; } = "";
+
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
             IsInitialized = true;
@@ -21,12 +24,12 @@ namespace Facebook.Unity
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
         {
-            callback(new AppLinkResult());
+            callback(new AppLinkResult { Url = AppLinkUrl });
         }
 
         private class AppLinkResult : IAppLinkResult
         {
-            public string Url => "";
+            public string Url { get; set; }
         }
     }
 }

@@ -83,6 +83,9 @@ namespace Player
                         case Dropdown d:
                             line += " [dropdown \"" + (d.value < d.options.Count ? d.options[d.value].text : "") + "\"]";
                             break;
+                        case ScrollRect sr when sr.content != null:
+                            line += " [scrolled " + sr.content.anchoredPosition.x + "," + sr.content.anchoredPosition.y + "]";
+                            break;
                         case InputField f:
                             line += " [input \"" + f.text + "\"]";
                             break;

@@ -18,6 +18,7 @@ namespace Player
     //   "scene": "scene.json",                             the start scene (see SceneFile.cs)
     //   "server": {"data": "...", "script": "..."},        optional: the stand-in server (free ports)
     //   "inspector": {"<Full.Script.Type>": {"<field>": value, ...}}   values of the scene's scripts
+    //   "appLink": "<url>"                                 optional: the app link Facebook opened the game with
     // }
     // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
     // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | link <url> | dump | quit
@@ -54,6 +55,7 @@ namespace Player
             {
                 AssemblyLoadContext.GetLoadContext(typeof(Runner).Assembly).LoadFromAssemblyName(new AssemblyName("Game"));
                 EngineLoop.Start(data);
+                Facebook.Unity.FB.AppLinkUrl = (string)settings["appLink"] ?? "";
                 SceneFile.Load(Resolve(folder, settings, "scene"), settings["inspector"] as JObject ?? new JObject());
                 Loop(args.Length > 1 ? File.ReadLines(args[1]).GetEnumerator() : null, output);
                 EngineLoop.Shutdown();

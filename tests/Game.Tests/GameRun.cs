@@ -12,6 +12,7 @@ namespace Game.Tests
     {
         public static readonly string Root = FindRoot(AppContext.BaseDirectory);
 
+        public string SettingsFile = "stubs/Player/settings.json";
         public JObject Inspector = new JObject();
         public Dictionary<string, string> ServerFiles = new Dictionary<string, string>();
         public string Script = "stubs/Server/scripts/lobby.json";
@@ -42,10 +43,10 @@ namespace Game.Tests
                 {
                     Write(Path.Combine(dir, "data/Asset2D"), "");
                 }
-                var settings = JObject.Parse(File.ReadAllText(Path.Combine(Root, "stubs/Player/settings.json")));
+                var settings = JObject.Parse(File.ReadAllText(Path.Combine(Root, SettingsFile)));
                 settings["dataFolder"] = "data";
                 settings.Remove("freshData");
-                settings["scene"] = Path.Combine(Root, "stubs/Player/scene.json");
+                settings["scene"] = Path.Combine(Root, "stubs/Player", (string)settings["scene"]);
                 settings["server"]["data"] = "server";
                 settings["server"]["script"] = ScriptText == null ? Path.Combine(Root, Script) : "script.json";
                 if (ScriptText != null)

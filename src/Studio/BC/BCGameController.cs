@@ -146,7 +146,6 @@ namespace Studio.BC
             BCGameService.Api.Init(OnServerResponse, OnServerDisconnect, OnWebResponse, OnWebserviceError);
             BCGameService.Api.CheckFirstOpen();
             InitPushNotification();
-            FirebaseDynamicLinks.Api.Init();
             BCSound.Api.SetKey("banca68");
             BCViewHelper.LoadScenAddtive("BC2D");
         }
