@@ -57,7 +57,7 @@ public class BCCentralView : MonoBehaviour
             BCViewHelper.Api.PopupNotify.Show("DailyWheelView", (go) => go.GetComponent<DailyWheelView>().SetData(response));
         }));
         LixiButton.AddClickListener(trackName, () => BCGameController.Api.ShowEvents(EnumEventType.EXCHANGE_COIN_FOR_HOA_DAO));
-        // TODO: pk (PKButton's click)
+        PKButton.AddClickListener(trackName, () => BCPKController.Api.FindRoom());
     }
 
     private void OnEnable()
@@ -103,5 +103,10 @@ public class BCCentralView : MonoBehaviour
     public void ShowPKButton(bool isShow)
     {
         PKButton.gameObject.SetActive(isShow);
+        if (isShow)
+        {
+            // Below the "PK" entry's level and VIP level it shows locked with the level it unlocks at.
+            BCConfig.Api.ServiceConfigData.ProcessLimitFunction("PK", PKButton);
+        }
     }
 }

@@ -19,6 +19,8 @@ public class BCPKService : BCBaseService
 
     public void SendRequest(Action<Dictionary<string, object>> onComplete, string cmd, params object[] inputParams)
     {
-        // TODO: pk
+        // PK_EVENT_START comes on the lobby connection, and the PK rooms are the lobby server's.
+        SFConnection = SmartfoxServerClient.Api;
+        SendServerRequest(onComplete, cmd, inputParams);
     }
 }

@@ -290,6 +290,12 @@ namespace Studio.BC
                     }
                     BCPKController.Api.ShowPKButton();
                     break;
+                case "PK_JOIN_WAITING_ROOM":
+                case "PK_USER_JOIN_WAITING":
+                case "PK_USER_LEFT_WAITING":
+                case "PK_START_MATCH":
+                    BCPKController.Api.OnServerResponse(cmd, data);
+                    break;
                 case "UPDATE_NEW_MAIL":
                     List<object> dMails = Utils.Get<List<object>>(data, "mails");
                     if (dMails != null)

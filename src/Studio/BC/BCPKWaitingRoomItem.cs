@@ -36,12 +36,13 @@ namespace Studio.BC
                     Name.text = _data.Name;
                     Status.text = LanguageManager.api.GetKey("ID_GUI_PK_ROOM_READY");
                     break;
-                // NOT_READY shows the name and status objects but sets no text, so they keep what
-                // the recycled cell last held.
+                // NOT_READY shows the name and status objects but sets no status text, so that keeps
+                // what the recycled cell last held.
                 case EnumPKWaitingStatus.NOT_READY:
                     Name.gameObject.SetActive(value: true);
                     Status.gameObject.SetActive(value: true);
                     Waiting.gameObject.SetActive(value: false);
+                    Name.text = _data.Name;
                     break;
             }
         }

@@ -77,8 +77,8 @@ namespace Studio.BC
             BCPKData pkData = BCCache.Api.DataConfig.PKData[BCPKController.Api.PKID];
 
             List<object> playerInfo = Utils.Get<List<object>>(data, "playerinfo");
-            // The join count comes from the snapshot and is not updated by later join or leave
-            // events.
+            // The join count comes from the snapshot; later join or leave events update it with
+            // the list.
             _currentPlayer = playerInfo.Count;
             _totalPlayer = pkData.UserPerMatch;
             PlayerCountText.SetLocalize("ID_GUI_PK_ROOM_JOIN_COUNT", _currentPlayer.ToString(), _totalPlayer.ToString());
@@ -123,6 +123,8 @@ namespace Studio.BC
             }
 
             ListUser.Remove(unreadyUser);
+            _currentPlayer = ListUser.Count;
+            PlayerCountText.SetLocalize("ID_GUI_PK_ROOM_JOIN_COUNT", _currentPlayer.ToString(), _totalPlayer.ToString());
             Scroller.ReloadData();
         }
 
@@ -140,6 +142,8 @@ namespace Studio.BC
 
             BCPKWaitingRoomUserData user = new BCPKWaitingRoomUserData().Parse(data);
             ListUser.Add(user);
+            _currentPlayer = ListUser.Count;
+            PlayerCountText.SetLocalize("ID_GUI_PK_ROOM_JOIN_COUNT", _currentPlayer.ToString(), _totalPlayer.ToString());
             Scroller.ReloadData();
         }
 
