@@ -108,7 +108,7 @@ namespace Game.Tests
             Assert.Contains("GoldText \"1.000\"", lobby);
             Assert.Contains("GemText \"77\"", lobby);
             Assert.Contains("LevelText \"4\"", lobby);
-            Assert.Contains("PKButton [button]", lobby);
+            Assert.Contains("PKButton [button, not interactable]", lobby);
             Assert.Contains("ChallengeNotifyView", lobby);
             Assert.Contains("[server] socket CREATE_PLAYER", lobby);
             Assert.Contains("Text \"You received 50 gems.\"", lobby);
