@@ -1,13 +1,22 @@
 using System.Collections.Generic;
+using Studio.BC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The first-charge event panel of BCEventView.
+/// The first-charge event panel of BCEventView: the milestones of the detail reply, and a charge
+/// button (the gem store) while none is reached yet.
 /// </summary>
 public class BCFirstChargeView : MonoBehaviour
 {
+    public BCEventAutoDrawView DrawView;
+    public Button ChargeButton;
+
     public void SetData(BCEventView eventView, EventData data, Dictionary<string, object> detail, BCEventTabView tab)
     {
-        // TODO: popups
+        data.Update(detail);
+        DrawView.SetData(data, tab);
+        ChargeButton.gameObject.SetActive(data.MileStones.TrueForAll(x => x.Status == EnumMilestoneStatus.None));
+        ChargeButton.AddClickListener(GetType().Name, eventView.OnClickCharge);
     }
 }

@@ -15,8 +15,8 @@ public class BCViewLayer : MonoBehaviour
     private readonly HashSet<GameObject> _hidingViews = new HashSet<GameObject>();
 
     /// <summary>
-    /// Shows the view, calls onShown with it, then the view's OnTransitionInComplete (one frame
-    /// later with isTransition). parent puts the view elsewhere than under this layer;
+    /// Shows the view, calls onShown with it, then the view's OnTransitionInComplete one frame
+    /// later, as the engine completes a transition after the caller has returned. parent puts the view elsewhere than under this layer;
     /// isSetLastSibling puts it in front of its siblings; isHideOthers hides the layer's other
     /// views first; a view shown with isCache false is destroyed when hidden.
     /// </summary>
@@ -42,7 +42,7 @@ public class BCViewLayer : MonoBehaviour
         GameObject view;
         if (_views.TryGetValue(viewName, out view) && view != null)
         {
-            Open(view, onShown, isTransition, parent, isSetLastSibling);
+            Open(view, onShown, parent, isSetLastSibling);
             return;
         }
 
@@ -51,7 +51,7 @@ public class BCViewLayer : MonoBehaviour
             view = Instantiate(prefab, parent != null ? parent : transform, false);
             view.name = viewName;
             _views[viewName] = view;
-            Open(view, onShown, isTransition, parent, isSetLastSibling);
+            Open(view, onShown, parent, isSetLastSibling);
         }));
     }
 
@@ -97,7 +97,7 @@ public class BCViewLayer : MonoBehaviour
         }
     }
 
-    private void Open(GameObject view, Action<GameObject> onShown, bool isTransition, Transform parent, bool isSetLastSibling)
+    private void Open(GameObject view, Action<GameObject> onShown, Transform parent, bool isSetLastSibling)
     {
         _hidingViews.Remove(view);
         view.transform.SetParent(parent != null ? parent : transform, false);
@@ -111,14 +111,7 @@ public class BCViewLayer : MonoBehaviour
             onShown(view);
         }
 
-        if (isTransition)
-        {
-            BCViewHelper.Api.StartCoroutine(NextFrame(() => TransitionIn(view)));
-        }
-        else
-        {
-            TransitionIn(view);
-        }
+        BCViewHelper.Api.StartCoroutine(NextFrame(() => TransitionIn(view)));
     }
 
     private static void TransitionIn(GameObject view)

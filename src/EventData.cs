@@ -25,6 +25,8 @@ public class EventData
         this.StartDate = new EventDateData(Utils.Get<string>(data, "start_date"));
         this.EndDate = new EventDateData(Utils.Get<string>(data, "end_date"));
         ParseMileStones(data);
+        // A block that carries its milestones is already got: no detail request is needed.
+        this.IsUpdatedData = MileStones.Count > 0;
     }
 
     /// <summary>
