@@ -98,5 +98,86 @@ namespace Game.Tests
             Assert.Contains("EventView", dumps[3]);
             Assert.DoesNotContain("Exception", output);
         }
+    
+
+        static Dictionary<string, object> Dict(params object[] keyValues)
+        {
+            var dict = new Dictionary<string, object>();
+            for (int i = 0; i < keyValues.Length; i += 2)
+            {
+                dict[(string)keyValues[i]] = keyValues[i + 1];
+            }
+            return dict;
+        }
+
+        static Dictionary<string, object> MileStone(int id, int value, int rewards = 1) =>
+            Dict("event_detail_id", id, "milestone_value", value, "rewards", Enumerable.Range(0, rewards).Select(x => (object)Dict("itemGroupType", 3, "asset", "h_icon_1", "quantity", 100)).ToList());
+
+        static T View<T>(string name) => UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name)).GetComponent<T>();
+
+        [Fact]
+        public void AnEventNeedsItsDetailUntilItHasMilestones()
+        {
+            var plain = new EventData(Dict("event_id", 4, "type", 4, "start_date", "2026-12-01 08:30"));
+            Assert.False(plain.IsUpdatedData);
+            Assert.Equal(("2026-12-01", "08:30"), (plain.StartDate.Date, plain.StartDate.Time));
+
+            plain.Update(Dict("milestones", new List<object> { MileStone(21, 1000) }));
+            Assert.True(plain.IsUpdatedData);
+            Assert.Equal(21, plain.MileStones.Single().EventDetailId);
+
+            var withMileStones = new EventData(Dict("event_id", 1, "type", 1, "milestones", new List<object> { MileStone(11, 1) }));
+            Assert.True(withMileStones.IsUpdatedData);
+        }
+
+        [Fact]
+        public void DailyLoginDaysAreReceivedWhenListedElseReachableUpToTheLoginCount()
+        {
+            var daily = new EventData(Dict("event_id", 1, "type", 1, "milestones", new List<object> { MileStone(11, 1), MileStone(12, 2), MileStone(13, 3, 2), MileStone(14, 7) }));
+            var view = View<BCDailyLoginView>("DailyLogin");
+
+            view.SetData(daily, Dict("day_count", 3, "details", new List<object> { 12 }));
+
+            Assert.Equal(new[] { EnumMilestoneStatus.Active, EnumMilestoneStatus.Received, EnumMilestoneStatus.Active, EnumMilestoneStatus.None }, daily.MileStones.Select(x => x.Status));
+            Assert.Equal((1, 7), (view.FirstDay, view.LastDay));
+        }
+
+        [Fact]
+        public void CardPuzzleShowsTheConfigCellsTheReplyListsWithItsQuantity()
+        {
+            var config = new CardPuzzleData().Parse(Dict("shop_id", 1, "items", new List<object> { Dict("id", 1, "puzzle_require", 10), Dict("id", 2, "puzzle_require", 20), Dict("id", 3) }));
+            var view = View<CardPuzzleView>("CardPuzzleView");
+
+            view.SetData(Dict("quantity", 45, "items", new List<object> { 3, 1 }), config);
+
+            Assert.Equal(new[] { 1, 3 }, view.CardPuzzleListData.Select(x => x.id));
+            Assert.Equal("45", view.CardPuzzleQuantityTxt.text);
+        }
+    
+
+        [Fact]
+        public void ATabShowsThePanelOfItsEventType()
+        {
+            var view = View<BCEventView>("EventView");
+            view.SetData(new List<EventData>
+            {
+                new EventData(Dict("event_id", 9, "type", 6, "milestones", new List<object> { MileStone(61, 1) })),
+                new EventData(Dict("event_id", 5, "type", 34)) { IsHide = true },
+                new EventData(Dict("event_id", 1, "type", 0)),
+            });
+            view.OnTransitionInComplete();
+
+            var tabs = Enumerable.Range(0, view.Container.childCount).Select(i => view.Container.GetChild(i).GetComponent<BCEventTabView>()).ToArray();
+            Assert.Equal(new[] { 6, 0 }, tabs.Select(x => x.Type));
+            Assert.True(tabs[0].SelectedGo.activeSelf);
+            Assert.True(view.TopBossDamage.gameObject.activeSelf);
+            Assert.NotNull(view.TopBossDamage.transform.Find("DrawView/Content/MileStone1"));
+            Assert.False(view.TutorialEvent.gameObject.activeSelf);
+
+            tabs[1].TabButton.onClick.Invoke();
+            Assert.True(view.TutorialEvent.gameObject.activeSelf);
+            Assert.False(view.TopBossDamage.gameObject.activeSelf);
+            Assert.Equal((false, true), (tabs[0].SelectedGo.activeSelf, tabs[1].SelectedGo.activeSelf));
+        }
     }
 }
