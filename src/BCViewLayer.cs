@@ -16,9 +16,10 @@ public class BCViewLayer : MonoBehaviour
 
     /// <summary>
     /// Shows the view, calls onShown with it, then the view's OnTransitionInComplete one frame
-    /// later, as the engine completes a transition after the caller has returned. parent puts the view elsewhere than under this layer;
-    /// isSetLastSibling puts it in front of its siblings; isHideOthers hides the layer's other
-    /// views first; a view shown with isCache false is destroyed when hidden.
+    /// later, as the engine completes a transition after its caller (e.g. a reply callback) has
+    /// returned. parent puts the view elsewhere than under this layer; isSetLastSibling puts it in
+    /// front of its siblings; isHideOthers hides the layer's other views first; a view shown with
+    /// isCache false is destroyed when hidden.
     /// </summary>
     public void Show(string viewName, Action<GameObject> onShown = null, bool isTransition = false, Transform parent = null, bool isSetLastSibling = true, bool isHideOthers = false, bool isCache = true)
     {
