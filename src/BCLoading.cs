@@ -6,9 +6,9 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Loads what the game needs after the asset bundles: the data config into BCCache and the
-/// language table (language.json beside the other resources, ServiceConfigData.ResourceUrl) into
-/// LanguageManager.
+/// Loads what the game needs after the asset bundles: the data config into BCCache, the fish paths
+/// (fish_path.json beside the other resources, ServiceConfigData.ResourceUrl) into BCConfig and the
+/// language table (language.json) into LanguageManager.
 /// </summary>
 public class BCLoading : MonoBehaviour
 {
@@ -27,6 +27,8 @@ public class BCLoading : MonoBehaviour
         }
         yield return Load(dataConfigUrl, data => BCCache.Api.DataConfig = new DataConfig(data));
         onProgress(0.5f);
+
+        yield return Load(BCConfig.Api.ServiceConfigData.ResourceUrl + "fish_path.json", data => BCConfig.Api.M_FishPathData = new FishPathData().Parse(data));
 
         yield return Load(BCConfig.Api.ServiceConfigData.ResourceUrl + "language.json", data => LanguageManager.api.SetData(data));
         onProgress(1f);

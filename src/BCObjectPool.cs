@@ -66,6 +66,11 @@ public class BCObjectPool : MonoBehaviour
         Push("effect/", effectName, go);
     }
 
+    public void PushFish(string fishName, GameObject go)
+    {
+        Push("fish/", fishName, go);
+    }
+
     public void PushPath(string pathName, GameObject go)
     {
         Push("path/", pathName, go);

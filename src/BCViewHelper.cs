@@ -22,6 +22,7 @@ public class BCViewHelper : MonoBehaviour
 
     private GameObject _loading;
     private BCBroadcast _broadcast;
+    private string _battleBackViewName;
 
     public static BCViewHelper Api
     {
@@ -160,9 +161,30 @@ public class BCViewHelper : MonoBehaviour
         HideLoading();
     }
 
+    /// <summary>
+    /// Shows the "Battle" view on the battle canvas (switched back on, as the quit switches it
+    /// off) in place of the main view backViewName; hiding it shows that view again.
+    /// </summary>
     public void ShowBattle(bool isShow, Action<GameObject> onShown = null, string backViewName = null)
     {
-        // TODO: battle
+        if (isShow)
+        {
+            _battleBackViewName = backViewName;
+            BattleCanvasGo.SetActive(true);
+            if (backViewName != null)
+            {
+                Main.Hide(backViewName, false);
+            }
+            Battle.Show("Battle", onShown);
+            return;
+        }
+
+        Battle.Hide("Battle", false);
+        backViewName = backViewName ?? _battleBackViewName;
+        if (backViewName != null)
+        {
+            Main.Show(backViewName, onShown);
+        }
     }
 
     public void ShowBattleDemo(bool isShow, Action<GameObject> onShown, string backViewName)

@@ -9,6 +9,18 @@ public class FishPathData
     public Dictionary<string, FishPathChild> Data = new Dictionary<string, FishPathChild>();
 
     /// <summary>
+    /// The paths file: {"<kind>": {path}, ...}, each path as FishPathChild.Parse reads it.
+    /// </summary>
+    public FishPathData Parse(Dictionary<string, object> data)
+    {
+        foreach (var item in data)
+        {
+            Data[item.Key] = new FishPathChild().Parse((Dictionary<string, object>) item.Value);
+        }
+        return this;
+    }
+
+    /// <summary>
     /// Null for a kind with no path.
     /// </summary>
     public FishPathChild GetFishPathFromKind(string kind)

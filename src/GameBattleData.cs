@@ -44,8 +44,21 @@ public class GameBattleData
     /// </summary>
     public Action<Action> QuitBattle;
 
+    /// <summary>
+    /// The normal battle: shots cost gold, checked before each shot; running short offers the
+    /// gem shop.
+    /// </summary>
     public void SetUpBattleData()
     {
-        // TODO: battle
+        var battle = BCBattleController.Api;
+        isBuyMore = true;
+        isUseAmmo = false;
+        SendUserFire = battle.SendUserFire;
+        AddCatchFish = battle.AddCatchFish;
+        SendCatchSpecialFish = battle.SendCatchSpecialFish;
+        SendFireSkill = battle.UserFireSkill;
+        SendSkillCatchFish = battle.SendSkillCatchFish;
+        NotEnoughMoneyAction = battle.ShowNotEnoughMoneyBox;
+        QuitBattle = battle.QuitBattle;
     }
 }

@@ -10,7 +10,7 @@ namespace Studio.BC
             FishId = bossFishInfo.FishId;
             IsBoss = true;
             Init(bossFishInfo.FishKind, speed, false);
-            // TODO: battle
+            HasItem = bossFishInfo.ItemId > 0;
         }
     }
 }

@@ -638,7 +638,6 @@ namespace Studio.BC
 					var es = Utils.Get<string>(dataResponse, "es");
 					if (ec == 0)
 					{
-						BCGameService.Api.ExtendServerLeft(1);
 						BCViewHelper.Api.BattleCanvasGo.SetActive(false);
 						BCViewHelper.Api.ShowBattle(false);
 						// Clearing Api first stops other code from reaching this controller during
@@ -1615,8 +1614,6 @@ namespace Studio.BC
 						DebugX.Log("SendCatchFishList - Battle: " + ListCatchedFishBaseOnGunID.DeepTrace());
 						BCBattleService.Api.SendRequest((dataResponse) =>
 						{
-							ListCatchedFishBaseOnGunID.Clear();
-							CatchFishResponse(dataResponse);
 						}, "USER_CATCH_FISH", "ListGun", ListCatchedFishBaseOnGunID);
 						break;
 					case GAME_STATE.CHALLENGE:

@@ -25,35 +25,59 @@ namespace Studio.BC
         public BCBattleLeaderBoardView RightScene_LeaderBoard;
         public bool IsFlipFish;
         public int CurrentStationId;
+        /// <summary>
+        /// The settings menu with its quit button.
+        /// </summary>
+        public GameObject SettingPanel;
 
+        /// <summary>
+        /// A new match on the reused view: the background loads, the settings menu is folded.
+        /// </summary>
         public void InitBattle()
         {
-            // TODO: battle
+            BackGround.Init(null);
+            SetSettingPanelState(true);
         }
 
+        /// <summary>
+        /// The room is in: the background fades in.
+        /// </summary>
         public void OnPreloadComplete()
         {
-            // TODO: battle
+            BackGround.BackgroundFadeAway(false);
         }
 
+        /// <summary>
+        /// Every desk empty and hidden.
+        /// </summary>
         public void ResetBattleBoard()
         {
-            // TODO: battle
+            for (var i = 0; i < UserInDeskList.Count; i++)
+            {
+                UserLeft(i);
+            }
         }
 
+        /// <summary>
+        /// Our own desk, at a view station; the skills act from it.
+        /// </summary>
         public void MySelf(UserInDeskInfo userInDeskInfo)
         {
-            // TODO: battle
+            CurrentStationId = userInDeskInfo.StationId;
+            UserCome(userInDeskInfo);
+            UserUpdateLevel(userInDeskInfo.StationId, BCBattleController.Api.MyselfLevel);
+            SkillController.Api.SetUp(userInDeskInfo.StationId, this);
         }
 
         public void UserCome(UserInDeskInfo userInDeskInfo)
         {
-            // TODO: battle
+            UserInDeskList[userInDeskInfo.StationId].SetData(userInDeskInfo);
         }
 
         public void UserLeft(int stationId)
         {
-            // TODO: battle
+            UserInDeskList[stationId].UserInfo = null;
+            UserInDeskList[stationId].gameObject.SetActive(false);
         }
 
         /// <summary>
@@ -66,14 +90,15 @@ namespace Studio.BC
 
         public Vector3 GetGunPositon(int stationId)
         {
-            // TODO: battle
-            return Vector3.zero;
+            return UserInDeskList[stationId].Gun.transform.position;
         }
 
+        /// <summary>
+        /// Where bullets leave the gun: its turning part.
+        /// </summary>
         public Vector3 GetBulletPosition(int stationId)
         {
-            // TODO: battle
-            return Vector3.zero;
+            return UserInDeskList[stationId].Gun.GunObject.transform.position;
         }
 
         public Vector3 GetPlayerAvatarPosition(int stationId)
@@ -91,29 +116,53 @@ namespace Studio.BC
             return UserInDeskList[stationId].CurrentBulletMultiple;
         }
 
+        /// <summary>
+        /// Turns the gun to the shot; another player's shot brings the gold left after it.
+        /// </summary>
         public void UserShot(int stationId, float angle, int bulletMultiple = 0, int gunId = 0, long gold = 0)
         {
-            // TODO: battle
+            UserUpdateGunShot(stationId, angle);
+            if (stationId != CurrentStationId)
+            {
+                UserUpdateGold(stationId, gold);
+            }
         }
 
         public void UserUpdateGold(int stationId, long gold)
         {
-            // TODO: battle
+            var desk = UserInDeskList[stationId];
+            if (desk.UserInfo != null)
+            {
+                desk.UserInfo.Gold = gold;
+            }
+            desk.GoldText.text = Utils.ToMoneyFormat(gold);
         }
 
+        /// <summary>
+        /// The gold counts up to the new total.
+        /// </summary>
         public void UserUpdateGoldCatchFish(int stationId, long gold)
         {
-            // TODO: battle
+            var desk = UserInDeskList[stationId];
+            var current = desk.UserInfo != null ? desk.UserInfo.Gold : 0;
+            if (desk.UserInfo != null)
+            {
+                desk.UserInfo.Gold = gold;
+            }
+            desk.GoldText.GetComponent<BCMoneyCounter>().SetGold(gold, current);
         }
 
         public void UserUpdateLevel(int stationId, int level)
         {
-            // TODO: battle
+            UserInDeskList[stationId].LevelText.text = level.ToString();
         }
 
+        /// <summary>
+        /// The gun points up at 90 degrees.
+        /// </summary>
         public void UserUpdateGunShot(int stationId, float angle)
         {
-            // TODO: battle
+            UserInDeskList[stationId].Gun.GunObject.transform.localRotation = Quaternion.Euler(0, 0, angle - 90);
         }
 
         public void UserUpdateGunSkill(int stationId, int skillId)
@@ -136,9 +185,23 @@ namespace Studio.BC
             // TODO: battle
         }
 
+        /// <summary>
+        /// True folds the settings menu away (a shot does), false opens it.
+        /// </summary>
         public void SetSettingPanelState(bool state)
         {
-            // TODO: battle
+            SettingPanel.SetActive(!state);
+        }
+
+        /// <summary>
+        /// The settings menu's quit button.
+        /// </summary>
+        public void OnClickQuit()
+        {
+            if (BCConfig.Api.GameBattleData.QuitBattle != null)
+            {
+                BCConfig.Api.GameBattleData.QuitBattle(null);
+            }
         }
 
         public void SetActiveEnergySkill(int stationId, bool isActive)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -8,9 +9,13 @@ namespace Studio.BC
     /// </summary>
     public class BCBigFishFX : MonoBehaviour
     {
+        public Text GoldText;
+
         public void Init(long goldReward, Vector3 startPos, Vector3 targetPos, bool showSign = false, string sign = "")
         {
-            // TODO: battle
+            GoldText.text = (showSign ? sign : string.Empty) + Utils.ToMoneyFormat(goldReward);
+            transform.position = startPos;
+            LeanTween.move(gameObject, targetPos, 1f).setOnComplete(() => BCObjectPool.Api.PushEffect(name, gameObject));
         }
     }
 }

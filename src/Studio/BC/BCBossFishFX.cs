@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -7,9 +8,13 @@ namespace Studio.BC
     /// </summary>
     public class BCBossFishFX : MonoBehaviour
     {
+        public Text GoldText;
+
         public void Init(long goldReward, Vector3 fishPos, Vector3 gunPos, bool hasGun = true)
         {
-            // TODO: battle
+            GoldText.text = Utils.ToMoneyFormat(goldReward);
+            transform.position = fishPos;
+            LeanTween.move(gameObject, hasGun ? gunPos : fishPos, 1f).setOnComplete(() => BCObjectPool.Api.PushEffect(name, gameObject));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,9 +11,45 @@ namespace Studio.BC
     /// </summary>
     public class BCBulletHitFx : MonoBehaviour
     {
+        /// <summary>
+        /// Seconds the net shows.
+        /// </summary>
+        public float Duration = 0.5f;
+
+        /// <summary>
+        /// The live fish within gunRadius of the net are hit; the net folds after Duration.
+        /// </summary>
         public void Init(int stationId, int gunRadius, int bulletMultiple, int gunId, Action<List<int>, int, int> onCatchFish = null)
         {
-            // TODO: battle
+            var listFishId = new List<int>();
+            foreach (var fish in BCBattleController.Api.FishManager.Values)
+            {
+                if (fish == null || !fish.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+
+                var distance = fish.transform.position - transform.position;
+                distance.z = 0;
+                if (distance.magnitude <= gunRadius)
+                {
+                    listFishId.Add(fish.FishId);
+                    fish.PlayBulletHit();
+                }
+            }
+
+            if (onCatchFish != null && listFishId.Count > 0)
+            {
+                onCatchFish(listFishId, bulletMultiple, gunId);
+            }
+
+            StartCoroutine(Fold());
+        }
+
+        private IEnumerator Fold()
+        {
+            yield return new WaitForSeconds(Duration);
+            gameObject.SetActive(false);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -5,7 +6,8 @@ namespace Studio.BC
 {
     /// <summary>
     /// A fish carried by a bone of a BCFishPath. BCNFish and BCBFish fill it from the server's fish
-    /// and boss info.
+    /// and boss info. Its asset carries FishSize, a box collider, layer and tag "Fish"; it lives as
+    /// long as its path and goes back to the pool after.
     /// </summary>
     public class BCFish : MonoBehaviour
     {
@@ -19,11 +21,23 @@ namespace Studio.BC
         public int FishGoldEffect;
 
         private BCFishPath _path;
+        private string _poolName;
 
+        /// <summary>
+        /// Sized from the fish wiki (rect and collider), hittable on layer "Fish", swimming.
+        /// </summary>
         public void Init(int fishKind, float speed, bool isScaleDistance)
         {
             FishKind = fishKind;
-            // TODO: battle
+            var fishWiki = BCCache.Api.DataConfig.FishWiki[fishKind];
+            _poolName = fishWiki.Asset3D + (IsBoss ? "_gold" : string.Empty);
+            GetComponent<RectTransform>().sizeDelta = fishWiki.Size;
+            var box = GetComponent<BoxCollider>();
+            box.size = new Vector3(fishWiki.Size.x, fishWiki.Size.y, box.size.z);
+            gameObject.layer = LayerMask.NameToLayer("Fish");
+            gameObject.tag = "Fish";
+            CurrentState = default(FISH_STATE);
+            PlaySwim();
         }
 
         public void SetPathFish(BCFishPath path)
@@ -52,44 +66,94 @@ namespace Studio.BC
             return rect;
         }
 
+        /// <summary>
+        /// A skill's effect shown on the fish for the skill's duration.
+        /// </summary>
         public void AddFishEffect(SkillItemData skill)
         {
-            // TODO: battle
+            BCObjectPool.Api.GetSkillAsync(skill.Asset_Skill, (effect) =>
+            {
+                effect.transform.SetParent(transform, false);
+                effect.SetActive(true);
+                StartCoroutine(BCObjectPool.Api.DelayPushSkill(skill.AffectDuration, skill.Asset_Skill, effect));
+            });
         }
 
         public void PlaySwim()
         {
-            // TODO: battle
+            GetComponent<Animation>().Play("swim");
         }
 
         public void PlayFun(string funName)
         {
-            // TODO: battle
+            GetComponent<Animation>().Play(funName);
         }
 
         public void PlayBulletHit()
         {
-            // TODO: battle
+            GetComponent<Animation>().Play("hit");
         }
 
+        /// <summary>
+        /// Caught: no longer hittable nor in the battle's registry; gone after its die clip.
+        /// </summary>
         public void PlayDie()
         {
-            // TODO: battle
+            CurrentState = FISH_STATE.DIE;
+            gameObject.layer = 0;
+            if (BCBattleController.Api != null)
+            {
+                BCBattleController.Api.RemoveFish(this);
+            }
+            var animation = GetComponent<Animation>();
+            animation.Play("die");
+            StartCoroutine(DestroyAfter(animation["die"].length));
         }
 
+        /// <summary>
+        /// Leaving the sea: no longer hittable.
+        /// </summary>
         public void Disappear()
         {
-            // TODO: battle
+            CurrentState = FISH_STATE.DISAPEAR;
+            gameObject.layer = 0;
         }
 
+        /// <summary>
+        /// Turned upside down in a flipped view.
+        /// </summary>
         public void TopFlip(bool isFlip)
         {
-            // TODO: battle
+            transform.localRotation = Quaternion.Euler(isFlip ? 180 : 0, 0, 0);
         }
 
+        /// <summary>
+        /// Back to the pool, off its path and, while the battle runs, out of its registry (the
+        /// battle's own teardown clears that itself). A fish already pooled stays so.
+        /// </summary>
         public void Destroy()
         {
-            // TODO: battle
+            if (!gameObject.activeSelf)
+            {
+                return;
+            }
+            if (BCBattleController.Api != null && BCBattleController.Api.isActiveAndEnabled && BCBattleController.Api.FishManager.ContainsKey(FishId) && BCBattleController.Api.FishManager[FishId] == this)
+            {
+                BCBattleController.Api.RemoveFish(this);
+            }
+            var path = _path;
+            _path = null;
+            if (path != null)
+            {
+                path.RemoveFish(this);
+            }
+            BCObjectPool.Api.PushFish(_poolName, gameObject);
+        }
+
+        private IEnumerator DestroyAfter(float seconds)
+        {
+            yield return new WaitForSeconds(seconds);
+            Destroy();
         }
     }
 }

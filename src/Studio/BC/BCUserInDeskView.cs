@@ -11,6 +11,8 @@ namespace Studio.BC
     public class BCUserInDeskView : MonoBehaviour
     {
         public Image AvatarImage;
+        public Text NickText;
+        public Text LevelText;
         public Text GoldText;
         public Text GemText;
         public Button ChangeGunButton;
@@ -24,6 +26,20 @@ namespace Studio.BC
         public bool IsShowTaskButton;
 
         private readonly Dictionary<string, GameObject> _skills = new Dictionary<string, GameObject>();
+
+        /// <summary>
+        /// Shows the desk with the player's nick, gold, gem, avatar and gun.
+        /// </summary>
+        public void SetData(UserInDeskInfo userInfo)
+        {
+            UserInfo = userInfo;
+            NickText.text = userInfo.Nickname;
+            GoldText.text = Utils.ToMoneyFormat(userInfo.Gold);
+            UpdateGem(userInfo.Gem);
+            ChangeAvatar(userInfo.AvatarID);
+            UpdateGunKindID(userInfo.StationId, userInfo.PKBulletMultiple, userInfo.ActiveGun);
+            gameObject.SetActive(true);
+        }
 
         public void AddSkill(string skillName, GameObject skillGo)
         {
@@ -57,22 +73,37 @@ namespace Studio.BC
 
         public void UpdateGunKindID(int stationId, int bulletMultiple, int gunId)
         {
-            // TODO: battle
+            CurrentGunKindID = gunId;
+            CurrentGunKindInfo = BCCache.Api.DataConfig.Skins.GetGunBaseOnGunID(gunId);
+            CurrentGunGroupID = CurrentGunKindInfo.GroupID;
+            UpdateMultipleShot(bulletMultiple);
         }
 
+        /// <summary>
+        /// The gun's multiple of that money, its first one when it has none; a copy, as a desk
+        /// may change its Money.
+        /// </summary>
         public void UpdateMultipleShot(int bulletMultiple)
         {
-            // TODO: battle
+            var multiple = CurrentGunKindInfo.BulletMultiple.Find(x => x.Money == bulletMultiple) ?? CurrentGunKindInfo.BulletMultiple[0];
+            CurrentBulletMultiple = new BulletMultipleInfo().Parse(multiple.Money, multiple.LevelIndex);
         }
 
         public void UpdateGem(long gem)
         {
-            // TODO: battle
+            GemText.text = Utils.ToMoneyFormat(gem);
         }
 
+        /// <summary>
+        /// An avatar id the config does not list keeps the current image.
+        /// </summary>
         public void ChangeAvatar(string avatarId)
         {
-            // TODO: battle
+            var avatarData = BCCache.Api.DataConfig.Asset2d[EnumDynamicImageType.Avatar].Find(x => x.Id == avatarId);
+            if (avatarData != null)
+            {
+                BCResource.Api.LoadAsset2d(EnumDynamicImageType.Avatar, avatarData.Asset, (sprite) => AvatarImage.sprite = sprite);
+            }
         }
 
         public void ChangeUserWing(int wingId)
@@ -92,7 +123,7 @@ namespace Studio.BC
 
         public void OnHideTaskButtonClick()
         {
-            // TODO: battle
+            IsShowTaskButton = false;
         }
     }
 }

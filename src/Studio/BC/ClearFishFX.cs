@@ -8,9 +8,19 @@ namespace Studio.BC
     /// </summary>
     public class ClearFishFX : MonoBehaviour
     {
+        /// <summary>
+        /// A fish pooled meanwhile, or reused for another id, is left alone.
+        /// </summary>
         public void AddClearFishList(Dictionary<int, BCFish> fishList)
         {
-            // TODO: battle
+            foreach (var item in fishList)
+            {
+                if (item.Value != null && item.Value.FishId == item.Key)
+                {
+                    item.Value.Disappear();
+                    item.Value.Destroy();
+                }
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -7,9 +8,12 @@ namespace Studio.BC
     /// </summary>
     public class MedalFX : MonoBehaviour
     {
+        public Text GoldText;
+
         public void InitMedal(long goldReward, int fishKind, Vector3 gunPos, float shareTime = 0)
         {
-            // TODO: battle
+            GoldText.text = Utils.ToMoneyFormat(goldReward);
+            LeanTween.delayedCall(2f + shareTime, () => BCObjectPool.Api.PushEffect(name, gameObject));
         }
     }
 }
