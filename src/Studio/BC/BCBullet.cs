@@ -87,11 +87,12 @@ namespace Studio.BC
         }
 
         /// <summary>
-        /// Back to the pool: inactive and out of the bullet content, so its slot frees up.
+        /// Back to the pool: inactive and out of the bullet content, so its slot frees up; out of the
+        /// battle's registry while the battle runs (its own teardown clears that itself).
         /// </summary>
         public void Destroy()
         {
-            if (BCBattleController.Api != null)
+            if (BCBattleController.Api != null && BCBattleController.Api.isActiveAndEnabled)
             {
                 BCBattleController.Api.RemoveBullet(this);
             }
