@@ -123,7 +123,7 @@ namespace Studio.BC
 
         public void OnHideTaskButtonClick()
         {
-            IsShowTaskButton = false;
+            // TODO: battle
         }
     }
 }
