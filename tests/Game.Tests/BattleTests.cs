@@ -63,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void TapFiresAndTheCaughtFishGoesWithItsGoldAndEffect()
         {
-            var output = Enter("wait 2", "tap 900 500", "wait 3", "dump");
+            var output = Enter("wait 2", "tap 900 500", "wait 2.5", "dump");
             var dump = GameRun.LastDump(output);
 
             Assert.Contains(@"[server] socket USER_FIRE {""GunID"":1,""BulletMultiple"":1,""Angle"":[39.0194],""LockedFishID"":0,", output);

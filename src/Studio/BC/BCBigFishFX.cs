@@ -15,7 +15,7 @@ namespace Studio.BC
         {
             GoldText.text = (showSign ? sign : string.Empty) + Utils.ToMoneyFormat(goldReward);
             transform.position = startPos;
-            LeanTween.move(gameObject, targetPos, 2f).setOnComplete(() => BCObjectPool.Api.PushEffect(name, gameObject));
+            LeanTween.move(gameObject, targetPos, 3f).setOnComplete(() => BCObjectPool.Api.PushEffect(name, gameObject));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Studio.BC
         {
             GoldText.text = Utils.ToMoneyFormat(goldReward);
             transform.position = fishPos;
-            LeanTween.move(gameObject, hasGun ? gunPos : fishPos, 2f).setOnComplete(() => BCObjectPool.Api.PushEffect(name, gameObject));
+            LeanTween.move(gameObject, hasGun ? gunPos : fishPos, 3f).setOnComplete(() => BCObjectPool.Api.PushEffect(name, gameObject));
         }
     }
 }
