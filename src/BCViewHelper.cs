@@ -163,7 +163,8 @@ public class BCViewHelper : MonoBehaviour
 
     /// <summary>
     /// Shows the "Battle" view on the battle canvas (switched back on, as the quit switches it
-    /// off) in place of the main view backViewName; hiding it shows that view again.
+    /// off) in place of the main view backViewName, then calls onShown with it; hiding it shows
+    /// that view again.
     /// </summary>
     public void ShowBattle(bool isShow, Action<GameObject> onShown = null, string backViewName = null)
     {
@@ -183,7 +184,7 @@ public class BCViewHelper : MonoBehaviour
         backViewName = backViewName ?? _battleBackViewName;
         if (backViewName != null)
         {
-            Main.Show(backViewName, onShown);
+            Main.Show(backViewName);
         }
     }
 

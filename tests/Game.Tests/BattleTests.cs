@@ -152,7 +152,8 @@ namespace Game.Tests
 
                 bullet.GetComponent<BCBullet>().Destroy();
                 Assert.Equal(0, battle.BattleView.MyselfBulletContent.childCount);
-                Assert.Same(bullet, BCObjectPool.Api.GetBullet(0));
+                Assert.False(bullet.activeSelf);
+                Assert.Same(BCObjectPool.Api.transform, bullet.transform.parent);
             }
             finally
             {

@@ -33,8 +33,8 @@ namespace Studio.BC
 		public Dictionary<int, BCFish> FishManager;
 		/// <summary>
 		/// Catches from our own bullets wait here, grouped per gun, until SendCatchFishList flushes
-		/// them. The list is cleared only in the server's reply callback, so catches made while a
-		/// request is in flight go out with that batch and are cleared along with it.
+		/// them. The list is cleared when the request goes out, so catches made while a request is
+		/// in flight wait for the next batch.
 		/// </summary>
 		public List<Dictionary<string, object>> ListCatchedFishBaseOnGunID;
 
