@@ -33,8 +33,8 @@ namespace Studio.BC
 		public Dictionary<int, BCFish> FishManager;
 		/// <summary>
 		/// Catches from our own bullets wait here, grouped per gun, until SendCatchFishList flushes
-		/// them. The list is cleared only in the server's reply callback, so catches made while a
-		/// request is in flight go out with that batch and are cleared along with it.
+		/// them. The list is cleared when the request goes out, so catches made while a request is
+		/// in flight wait for the next batch.
 		/// </summary>
 		public List<Dictionary<string, object>> ListCatchedFishBaseOnGunID;
 
@@ -638,7 +638,6 @@ namespace Studio.BC
 					var es = Utils.Get<string>(dataResponse, "es");
 					if (ec == 0)
 					{
-						BCGameService.Api.ExtendServerLeft(1);
 						BCViewHelper.Api.BattleCanvasGo.SetActive(false);
 						BCViewHelper.Api.ShowBattle(false);
 						// Clearing Api first stops other code from reaching this controller during
@@ -1615,8 +1614,6 @@ namespace Studio.BC
 						DebugX.Log("SendCatchFishList - Battle: " + ListCatchedFishBaseOnGunID.DeepTrace());
 						BCBattleService.Api.SendRequest((dataResponse) =>
 						{
-							ListCatchedFishBaseOnGunID.Clear();
-							CatchFishResponse(dataResponse);
 						}, "USER_CATCH_FISH", "ListGun", ListCatchedFishBaseOnGunID);
 						break;
 					case GAME_STATE.CHALLENGE:
