@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Studio;
 using Studio.BC;
@@ -31,11 +32,17 @@ public class BCCentralView : MonoBehaviour
     public Button TreasureWheelButton;
     public Button LixiButton;
     public Button PKButton;
+    public BCNotifyInstance MailNotify;
 
     private void Awake()
     {
         string trackName = GetType().Name;
-        MailButton.AddClickListener(trackName, () => BCGameController.Api.ShowMailView(PlayerInfo.Avatar.transform.position));
+        MailButton.AddClickListener(trackName, () =>
+        {
+            MailNotify.EnableCondition(false);
+            BCGameController.Api.ShowMailView(PlayerInfo.Avatar.transform.position);
+        });
+        MailNotify.EnableCondition(false);
         LeaderboardButton.AddClickListener(trackName, () => BCGameController.Api.ShowLeaderBoard());
         EventButton.AddClickListener(trackName, () => BCGameController.Api.ShowEvents());
         FriendButton.AddClickListener(trackName, () => BCGameController.Api.ShowFriend());
@@ -68,11 +75,18 @@ public class BCCentralView : MonoBehaviour
         // PK_EVENT_START may come before this view shows.
         ShowPKButton(BCPKController.Api.PKID != 0);
         BCGameController.Api.OnUpdateUserResources += UpdateResources;
+        BCGameController.Api.OnUpdateNewMail += OnUpdateNewMail;
     }
 
     private void OnDisable()
     {
         BCGameController.Api.OnUpdateUserResources -= UpdateResources;
+        BCGameController.Api.OnUpdateNewMail -= OnUpdateNewMail;
+    }
+
+    private void OnUpdateNewMail(List<MailItemData> mails)
+    {
+        MailNotify.EnableCondition(mails.Count > 0);
     }
 
     private void UpdateResources()

@@ -92,9 +92,9 @@ public class MailItemData
         Id = data.Get<int>("id", true);
         long time;
         time = data.Get<long>("date_expired", true);
-        ExpiredDate.AddTicks(time);
+        _expiredDate = ExpiredDate.AddTicks(time);
         time = data.Get<long>("date", true);
-        CreateDate.AddMilliseconds(time);
+        _createDate = CreateDate.AddMilliseconds(time);
 
         TitleLocId = data.Get<string>("title_loc_id", true);
         // A missing or null parameter list leaves TitleLocParam empty. Each entry is stored as its

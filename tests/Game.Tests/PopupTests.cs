@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace Game.Tests
@@ -6,6 +7,8 @@ namespace Game.Tests
     public class PopupTests
     {
         static GameRun LoggedIn(string script = "stubs/Server/scripts/lobby.json") => new GameRun { Prefs = GameRun.SamplePrefs, Script = script };
+
+        static GameRun Popups() => LoggedIn("stubs/Server/scripts/popups.json");
 
         [Fact]
         public void InventoryTabsAndCloseComeFromTheViewData()
@@ -21,6 +24,44 @@ namespace Game.Tests
             Assert.Contains("txtSL \"Quantity: 5\"", dumps[2]);
             Assert.DoesNotContain("InventoryView", dumps[3]);
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void MailShowsOneRowPerMailAndTheNewMailNotice()
+        {
+            var output = Popups().Run("wait 4", "dump", "click Central/MailButton", "wait 2", "dump", "click MailView/CloseButton", "wait 1", "dump");
+
+            var dumps = output.Split("> dump");
+            Assert.Contains("MailNotify", dumps[1]);
+            Assert.Contains("[server] socket MAIL_GET_ALL", output);
+            Assert.DoesNotContain("MailNotify", dumps[2]);
+            Assert.Contains("Mail_1\n          txtTitle \"Welcome aboard\"\n          txtDesc \"Welcome, Captain! Here is a gift to start with.\"\n"
+                + "          txtDate \"10/12/2026 08:00\"\n          txtExpired \"24/12/2026 08:00\"", dumps[2]);
+            Assert.Contains("txtQuantity \"x5k\"\n              Border [image m_Sprite]\n              Item [image h_icon_1]", dumps[2]);
+            Assert.Contains("Item [image card_1]", dumps[2]);
+            Assert.Contains("Mail_2\n          txtTitle \"Rank 3 this week\"", dumps[2]);
+            Assert.DoesNotContain("MailView", dumps[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void MailItemDataParsesItsTextsDatesAndResourceRewards()
+        {
+            var mail = new MailItemData(new Dictionary<string, object>
+            {
+                ["id"] = 7L, ["date"] = 1000L, ["date_expired"] = 20L, ["Type"] = 0L, ["status"] = 0L,
+                ["title_loc_id"] = "T", ["title_loc_param"] = new List<object> { 3L, "x" }, ["desc_loc_id"] = "D",
+                ["items"] = new List<object> { new Dictionary<string, object> { ["itemGroupType"] = 3L, ["asset"] = "h_icon_1", ["quantity"] = 50L } },
+            });
+
+            Assert.Equal(7, mail.Id);
+            // "date" counts milliseconds and "date_expired" ticks, both from DateTime.MinValue.
+            Assert.Equal(DateTime.MinValue.AddSeconds(1), mail.CreateDate);
+            Assert.Equal(DateTime.MinValue.AddTicks(20), mail.ExpiredDate);
+            Assert.Equal(new[] { "3", "x" }, mail.TitleLocParam);
+            Assert.Empty(mail.DescLocParam);
+            Assert.Equal("h_icon_1", Assert.Single(mail.Rewards).Asset);
+            Assert.Equal(50, mail.Rewards[0].Quantity);
         }
     }
 }
