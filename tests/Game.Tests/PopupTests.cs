@@ -45,6 +45,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeaderboardTabsFetchTheirTypeAndShowItsRowsAndMyRank()
+        {
+            var output = Popups().Run("wait 4", "click Central/LeaderboardButton", "wait 2", "dump",
+                "click LeaderboardView/Tabs/LeaderboardGold/TabButton", "wait 1", "dump", "click LeaderboardView/CloseButton", "wait 1", "dump");
+
+            var dumps = output.Split("> dump");
+            Assert.Contains("[server] socket GET_LEADERBOARD {\"type\":1,", dumps[0]);
+            Assert.Contains("txtRank \"1\"\n            avatarView\n              Border [image border_2]\n              Avatar [image avatar_2]\n            txtName \"Marlin\"", dumps[1]);
+            Assert.Contains("txtName \"Nemo\"", dumps[1]);
+            Assert.Contains("myRank\n        txtRank \"15\"", dumps[1]);
+            Assert.Contains("txtValueTitle \"Level\"", dumps[1]);
+            Assert.Contains("[server] socket GET_LEADERBOARD {\"type\":2,", dumps[1]);
+            Assert.Contains("txtName \"Goldie\"\n            txtValue \"9.800.000\"", dumps[2]);
+            Assert.DoesNotContain("Marlin", dumps[2]);
+            Assert.Contains("txtName \"Captain\"\n        txtValue \"125.000\"", dumps[2]);
+            Assert.Contains("txtValueTitle \"Gold\"", dumps[2]);
+            Assert.DoesNotContain("LeaderboardView", dumps[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void MailItemDataParsesItsTextsDatesAndResourceRewards()
         {
             var mail = new MailItemData(new Dictionary<string, object>
