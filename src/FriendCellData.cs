@@ -6,6 +6,7 @@ using Studio;
 /// </summary>
 public class FriendCellData : PlayerBaseInfo
 {
+    public int UserID;
     public int Level;
     public bool IsOnline;
     public bool IsAvaiableSend;
@@ -13,6 +14,8 @@ public class FriendCellData : PlayerBaseInfo
 
     public FriendCellData(Dictionary<string, object> data) : base(data)
     {
+        // The id the FRIEND_* requests and private chat messages send ("UserID").
+        this.UserID = Utils.Get<int>(data, "UserID");
         this.Level = Utils.Get<int>(data, "level");
         this.IsOnline = Utils.ToBool(Utils.Get<int>(data, "is_online"));
         this.IsAvaiableSend = Utils.ToBool(Utils.Get<int>(data, "is_available_send"));

@@ -10,6 +10,7 @@ public class FriendData
 
     public FriendData(Dictionary<string, object> data)
     {
-        // TODO: popups
+        // The reply's rows come in through ListFriend, which the caller fills from "items"; the
+        // view reads nothing else of it.
     }
 }

@@ -66,6 +66,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FriendsListSendsTheGiftOfItsRowAndChatsPrivately()
+        {
+            var output = Popups().Run("wait 4", "click Central/FriendButton", "wait 2", "dump", "click prefabItem(Clone)/SendGift", "wait 0.5",
+                "click prefabItem(Clone)/Chat", "wait 0.5", "type FriendView/ChatGroup/inputChat hello Marlin", "wait 0.5", "dump",
+                "click FriendView/CloseButton", "wait 1", "dump");
+
+            var dumps = output.Split("> dump");
+            Assert.Contains("SendGift [button]\n            ReceiveGift [button]\n            Chat [button]\n            UnFriend [button]\n"
+                + "            AvatarView\n              Border [image border_2]\n              Avatar [image avatar_2]\n"
+                + "            txtName \"Marlin\"\n            txtLevel \"20\"\n            txtOnline \"Online\"", dumps[1]);
+            Assert.Contains("Chat [button, not interactable]", dumps[1]);
+            Assert.Contains("txtName \"Nemo\"\n            txtLevel \"7\"\n            txtOnline \"Offline\"", dumps[1]);
+            Assert.Contains("[server] socket FRIEND_SEND_GIFT {\"UserID\":2002,", output);
+            Assert.Contains("FlyText \"You sent 1 Gold box to Marlin.\"", dumps[2]);
+            Assert.Contains("SendGift [button, not interactable]\n            ReceiveGift [button]", dumps[2]);
+            Assert.Contains("ChatTab_Marlin [button]", dumps[2]);
+            Assert.Contains("[server] socket $login {\"user\":\"captain\",\"pass\":\"standin-token\",\"zone\":\"Chat\"", output);
+            Assert.Contains("[server] socket $privmsg {\"msg\":\"hello Marlin\",\"to\":2002,\"params\":{\"username\":\"Captain\"}}", output);
+            Assert.DoesNotContain("FriendView", dumps[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void MailItemDataParsesItsTextsDatesAndResourceRewards()
         {
             var mail = new MailItemData(new Dictionary<string, object>
