@@ -3,6 +3,7 @@ using Studio;
 using Studio.BC;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// The game's screen: the view layers Main (lobby screens), Battle, Popup and PopupNotify from
@@ -175,8 +176,24 @@ public class BCViewHelper : MonoBehaviour
         _broadcast.Show(info);
     }
 
+    /// <summary>
+    /// The "EquipmentUnlockSuccess" popup for a gun or wing an item has unlocked: its image, its
+    /// name and how long it lasts (totalExp, in seconds as item exp values are); its "CloseButton"
+    /// closes it.
+    /// </summary>
     public void ShowEquipmentUnlockSuccess(int equipmentId, EQUIPMENT_TYPE type, int totalExp, bool isUnlock)
     {
-        // TODO: popups
+        const string viewName = "EquipmentUnlockSuccess";
+        // Not cached: each showing is a fresh copy, so its close listener is added once.
+        PopupNotify.Show(viewName, (go) =>
+        {
+            var skins = BCCache.Api.DataConfig.Skins;
+            bool isGun = type == EQUIPMENT_TYPE.GUN;
+            go.transform.Find("Image").GetComponent<BCDynamicImage>().SetImage(isGun ? skins.GetGunBaseOnGunID(equipmentId).Asset : skins.GetWingBaseOnWingID(equipmentId).Asset2d);
+            go.transform.Find("txtName").GetComponent<Text2>().SetLocalize((isGun ? "ID_ITEM_GUN_NAME_" : "ID_ITEM_WING_NAME_") + equipmentId);
+            go.transform.Find("txtTitle").GetComponent<Text2>().SetLocalize(isUnlock ? "ID_GUI_EQUIPMENT_UNLOCK_SUCCESS" : "ID_GUI_EQUIPMENT_EXTEND_SUCCESS");
+            go.transform.Find("txtExp").GetComponent<Text>().text = totalExp.GetTimeFormatString();
+            go.transform.Find("CloseButton").GetComponent<Button>().AddClickListener(viewName, () => PopupNotify.Hide(viewName, false));
+        }, false, null, true, false, false);
     }
 }

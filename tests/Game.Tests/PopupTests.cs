@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using Studio.BC;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -17,7 +21,7 @@ namespace Game.Tests
                 "click InventoryView/Tabs/InventorySkill/TabButton", "wait 0.5", "dump", "click InventoryView/CloseButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
-            Assert.Contains("txtQuantity \"x2\"\n            Border [image m_Sprite]\n            Item [image gold_box]", dumps[1]);
+            Assert.Contains("Item [image gold_box]\n            Border [button] [image m_Sprite]\n            txtQuantity \"x2\"", dumps[1]);
             Assert.Contains("Item [image skill_lock]", dumps[1]);
             Assert.Contains("txtSL \"Quantity: 2\"", dumps[1]);
             Assert.DoesNotContain("gold_box", dumps[2]);
@@ -86,6 +90,50 @@ namespace Game.Tests
             Assert.Contains("[server] socket $privmsg {\"msg\":\"hello Marlin\",\"to\":2002,\"params\":{\"username\":\"Captain\"}}", output);
             Assert.DoesNotContain("FriendView", dumps[3]);
             Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void InventoryCellsSelectAndItemsAreUsedByTheirSubType()
+        {
+            var output = Popups().Run("wait 4", "click Central/InventoryButton", "wait 2", "tap 640 275", "wait 0.5", "dump",
+                "click prefabItem(Clone)/Border", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnAdd", "wait 0.5", "dump",
+                "click InventoryUseItemView/btnUse_Gold box", "wait 1", "dump", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnUse_Basic gun", "wait 1", "dump",
+                "click EquipmentUnlockSuccess/CloseButton", "click InventoryView/CloseButton", "wait 1", "dump");
+
+            var dumps = output.Split("> dump");
+            // The tap on the second cell shows the gun; a click on the first brings the gold box back.
+            Assert.Contains("txtName \"Basic gun\"\n        txtSL \"Quantity: 1\"\n        txtDesc \"Fires 1 bullet at a time.\"", dumps[1]);
+            Assert.Contains("txtName \"Gold box\"\n        txtSL \"Quantity: 2\"\n        txtDesc \"Open it for gold.\"", dumps[2]);
+            Assert.Contains("InventoryUseItemView", dumps[2]);
+            Assert.Contains("txtCurrentQuantity \"2\"", dumps[2]);
+            Assert.Contains("[server] socket INVENTORY_USE_ITEM {\"id\":1,\"quantity\":2,\"itemGroupType\":1,", dumps[2]);
+            Assert.Contains("FlyText \"You used the item: <color=yellow>2 opened, 10000 Gold</color>\"", dumps[3]);
+            Assert.DoesNotContain("gold_box", dumps[3]);
+            Assert.DoesNotContain("    InventoryUseItemView", dumps[3]);
+            Assert.Contains("[server] socket INVENTORY_USE_ITEM {\"id\":3,\"quantity\":1,", dumps[3]);
+            Assert.Contains("EquipmentUnlockSuccess\n      Image [image gun_1]\n      txtName \"Basic gun\"\n      txtTitle \"Unlocked!\"\n      txtExp \"7 days\"", dumps[4]);
+            Assert.DoesNotContain("EquipmentUnlockSuccess", dumps[5]);
+            Assert.DoesNotContain("InventoryView", dumps[5]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void UseItemQuantityStaysWithinTheItemsQuantityAndTheConfigsMaximum()
+        {
+            var views = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/views")));
+            var view = PrefabData.Build("InventoryUseItemView", views["assets"]["InventoryUseItemView"], null, true).GetComponent<BCInventoryUseItemView>();
+            BCConfig.Api.MaxBuyQuantity = 5;
+            string Click(string button, int times)
+            {
+                for (int i = 0; i < times; i++) view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+                return view.txtCurrentQuantity.text;
+            }
+
+            view.SetData(new ItemData { Quantity = 3, LocId = "GOLD_BOX" });
+            Assert.Equal("3", Click("btnAdd", 4));
+            Assert.Equal("1", Click("btnMinus", 4));
+            view.SetData(new ItemData { Quantity = 9, LocId = "GOLD_BOX" });
+            Assert.Equal("5", Click("btnAdd", 9));
         }
 
         [Fact]
