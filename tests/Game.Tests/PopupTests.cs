@@ -137,6 +137,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VipInfoShowsTheRequiredAmountAndPagesThroughTheLevels()
+        {
+            var output = Popups().Run("wait 4", "click Central/VipButton", "wait 2", "dump", "click VipInfoView/btnNext", "wait 0.5", "dump",
+                "click VipInfoView/CloseButton", "wait 1", "dump");
+
+            var dumps = output.Split("> dump");
+            Assert.Contains("[server] socket GET_VIP_INFO", dumps[0]);
+            // 333 to the next level at 1.5 a point: 499.5, cut to 499.
+            Assert.Contains("txtRequired \"Charge 499 more to reach VIP 3\"", dumps[1]);
+            Assert.Contains("txtVip1 \"2\"", dumps[1]);
+            Assert.Contains("txtExp \"300/1000\"", dumps[1]);
+            Assert.Contains("txtVipN \"VIP 0\"\n      txtVipDesc \"The start of every captain.\"", dumps[1]);
+            Assert.Contains("GunImage [image gun_1]\n      txtGunName \"Basic gun\"", dumps[2]);
+            Assert.Contains("txtVipN \"VIP 1\"\n      txtVipDesc \"Unlocks the Basic gun and 2 gifts a day.\"", dumps[2]);
+            Assert.DoesNotContain("VipInfoView", dumps[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void FishWikiShowsLocalisedFishAndPages()
+        {
+            var output = Popups().Run("wait 4", "click Central/FishWikiButton", "wait 2", "dump", "click FishWikiView/btnNext", "wait 1", "dump",
+                "click FishWikiView/CloseButton", "wait 1", "dump");
+
+            var dumps = output.Split("> dump");
+            Assert.Contains("txtName \"Clownfish\"\n      txtOrder \"1/4\"\n      txtGold \"x2 - x2\"\n      txtDesc \"Small and quick.\"", dumps[1]);
+            Assert.Contains("txtName \"Pufferfish\"\n      txtOrder \"2/4\"\n      txtGold \"x10 - x10\"\n      txtDesc \"Swells up when hit.\"", dumps[2]);
+            Assert.DoesNotContain("FishWikiView", dumps[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void MailItemDataParsesItsTextsDatesAndResourceRewards()
         {
             var mail = new MailItemData(new Dictionary<string, object>
