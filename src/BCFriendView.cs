@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using WELRALIX.DynamicScroller;
 
 /// <summary>
-/// Popup ("FriendView") with the friend list, requests and search.
+/// Popup ("FriendView") with the friend list and a chat tab per friend chatted with.
 /// </summary>
 public class BCFriendView : MonoBehaviour, IDynamicScrollerDelegate
 {
