@@ -50,6 +50,11 @@ public class GameBattleData
     /// </summary>
     public void SetUpBattleData()
     {
+        if (BCConfig.Api.GameState == GAME_STATE.CHALLENGE)
+        {
+            SetUpChallengeData();
+            return;
+        }
         var battle = BCBattleController.Api;
         isBuyMore = true;
         isUseAmmo = false;
@@ -60,5 +65,23 @@ public class GameBattleData
         SendSkillCatchFish = battle.SendSkillCatchFish;
         NotEnoughMoneyAction = battle.ShowNotEnoughMoneyBox;
         QuitBattle = battle.QuitBattle;
+    }
+
+    /// <summary>
+    /// A challenge: everything goes through the external connection; running short of battle
+    /// gold offers the challenge's quick buy.
+    /// </summary>
+    private void SetUpChallengeData()
+    {
+        var challenge = BCChallengeController.Api;
+        isBuyMore = true;
+        isUseAmmo = false;
+        SendUserFire = challenge.SendFire;
+        AddCatchFish = challenge.AddCatchFish;
+        SendCatchSpecialFish = challenge.SendCatchSpecialFish;
+        SendFireSkill = challenge.UserFireSkill;
+        SendSkillCatchFish = challenge.SendSkillCatchFish;
+        NotEnoughMoneyAction = BCBattleController.Api.ShowQuickBuy;
+        QuitBattle = challenge.QuitBattleChallenge;
     }
 }

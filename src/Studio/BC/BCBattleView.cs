@@ -268,9 +268,19 @@ namespace Studio.BC
             // TODO: battle
         }
 
+        /// <summary>
+        /// The challenge's panel (point, players, time left); it shows with the first of them.
+        /// </summary>
+        public GameObject ChallengeInfo;
+        public UnityEngine.UI.Text ChallengePointText;
+        public UnityEngine.UI.Text ChallengeTotalPlayerText;
+        public UnityEngine.UI.Text ChallengeTimeLeftText;
+        private Coroutine _challengeTimeLeft;
+
         public void ChangeChallengeBattlePoint(long battlePoint)
         {
-            // TODO: challenge
+            ChallengeInfo.SetActive(true);
+            ChallengePointText.text = Utils.ToMoneyFormat(battlePoint);
         }
 
         public void ChangeChallengeRank(int rank)
@@ -280,12 +290,30 @@ namespace Studio.BC
 
         public void ChangeChallengeTotalPlayer(int totalPlayer)
         {
-            // TODO: challenge
+            ChallengeInfo.SetActive(true);
+            ChallengeTotalPlayerText.text = totalPlayer.ToString();
         }
 
+        /// <summary>
+        /// Counts the seconds left down to zero, once a second; a new time replaces the count.
+        /// </summary>
         public void InitChallengeTimeLeft(long timeLeft)
         {
-            // TODO: challenge
+            ChallengeInfo.SetActive(true);
+            if (_challengeTimeLeft != null)
+            {
+                StopCoroutine(_challengeTimeLeft);
+            }
+            _challengeTimeLeft = StartCoroutine(ChallengeTimeLeft((int)timeLeft));
+        }
+
+        private System.Collections.IEnumerator ChallengeTimeLeft(int seconds)
+        {
+            for (; seconds >= 0; seconds--)
+            {
+                ChallengeTimeLeftText.text = seconds.GetTimeFormat();
+                yield return new WaitForSeconds(1);
+            }
         }
 
         public void ChangeTournamentClassText(string text)

@@ -339,11 +339,10 @@ namespace Studio.BC
 
 				Dictionary<string, object> findDataToCatch = BCBattleController.Api.ListCatchedFishBaseOnGunID.Find(x => Utils.Get<int>(x, "GunID") == gunID);
 
-				// A new entry is keyed by the currently active gun, not the gunID argument, so
-				// later lookups by gunID may not find it.
+				// A new entry is keyed by the gunID argument, so later lookups by gunID find it.
 				if (findDataToCatch == null) {
 					findDataToCatch = new Dictionary<string, object>() {
-						{"GunID", BCBattleController.Api.MySelfInfo.ActiveGun},
+						{"GunID", gunID},
 						{"ListFish", new List<object>()}
 					};
 
