@@ -1,0 +1,142 @@
+using Newtonsoft.Json.Linq;
+using Studio;
+using Studio.BC;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Challenge mode (issue 14): the list over the external connection, its detail, register and enter, play with
+    // quick buy, the end and the notice, run with the challenge script; then the rules (catch batching by gun, the
+    // register/enter choice).
+    public class ChallengeTests
+    {
+        const string Script = "stubs/Server/scripts/challenge.json";
+
+        static string Dump(string output, int index) => output.Split("> dump")[index];
+
+        #region Jobs
+
+        [Fact]
+        public void ChallengeButtonListsTheChallengesWhoseRowsOpenTheirDetailAndRegister()
+        {
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2", "dump",
+                "click Challenge_1/DetailButton", "wait 1", "dump", "click Tabs/Content/TabButton", "wait 1", "dump",
+                "click Tabs/Leaderboard/TabButton", "wait 1", "dump", "click ChallengeDetailView/CloseButton",
+                "click Challenge_2/RegisterButton", "wait 2", "dump");
+
+            Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
+            Assert.Contains(@"[server] socket EXTEND_SERVER_JOINED {""type"":2,", output);
+            Assert.Contains(@"[server] socket GET_LIST_CHALLENGE {""key1"":""challenge-key-1""", output);
+            var list = Dump(output, 1);
+            Assert.DoesNotContain("\n  Loading\n", list);
+            Assert.Contains("Challenge_1\n          txtName \"Reef challenge\"\n          txtFee \"1.000\"\n          txtTime \"00:05:00\"\n          EnterButton [button]\n          DetailButton", list);
+            Assert.Contains("Challenge_2\n          txtName \"Deep sea challenge\"\n          txtFee \"5.000\"\n          txtTime \"00:10:00\"\n          RegisterButton [button]\n          DetailButton", list);
+            Assert.Contains("txtRank \"1\"\n              txtGold \"1000\"\n              txtMedal \"10\"\n            prefabCell(Clone)\n              txtRank \"2-5\"", Dump(output, 2));
+            Assert.Contains("txtLimitJoin \"3\"\n        txtDesc \"Catch the most fish in 5 minutes.\"", Dump(output, 3));
+            Assert.Contains(@"[server] socket CHALLENGE_GET_LEADERBOARD {""id"":1,", output);
+            Assert.Contains("txtRank \"1\"\n              avatarView\n                Border [image m_Sprite]\n                Avatar [image avatar_2]\n              txtName \"Marlin\"\n              txtVip \"3\"\n              txtAchievement \"4200\"", Dump(output, 4));
+            Assert.Contains(@"[server] socket CHALLENGE_REGISTER {""id"":2,", output);
+            Assert.Contains("txtTime \"00:10:00\"\n          EnterButton [button]", Dump(output, 5));
+            Assert.DoesNotContain("ChallengeDetailView", Dump(output, 5));
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void EnterShowsTheChallengeBattleWhereQuickBuyRefillsAndTheEndGoesBackToCentral()
+        {
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2",
+                "click Challenge_1/EnterButton", "wait 3", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "dump",
+                "click ChallengeQuickBuyView/BuyButton", "wait 1", "dump", "wait 3", "dump", "click EndChallengeView/CloseButton", "wait 2", "dump");
+
+            Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
+            var battle = Dump(output, 1);
+            Assert.Contains("Desk0\n        GoldText \"100\"", battle);
+            Assert.Contains("NickText \"Marlin\"", battle);
+            Assert.Contains("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:04:5", battle);
+            Assert.DoesNotContain("ChallengeView", battle);
+            Assert.DoesNotContain("Central", battle);
+            Assert.Equal(1, GameRun.Count(output, @"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,""BulletMultiple"":1,"));
+            Assert.Contains("ChallengeQuickBuyView\n      BuyButton [button]\n      CloseButton [button]\n      txtReceive \"1.000\"\n      txtCost \"100\"", Dump(output, 2));
+            Assert.Contains(@"[server] socket CHALLENGE_QUICK_BUY {""id"":1,", output);
+            Assert.Contains("Desk0\n        GoldText \"1.000\"", Dump(output, 3));
+            Assert.Contains("EndChallengeView\n      CloseButton [button]\n      txtRank \"2\"\n      txtPoint \"1.500\"", Dump(output, 4));
+            Assert.Contains(@"[server] socket EXTEND_SERVER_LEFT {""type"":2,", output);
+            var back = Dump(output, 5);
+            Assert.Contains("Main\n    Central", back);
+            Assert.DoesNotContain("Desk0", back);
+            Assert.DoesNotContain("EndChallengeView", back);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void TheChallengeNoticeEntersARegisteredChallenge()
+        {
+            var script = File.ReadAllText(Path.Combine(GameRun.Root, Script)).Replace("\"inventory\": []\n        }\n      }",
+                "\"inventory\": []\n        }\n      },\n      { \"delay\": 1, \"push\": \"CHALLENGE_NOTIFY_START\", \"params\": { \"ec\": 0, \"id\": 1, \"is_register\": 1 } }");
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait 5", "dump", "click ChallengeNotifyView/EnterButton", "wait 3", "dump");
+
+            Assert.Contains("ChallengeNotifyView\n      EnterButton \"Enter now\" [button]", Dump(output, 1));
+            Assert.Contains("DescText \"The challenge is starting. Join now!\"", Dump(output, 1));
+            Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
+            Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
+            var battle = Dump(output, 2);
+            Assert.Contains("ChallengeInfo\n        PointText \"1.500\"", battle);
+            Assert.DoesNotContain("ChallengeNotifyView", battle);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        #endregion
+
+        #region Rules
+
+        static void LoadDataConfig() =>
+            BCCache.Api.DataConfig = new DataConfig(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")).JsonToDictionary());
+
+        [Fact]
+        public void ChallengeCatchesQueueGroupedByTheGunThatHit()
+        {
+            LoadDataConfig();
+            var views = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/views")));
+            var battle = PrefabData.Build("Battle", views["assets"]["Battle"], null, true).GetComponent<BCBattleController>();
+            try
+            {
+                BCBattleController.Api = battle;
+                battle.MySelfInfo = new UserInfo { ActiveGun = 3 };
+                battle.ListCatchedFishBaseOnGunID = new List<Dictionary<string, object>>();
+                BCChallengeController.Api.AddCatchFish(new List<int> { 1 }, 1, 1, 1);
+                BCChallengeController.Api.AddCatchFish(new List<int> { 2, 3 }, 10, 2, 2);
+                BCChallengeController.Api.AddCatchFish(new List<int> { 4 }, 1, 1, 3);
+
+                Assert.Equal(new[] { 1, 2 }, battle.ListCatchedFishBaseOnGunID.Select(x => x.Get<int>("GunID")));
+                var gun1 = battle.ListCatchedFishBaseOnGunID[0].Get<List<object>>("ListFish").Cast<Dictionary<string, object>>().ToList();
+                Assert.Equal(new[] { 1, 4 }, gun1.Select(x => x.Get<List<int>>("ListFishID")[0]));
+            }
+            finally
+            {
+                BCBattleController.Api = null;
+            }
+        }
+
+        [Fact]
+        public void ARegisteredChallengeIsEnteredAndAnyOtherRegisteredFor()
+        {
+            LoadDataConfig();
+            var data = new ChallengeActiveData(new Dictionary<string, object>
+            {
+                ["items"] = new List<object>
+                {
+                    new Dictionary<string, object> { ["id"] = 2, ["is_register"] = 0 },
+                    new Dictionary<string, object> { ["id"] = 1, ["is_register"] = 1 },
+                    new Dictionary<string, object> { ["id"] = 9, ["is_register"] = 1 }
+                }
+            });
+
+            Assert.Equal(new[] { 2, 1 }, data.Challenges.Select(x => x.Id));
+            Assert.False(data.IsRegistered(data.Challenges[0]));
+            Assert.True(data.IsRegistered(data.Challenges[1]));
+        }
+
+        #endregion
+    }
+}
