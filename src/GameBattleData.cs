@@ -82,6 +82,11 @@ public class GameBattleData
         SendFireSkill = challenge.UserFireSkill;
         SendSkillCatchFish = challenge.SendSkillCatchFish;
         NotEnoughMoneyAction = BCBattleController.Api.ShowQuickBuy;
-        QuitBattle = challenge.QuitBattleChallenge;
+        // The quit reply tears the battle down to the lobby (the challenge list is asked again).
+        QuitBattle = onComplete => challenge.QuitBattleChallenge(() =>
+        {
+            BCViewHelper.Api.ShowBattle(false, null, "Central");
+            if (onComplete != null) onComplete();
+        });
     }
 }
