@@ -1,4 +1,4 @@
-// Stand-in for a player's hands: the input lines that click (pointer down and click), tap, type, follow a link and look at the screen.
+// Stand-in for a player's hands: the input lines that click (pointer down and click), tap, type, pick, follow a link and look at the screen.
 using System;
 using System.Globalization;
 using System.IO;
@@ -39,6 +39,16 @@ namespace Player
                     }
                     field.text = parts.Length > 1 ? parts[1] : "";
                     field.onEndEdit.Invoke(field.text);
+                    break;
+                case "pick":
+                    var pick = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    var dropdown = Find<Dropdown>(pick[0]).FirstOrDefault(d => d.IsActive() && d.IsInteractable());
+                    if (dropdown == null)
+                    {
+                        output.WriteLine("pick: no active, interactable dropdown " + pick[0]);
+                        return;
+                    }
+                    dropdown.value = int.Parse(pick[1], CultureInfo.InvariantCulture);
                     break;
                 case "link":
                     Firebase.DynamicLinks.DynamicLinks.Receive(rest);

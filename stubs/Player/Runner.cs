@@ -21,7 +21,7 @@ namespace Player
     //   "appLink": "<url>"                                 optional: the app link Facebook opened the game with
     // }
     // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
-    // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | link <url> | dump | quit
+    // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | pick <path> <index> | link <url> | dump | quit
     public static class Runner
     {
         const float FrameSeconds = 1f / 60f;

@@ -1519,7 +1519,7 @@ namespace Studio.BC
 				{"PathKind", pathKind},
 				{"PosX", 1400},
 				{"PosY", 400},
-				{"FishKind", fishKind},
+				{"FishKind", fishKind.ToInt()},
 				{"ItemID", 0}
 			};
 

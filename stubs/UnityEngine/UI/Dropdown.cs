@@ -20,7 +20,7 @@ namespace UnityEngine.UI
         [SerializeField] int m_Value;
 
         public List<OptionData> options => m_Options;
-        public int value => m_Value;
+        public int value { get => m_Value; set => m_Value = System.Math.Max(0, System.Math.Min(value, m_Options.Count - 1)); }
 
         public void AddOptions(List<string> options)
         {
