@@ -189,9 +189,17 @@ public class BCViewHelper : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The demo battle: the "Battle" view in the DEMO state (no battle login, no fire sent), in
+    /// place of the main view backViewName; hiding it shows that view again.
+    /// </summary>
     public void ShowBattleDemo(bool isShow, Action<GameObject> onShown, string backViewName)
     {
-        // TODO: battle
+        if (isShow)
+        {
+            BCConfig.Api.GameState = GAME_STATE.DEMO;
+        }
+        ShowBattle(isShow, onShown, backViewName);
     }
 
     public void ShowBroadcast(BroadcastInfo info)

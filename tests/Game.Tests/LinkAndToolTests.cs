@@ -1,10 +1,31 @@
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Studio;
+using Studio.BC;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // Dynamic and app links (sent once each), and the scene tools: the scroller demo and the panel switch.
+    // Tracking, dynamic and app links (sent once each), and the tools: the scroller demo, the panel switch, fish
+    // testing beside a battle; then the demo battle's rule (its paths go to the demo controller).
     public class LinkAndToolTests
     {
+        [Fact]
+        public void TrackedPopupTabAndCloseButtonAreLogged()
+        {
+            var run = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/popups.json" };
+            var output = run.Run("wait 4", "click Central/FriendButton", "wait 2", "click prefabItem(Clone)/Chat", "wait 1", "click ChatTabs/ChatTab_Marlin",
+                "click FriendView/CloseButton", "wait 1");
+
+            Assert.Equal(1, GameRun.Count(output, "[Firebase] LogEvent(user_login, user_view, FriendView)"));
+            Assert.Contains("[Firebase] LogEvent(user_login, user_function, FriendView_ChatTab)", output);
+            Assert.Contains("[Firebase] LogEvent(user_login, user_function, FriendView_CloseButton)", output);
+            Assert.Single(Regex.Matches(output, @"\[Firebase\] LogEvent\(user_view, FriendView, [2-4]\)"));
+            Assert.DoesNotContain("Exception", output);
+        }
+
         [Fact]
         public void DynamicLinkAndAppLinkAreEachSentOnce()
         {
@@ -34,6 +55,50 @@ namespace Game.Tests
             Assert.Contains("Scroller [scrolled 0,57325]", last);
             Assert.Contains("SwitchPanels [toggle on]\n  Menu\n", last);
             Assert.DoesNotContain("  Panel\n", last);
+            Assert.Contains("[Firebase] LogEvent(user_login, user_function, SwitchPanels)", output.ToString());
+        }
+
+        [Fact]
+        public void FishTestingSpawnsTheChosenFishOnTheChosenPathAndBackShowsCentral()
+        {
+            var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/fishtest.json", Script = "stubs/Server/scripts/fishtest.json" };
+            var output = run.Run("wait 4", "click Central/BattleButton", "wait 3", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1",
+                "pick FishPathDropDown 1", "click SpawnButton", "wait 1", "dump", "click BackButton", "wait 1", "dump");
+
+            var first = output.Split("> dump")[1];
+            Assert.Contains("FishDropDown [dropdown \"Fish 2\"]\n    FishPathDropDown [dropdown \"FishPath 2\"]", first);
+            Assert.Contains("> click SpawnButton\n2; 2\n", output);
+            Assert.Contains("    Battle\n      FishContent\n        2\n          ListBone\n            0\n", first);
+            Assert.Contains("  Main\n    Central\n", GameRun.LastDump(output));
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void InTheDemoTheBattleViewsPathsGoToTheDemoController()
+        {
+            try
+            {
+                BCCache.Api.DataConfig = new DataConfig(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")).JsonToDictionary());
+                var views = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/views")));
+                var battleGo = PrefabData.Build("Battle", views["assets"]["Battle"], null, true);
+                var paths = typeof(BCBattleController).GetField("_pathManager", BindingFlags.NonPublic | BindingFlags.Instance);
+                paths.SetValue(BCBattleController.Api = battleGo.GetComponent<BCBattleController>(), new List<BCFishPath>());
+                DemoBattleController.Api = battleGo.GetComponent<DemoBattleController>();
+                BCConfig.Api.GameState = GAME_STATE.DEMO;
+
+                var path = PrefabData.Build("1", JObject.Parse(@"{""scripts"": {""Studio.BC.BCFishPath"": {""ListBone"": []}}, ""clips"": {""Take 001"": 10}}"), null, true).GetComponent<BCFishPath>();
+                path.InitFish("1", new FishInfo { FishKind = 1 }, new FishPathChild(), false);
+
+                Assert.False(BCConfig.Api.AllBattleGameState());
+                Assert.Empty((List<BCFishPath>)paths.GetValue(BCBattleController.Api));
+                Assert.Same(path, ((List<BCFishPath>)typeof(DemoBattleController).GetField("_pathManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DemoBattleController.Api)).Single());
+            }
+            finally
+            {
+                BCBattleController.Api = null;
+                DemoBattleController.Api = null;
+                BCConfig.Api.GameState = GAME_STATE.LOBBY;
+            }
         }
     }
 }

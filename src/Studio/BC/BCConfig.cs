@@ -200,11 +200,11 @@ namespace Studio.BC
         }
 
         /// <summary>
-        /// Any state with a battle on screen, the demo included.
+        /// Any state with a battle on the battle server; not the demo, whose fish go to DemoBattleController.
         /// </summary>
         public bool AllBattleGameState()
         {
-            return GameState != GAME_STATE.LOBBY;
+            return GameState != GAME_STATE.LOBBY && GameState != GAME_STATE.DEMO;
         }
 
         /// <summary>
