@@ -7,8 +7,8 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// Loads what the game needs after the asset bundles: the data config into BCCache, the fish paths
-/// (fish_path.json beside the other resources, ServiceConfigData.ResourceUrl) into BCConfig and the
-/// language table (language.json) into LanguageManager.
+/// (fish_path.json beside the other resources, ServiceConfigData.ResourceUrl) and the fish hook data
+/// (fish_hook.json) into BCConfig and the language table (language.json) into LanguageManager.
 /// </summary>
 public class BCLoading : MonoBehaviour
 {
@@ -29,6 +29,7 @@ public class BCLoading : MonoBehaviour
         onProgress(0.5f);
 
         yield return Load(BCConfig.Api.ServiceConfigData.ResourceUrl + "fish_path.json", data => BCConfig.Api.M_FishPathData = new FishPathData().Parse(data));
+        yield return Load(BCConfig.Api.ServiceConfigData.ResourceUrl + "fish_hook.json", data => BCConfig.Api.M_FishHookData.Parse(data));
 
         yield return Load(BCConfig.Api.ServiceConfigData.ResourceUrl + "language.json", data => LanguageManager.api.SetData(data));
         onProgress(1f);

@@ -134,7 +134,8 @@ namespace Studio.BC
         public int M_MaxSkillCardPurchase = 99;
         public float MinAngleGun = 10f;
         public float MaxAngleGun = 180f;
-        public float M_ScalePath = 1f;
+        // Path assets are in Unity units, the 1280x720 screen in pixels at 100 per unit.
+        public float M_ScalePath = 100f;
         public float M_WaterDeep = 1000f;
         public float M_MedalEffectTime = 3f;
         public float M_BroadcastSpeed = 100f;

@@ -31,9 +31,12 @@ namespace Studio.BC
             FishKind = fishKind;
             var fishWiki = BCCache.Api.DataConfig.FishWiki[fishKind];
             _poolName = fishWiki.Asset3D + (IsBoss ? "_gold" : string.Empty);
-            GetComponent<RectTransform>().sizeDelta = fishWiki.Size;
+            // The wiki size is on screen: the path's scale is taken out of it.
+            var pathScale = transform.parent.lossyScale;
+            var size = new Vector2(fishWiki.Size.x / pathScale.x, fishWiki.Size.y / pathScale.y);
+            GetComponent<RectTransform>().sizeDelta = size;
             var box = GetComponent<BoxCollider>();
-            box.size = new Vector3(fishWiki.Size.x, fishWiki.Size.y, box.size.z);
+            box.size = new Vector3(size.x, size.y, box.size.z);
             gameObject.layer = LayerMask.NameToLayer("Fish");
             gameObject.tag = "Fish";
             CurrentState = default(FISH_STATE);

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (legacy UnityEngine.Advertisements API): no ad network; ads are never ready and Show reports Failed.
+// Stand-in for Unity Ads (legacy UnityEngine.Advertisements API): no ad network; an ad is ready only when the host's settings say what it answers (Answer).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,15 +17,18 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        // What every shown ad answers; null: no ad is ever ready.
+        public static ShowResult? Answer { get; set; }
+
         public static void Initialize(string gameId, bool testMode)
         {
         }
 
-        public static bool IsReady() => false;
+        public static bool IsReady() => Answer != null;
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            showOptions?.resultCallback?.Invoke(ShowResult.Failed);
+            showOptions?.resultCallback?.Invoke(Answer ?? ShowResult.Failed);
         }
     }
 }
