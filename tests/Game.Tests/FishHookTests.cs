@@ -54,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void AShotAtABombTakesAShieldAndNoPoints()
         {
-            var run = Game("{\"spawn_time\": 1000, \"bomb_spawn_time\": 0.2}");
+            var run = Game("{\"spawn_time\": 1000, \"bomb_spawn_time\": 0.05}");
             var output = Play(run, "tap 671 0", "wait 2", "dump");
             var dump = GameRun.LastDump(output);
 
