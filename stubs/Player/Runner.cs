@@ -19,7 +19,7 @@ namespace Player
     //   "server": {"data": "...", "script": "..."},        optional: the stand-in server (free ports)
     //   "inspector": {"<Full.Script.Type>": {"<field>": value, ...}}   values of the scene's scripts
     //   "appLink": "<url>"                                 optional: the app link Facebook opened the game with
-    //   "ads": "Finished" | "Skipped" | "Failed"            optional: what every rewarded ad answers (none: never ready)
+    //   "ads": "Finished" | "Skipped" | "Failed"           optional: what every rewarded ad answers (none: never ready)
     // }
     // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
     // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | link <url> | dump | quit
