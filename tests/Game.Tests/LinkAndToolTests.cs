@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     // Tracking, dynamic and app links (sent once each), and the tools: the scroller demo, the panel switch, fish
-    // testing beside a battle; then the demo battle's rule (its paths go to the demo controller).
+    // testing beside a battle, and the demo battle.
     public class LinkAndToolTests
     {
         [Fact]
@@ -74,31 +74,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InTheDemoTheBattleViewsPathsGoToTheDemoController()
+        public void DemoBattleShowsFishWithoutBattleLoginOrFireAndLeavesToCentral()
         {
-            try
-            {
-                BCCache.Api.DataConfig = new DataConfig(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")).JsonToDictionary());
-                var views = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/views")));
-                var battleGo = PrefabData.Build("Battle", views["assets"]["Battle"], null, true);
-                var paths = typeof(BCBattleController).GetField("_pathManager", BindingFlags.NonPublic | BindingFlags.Instance);
-                paths.SetValue(BCBattleController.Api = battleGo.GetComponent<BCBattleController>(), new List<BCFishPath>());
-                DemoBattleController.Api = battleGo.GetComponent<DemoBattleController>();
-                BCConfig.Api.GameState = GAME_STATE.DEMO;
+            var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_demo.json", Script = "stubs/Server/scripts/battle_demo.json" };
+            var output = run.Run("wait 4", "click DemoStart/DemoButton", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1", "pick FishPathDropDown 1",
+                "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 5", "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
 
-                var path = PrefabData.Build("1", JObject.Parse(@"{""scripts"": {""Studio.BC.BCFishPath"": {""ListBone"": []}}, ""clips"": {""Take 001"": 10}}"), null, true).GetComponent<BCFishPath>();
-                path.InitFish("1", new FishInfo { FishKind = 1 }, new FishPathChild(), false);
-
-                Assert.False(BCConfig.Api.AllBattleGameState());
-                Assert.Empty((List<BCFishPath>)paths.GetValue(BCBattleController.Api));
-                Assert.Same(path, ((List<BCFishPath>)typeof(DemoBattleController).GetField("_pathManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DemoBattleController.Api)).Single());
-            }
-            finally
-            {
-                BCBattleController.Api = null;
-                DemoBattleController.Api = null;
-                BCConfig.Api.GameState = GAME_STATE.LOBBY;
-            }
+            var demo = output.Split("> dump")[1];
+            Assert.Contains("  Battle\n    Battle\n      FishContent\n        2\n          ListBone\n", demo);
+            Assert.DoesNotContain("Central", demo);
+            Assert.Equal(1, GameRun.Count(output, "$login"));
+            Assert.DoesNotContain("USER_FIRE {", output);
+            Assert.DoesNotContain("QUICK_PLAY", output);
+            var left = GameRun.LastDump(output);
+            Assert.Contains("Main\n    Central", left);
+            Assert.DoesNotContain("FishContent", left);
+            Assert.DoesNotContain("Exception", output);
         }
     }
 }
