@@ -66,6 +66,11 @@ public class BCObjectPool : MonoBehaviour
         Push("effect/", effectName, go);
     }
 
+    public void PushSkill(string skillName, GameObject go)
+    {
+        Push("skill/", skillName, go);
+    }
+
     public void PushFish(string fishName, GameObject go)
     {
         Push("fish/", fishName, go);

@@ -20,6 +20,8 @@ public class DataConfig
     public GunConfigData Skins;
     public Dictionary<int, SkillItemData> SkillInfos;
     public Dictionary<int, SkillHintData> SkillHint;
+    public Dictionary<int, IngameSkillData> IngameSkills;
+    public Dictionary<int, IngameSkillData> MultipleShotSkills;
     public List<ShopItemData> Shop;
     public Dictionary<int, ConsumableItemData> ListConsumable;
     public List<LimitFunctionData> LimitFunction;
@@ -59,6 +61,8 @@ public class DataConfig
 
         SkillInfos = ToDictionary(data, "skills", "id", x => new SkillItemData(x));
         SkillHint = ToDictionary(data, "skill_hint", "id", x => new SkillHintData().Parse(x));
+        IngameSkills = ToDictionary(data, "ingame_skills", "pos", x => new IngameSkillData().Parse(x));
+        MultipleShotSkills = ToDictionary(data, "multiple_shot_skills", "pos", x => new IngameSkillData().Parse(x));
         Shop = GetList(data, "shop").ConvertAll(x => new ShopItemData(x));
         ListConsumable = ToDictionary(data, "consumables", "shop_id", x => new ConsumableItemData(x));
         LimitFunction = GetList(data, "limit_function").ConvertAll(x => new LimitFunctionData(x));

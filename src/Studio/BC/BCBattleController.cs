@@ -280,7 +280,7 @@ namespace Studio.BC
 										index = floor;
 									}
 
-									if ((BCConfig.Api.CurrentMultipleShot % 2 == 0) && index == BCConfig.Api.CurrentMultipleShot)
+									if ((BCConfig.Api.CurrentMultipleShot % 2 == 0) && index >= BCConfig.Api.CurrentMultipleShot)
 									{
 										index++;
 									}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -29,6 +30,13 @@ namespace Studio.BC
         /// The settings menu with its quit button.
         /// </summary>
         public GameObject SettingPanel;
+        /// <summary>
+        /// The energy skill's button, shown while our energy is full.
+        /// </summary>
+        public Button EnergySkillButton;
+        public BCLockFish LockFish;
+
+        private float _lockFishEndTime;
 
         /// <summary>
         /// A new match on the reused view: the background loads, the settings menu is folded.
@@ -37,6 +45,8 @@ namespace Studio.BC
         {
             BackGround.Init(null);
             SetSettingPanelState(true);
+            SkillGroupsView.SetUpSkillGroupView(BCCache.Api.DataConfig.IngameSkills);
+            MultipleShotGroupsView.SetUpSkillGroupView(BCCache.Api.DataConfig.MultipleShotSkills);
         }
 
         /// <summary>
@@ -65,6 +75,7 @@ namespace Studio.BC
         {
             CurrentStationId = userInDeskInfo.StationId;
             UserCome(userInDeskInfo);
+            BCConfig.Api.MyselfGunKindInfo = UserInDeskList[userInDeskInfo.StationId].CurrentGunKindInfo;
             UserUpdateLevel(userInDeskInfo.StationId, BCBattleController.Api.MyselfLevel);
             SkillController.Api.SetUp(userInDeskInfo.StationId, this);
         }
@@ -204,9 +215,20 @@ namespace Studio.BC
             }
         }
 
+        /// <summary>
+        /// Only our own station has the button.
+        /// </summary>
         public void SetActiveEnergySkill(int stationId, bool isActive)
         {
-            // TODO: skills
+            if (stationId == CurrentStationId)
+            {
+                EnergySkillButton.gameObject.SetActive(isActive);
+            }
+        }
+
+        public void OnClickEnergySkill()
+        {
+            SkillController.Api.ActiveUserSkill();
         }
 
         public void SetSkillQuantity(EnumIngameSkillType skillType, int id, int quantity, int shopId)
@@ -214,34 +236,71 @@ namespace Studio.BC
             SkillGroupsView.SetQuantitySkill(skillType, id, quantity, shopId);
         }
 
+        /// <summary>
+        /// The cooldowns of the slow, ice and speed buttons, in that order.
+        /// </summary>
         public void ResetEffectSkills(List<float> effectTimesLeft)
         {
-            // TODO: skills
+            for (var i = 0; i < effectTimesLeft.Count; i++)
+            {
+                SkillGroupsView.SetCoolDownSkill(EnumIngameSkillType.EFFECT_SKILL, 101 + i, effectTimesLeft[i], null);
+            }
         }
 
+        /// <summary>
+        /// The lock button shows selected while the lock effect runs and no skill holds the gun.
+        /// </summary>
         public void LockFishState(bool isLock = true, bool isSkill = false)
         {
-            // TODO: battle
+            if (isLock && CheckLockFishCoolDown() > 0f)
+            {
+                SkillGroupsView.SkillSelected(EnumIngameSkillType.EFFECT_SKILL, 104);
+            }
+            else
+            {
+                SkillGroupsView.SkillUnSelected(EnumIngameSkillType.EFFECT_SKILL, 104);
+            }
         }
 
         public void UpdateLockFish(Vector2 bulletPos, Vector2 fishPos, float angle)
         {
-            // TODO: battle
+            LockFish.SetBoardScale(transform.localScale.x);
+            LockFish.Lock(bulletPos, fishPos, angle);
         }
 
+        /// <summary>
+        /// No fish is locked: the aim line goes and auto fire stops.
+        /// </summary>
         public void UpdateUnLockFish()
         {
-            // TODO: battle
+            BCBattleController.Api.IsAutoFire = false;
+            LockFish.UnLock();
         }
 
+        /// <summary>
+        /// The lock effect (104) starts: for its duration a tap on a fish locks it.
+        /// </summary>
         public void OnLockFishStart()
         {
-            // TODO: skills
+            var duration = BCCache.Api.DataConfig.GetSkillBaseOnSkillID(104).AffectDuration;
+            _lockFishEndTime = Time.time + duration;
+            SkillGroupsView.SetCoolDownSkill(EnumIngameSkillType.EFFECT_SKILL, 104, duration, () =>
+            {
+                _lockFishEndTime = 0f;
+                BCBattleController.Api.CheckLockFish(false);
+                UpdateUnLockFish();
+                LockFishState(false, false);
+            });
+            LockFishContinue();
         }
 
+        /// <summary>
+        /// Seeking a fish to lock again, after a skill took the gun.
+        /// </summary>
         public void LockFishContinue()
         {
-            // TODO: skills
+            BCBattleController.Api.CheckLockFish(true);
+            LockFishState();
         }
 
         /// <summary>
@@ -249,8 +308,7 @@ namespace Studio.BC
         /// </summary>
         public float CheckLockFishCoolDown()
         {
-            // TODO: skills
-            return 0f;
+            return Mathf.Max(0f, _lockFishEndTime - Time.time);
         }
 
         public void ShowJackpot(int remainTime)

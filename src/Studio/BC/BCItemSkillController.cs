@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -10,7 +11,19 @@ namespace Studio.BC
     /// </summary>
     public class BCItemSkillController : MonoBehaviour
     {
+        public Image Icon;
+        public Text QuantityText;
+        public Text SkillText;
+        public Text CooldownText;
+        public GameObject SelectedGo;
+        /// <summary>
+        /// Where the buttons of the listed skills go; shown and hidden by this button's click.
+        /// </summary>
+        public Transform ExtraContent;
+
         private IngameSkillData _data;
+        private float _cooldownEnd;
+        private Action _onCooldownComplete;
 
         public IngameSkillData Data()
         {
@@ -20,12 +33,86 @@ namespace Studio.BC
         public void SetData(IngameSkillData data, Action<Dictionary<int, BCItemSkillController>> onExtraSkills)
         {
             _data = data;
-            // TODO: skills
+            SetSkillIcon(data.Asset);
+            UnSelected();
+            BCUtils.AddClickListener(GetComponent<Button>(), data.Name, OnClick);
+            if (onExtraSkills == null)
+            {
+                return;
+            }
+
+            HideExtraButton();
+            var extraSkills = new Dictionary<int, BCItemSkillController>();
+            foreach (var item in data.ListSkillItems)
+            {
+                var itemData = item;
+                BCObjectPool.Api.GetSkillAsync(itemData.PrefabName, (go) =>
+                {
+                    go.transform.SetParent(ExtraContent, false);
+                    go.SetActive(true);
+                    var itemSkill = go.transform.Find("SkillButton").GetComponent<BCItemSkillController>();
+                    itemSkill.SetData(itemData, null);
+                    extraSkills[itemData.ID] = itemSkill;
+                    if (extraSkills.Count == data.ListSkillItems.Count)
+                    {
+                        onExtraSkills(extraSkills);
+                    }
+                });
+            }
+        }
+
+        /// <summary>
+        /// The group's button shows or hides the listed skills; the others act as their type says.
+        /// </summary>
+        private void OnClick()
+        {
+            switch (_data.SkillType)
+            {
+                case EnumIngameSkillType.GUN_SKILL:
+                    SkillController.Api.ActiveGunSkill(_data.ID);
+                    break;
+
+                case EnumIngameSkillType.EFFECT_SKILL:
+                    SkillController.Api.ActiveEffectSkill(_data.ID);
+                    break;
+
+                case EnumIngameSkillType.MULTI_SHOT:
+                    SkillController.Api.ActiveGunMultiple(_data.ID, (isOn) =>
+                    {
+                        if (isOn) Selected();
+                        else UnSelected();
+                    });
+                    break;
+
+                case EnumIngameSkillType.EFFECT_SKILL_CONTROLLER:
+                    ExtraContent.gameObject.SetActive(!ExtraContent.gameObject.activeSelf);
+                    break;
+            }
+        }
+
+        private void Update()
+        {
+            if (_cooldownEnd <= 0f)
+            {
+                return;
+            }
+
+            var timeLeft = CheckSkillCoolDown();
+            CooldownText.text = timeLeft > 0f ? ((int)Math.Ceiling(timeLeft)).ToString() : string.Empty;
+            if (timeLeft <= 0f)
+            {
+                _cooldownEnd = 0f;
+                var onComplete = _onCooldownComplete;
+                _onCooldownComplete = null;
+                if (onComplete != null) onComplete();
+            }
         }
 
         public void Cooldown(float cooldownTime, Action onComplete)
         {
-            // TODO: skills
+            _cooldownEnd = Time.time + cooldownTime;
+            _onCooldownComplete = onComplete;
+            Update();
         }
 
         /// <summary>
@@ -33,43 +120,60 @@ namespace Studio.BC
         /// </summary>
         public float CheckSkillCoolDown()
         {
-            // TODO: skills
-            return 0f;
+            return Mathf.Max(0f, _cooldownEnd - Time.time);
         }
 
         public void Selected()
         {
-            // TODO: skills
+            SelectedGo.SetActive(true);
         }
 
         public void UnSelected()
         {
-            // TODO: skills
+            SelectedGo.SetActive(false);
         }
 
         public void HideExtraButton()
         {
-            // TODO: skills
+            if (_data != null && _data.SkillType == EnumIngameSkillType.EFFECT_SKILL_CONTROLLER)
+            {
+                ExtraContent.gameObject.SetActive(false);
+            }
         }
 
+        /// <summary>
+        /// A negative quantity shows no count.
+        /// </summary>
         public void SetSkillQuantity(EnumIngameSkillType skillType, int id, int quantity)
         {
-            // TODO: skills
+            SetSkillQuantityText(quantity >= 0 ? "x" + quantity : string.Empty);
         }
 
         public void SetSkillQuantityText(string text)
         {
-            // TODO: skills
+            QuantityText.text = text;
         }
 
         public void SetSkillText(string text)
         {
-            // TODO: skills
+            SkillText.text = text;
         }
 
+        /// <summary>
+        /// The icon of that skill's card; an unknown skill keeps the icon.
+        /// </summary>
         public void ChangeGunSkillIcon(int skillId)
         {
-            // TODO: skills
+            var skill = BCCache.Api.DataConfig.GetSkillBaseOnSkillID(skillId);
+            if (skill != null)
+            {
+                SetSkillIcon(skill.Asset);
+            }
+        }
+
+        private void SetSkillIcon(string asset)
+        {
+            BCResource.Api.StartCoroutine(BCResource.Api.LoadAsset2D(asset, (sprite) => Icon.sprite = sprite));
         }
     }
 }

@@ -47,6 +47,7 @@ namespace Studio.BC
         public void SetUpSkillGroupView(Dictionary<int, IngameSkillData> data)
         {
             Utils.ClearAllChild(transform);
+            ItemSkillGroups.Clear();
             foreach (var skillData in data.Values)
             {
                 // In the demo state only gun skills get a button.

@@ -16,6 +16,7 @@ namespace Studio.BC
         public Text GoldText;
         public Text GemText;
         public Button ChangeGunButton;
+        public Text EnergyText;
         public BCGunView Gun;
         public Transform MedalPosition;
         public UserInDeskInfo UserInfo;
@@ -56,19 +57,31 @@ namespace Studio.BC
             return skillGo;
         }
 
+        /// <summary>
+        /// The skill effect of that name goes back to the pool.
+        /// </summary>
         public void PushSkill(string skillName)
         {
-            // TODO: skills
+            GameObject skillGo;
+            if (_skills.TryGetValue(skillName, out skillGo))
+            {
+                _skills.Remove(skillName);
+                BCObjectPool.Api.PushSkill(skillName, skillGo);
+            }
         }
 
         public void PushAllSkills()
         {
-            // TODO: skills
+            foreach (var skill in _skills)
+            {
+                BCObjectPool.Api.PushSkill(skill.Key, skill.Value);
+            }
+            _skills.Clear();
         }
 
         public void ChangeUserSkillPercent(int percent)
         {
-            // TODO: skills
+            EnergyText.text = percent + "%";
         }
 
         public void UpdateGunKindID(int stationId, int bulletMultiple, int gunId)

@@ -9,9 +9,21 @@ namespace Studio.BC
     /// </summary>
     public class GlobalSkillController : MonoBehaviour
     {
+        /// <summary>
+        /// Every fish on the screen is hit.
+        /// </summary>
         public void Init(Vector3 targetPos, Action<List<int>> onCatchFish)
         {
-            // TODO: skills
+            transform.position = targetPos;
+            var fishIds = new List<int>();
+            foreach (var fish in BCBattleController.Api.FishManager.Values)
+            {
+                if (fish != null && BCBattleController.Api.CheckOverlapFish(fish.GetRect()))
+                {
+                    fishIds.Add(fish.FishId);
+                }
+            }
+            if (onCatchFish != null) onCatchFish(fishIds);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +12,25 @@ namespace Studio.BC
     {
         public void InitEffect(Dictionary<int, BCFish> fishList, int skillId, float duration, Action onComplete)
         {
-            // TODO: skills
+            foreach (var fish in fishList.Values)
+            {
+                if (fish != null && fish.GetPathFish() != null) fish.GetPathFish().Pause();
+            }
+            StartCoroutine(EndEffect(fishList, duration, onComplete));
+        }
+
+        /// <summary>
+        /// The fish still there swim on and the effect goes back to the pool.
+        /// </summary>
+        private IEnumerator EndEffect(Dictionary<int, BCFish> fishList, float duration, Action onComplete)
+        {
+            yield return new WaitForSeconds(duration);
+            foreach (var fish in fishList.Values)
+            {
+                if (fish != null && fish.GetPathFish() != null) fish.GetPathFish().Resume();
+            }
+            if (onComplete != null) onComplete();
+            BCObjectPool.Api.PushSkill(gameObject.name, gameObject);
         }
     }
 }

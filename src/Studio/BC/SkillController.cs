@@ -295,9 +295,9 @@ namespace Studio.BC
             switch (skillId)
             {
                 case 101:
-                    // For slow, the pending state is reset whatever station cast it, since
-                    // stationId is passed through even when it is not the local one.
-                    OnSkillCompleteAction(stationId);
+                    // For slow, only the caster resets its pending state; the slow itself is
+                    // shown for every station.
+                    if (isMine) OnSkillCompleteAction(stationId);
                     EffectSkill_Stun_Start(skillId, stationId, isMine);
                     break;
 
@@ -1200,10 +1200,10 @@ namespace Studio.BC
                 var skilltargetPos = Vector3.zero;
                 var skillIdTemp = skillId;
                 var bulletIdTemp = bulletId;
-                // These hits are reported on every client that plays the skill, because this path
-                // has no isMine check.
+                // Only the caster reports these hits.
                 tmp.Init(skilltargetPos, fishIdList =>
                 {
+                    if (stationId != MyStationID) return;
                     // The cap is read again from config by skill id because only the id is
                     // captured here.
                     var maxCatchFish = BCCache.Api.DataConfig.GetSkillBaseOnSkillID(skillIdTemp).MaxCatchFish;
@@ -1234,7 +1234,7 @@ namespace Studio.BC
         IEnumerator SkillExplosionDelay(int stationId, int skillId)
         {
             yield return new WaitForSeconds(1.5f);
-            OnSkillCompleteAction(stationId);
+            if (stationId == MyStationID) OnSkillCompleteAction(stationId);
         }
 
         /// <summary>

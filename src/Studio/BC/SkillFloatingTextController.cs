@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -7,9 +8,16 @@ namespace Studio.BC
     /// </summary>
     public class SkillFloatingTextController : MonoBehaviour
     {
+        public Text QuantityText;
+        public float Distance = 50f;
+
+        /// <summary>
+        /// Example: up with 3 shows "+3", down with -1 shows "-1".
+        /// </summary>
         public void InitText(bool isUp, int quantity)
         {
-            // TODO: skills
+            QuantityText.text = (isUp ? "+" : string.Empty) + quantity;
+            LeanTween.moveLocalY(gameObject, transform.localPosition.y + (isUp ? Distance : -Distance), 1f);
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -7,9 +8,16 @@ namespace Studio.BC
     /// </summary>
     public class SkillHintView : MonoBehaviour
     {
+        public Text HintText;
+
         public void SetData(SkillHintData data, string[] param)
         {
-            // TODO: skills
+            HintText.text = LanguageManager.api.GetKey(data.Loc_id, param ?? new string[0]);
+            Color color;
+            if (ColorUtility.TryParseHtmlString(data.Color_id, out color))
+            {
+                HintText.color = color;
+            }
         }
     }
 }
