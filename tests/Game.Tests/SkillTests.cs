@@ -118,5 +118,99 @@ namespace Game.Tests
         }
 
         #endregion
+
+        #region Rules
+
+        // The battle view asset (no messages run) set up for the skills, with the sample data config and these cards.
+        static BCBattleView Battle(params (int shopId, int quantity)[] cards)
+        {
+            BCCache.Api.DataConfig = new DataConfig(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")).JsonToDictionary());
+            var views = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/views")));
+            var view = PrefabData.Build("Battle", views["assets"]["Battle"], null, true).GetComponent<BCBattleView>();
+            SkillController.Api.SetUp(0, view);
+            SkillController.Api.ClearAll();
+            BCModel.Api.Player.Inventory.UpdateInventory(new Dictionary<string, object>
+            {
+                ["inventory"] = cards.Select(x => (object)new Dictionary<string, object> { ["shop_id"] = x.shopId, ["itemGroupType"] = 2, ["quantity"] = x.quantity, ["number_item_require"] = 1 }).ToList()
+            });
+            return view;
+        }
+
+        [Fact]
+        public void ACastNeedsTheCardsItsSkillRequires()
+        {
+            try
+            {
+                Battle((1, 1), (101, 3));
+                Assert.Equal(2, SkillController.Api.CheckSkillCardNeed(1, 3));
+                Assert.Equal(0, SkillController.Api.CheckSkillCardNeed(101, 3));
+                Assert.Equal(3, SkillController.Api.CheckSkillCardNeed(102, 3));
+            }
+            finally
+            {
+                BCModel.Api.Player.Inventory = new PlayerInventory();
+            }
+        }
+
+        [Fact]
+        public void ACoolingEffectSkillCannotBeUsedAndItsCooldownEndsOnce()
+        {
+            try
+            {
+                var view = Battle((101, 1));
+                var button = PrefabData.Build("SkillButton", new JArray("Studio.BC.BCItemSkillController"), null, true).GetComponent<BCItemSkillController>();
+                view.SkillGroupsView.ItemSkillGroups[EnumIngameSkillType.EFFECT_SKILL] = new Dictionary<int, BCItemSkillController> { [101] = button };
+                var ended = 0;
+
+                button.Cooldown(10f, () => ended++);
+                Assert.InRange(button.CheckSkillCoolDown(), 9.99f, 10f);
+                Assert.Equal("10", button.CooldownText.text);
+                SkillController.Api.ActiveEffectSkill(101);
+                Assert.Equal(0, SkillController.Api.SkillId);
+                Assert.False(SkillController.Api.IsCastSkill);
+
+                button.Cooldown(0f, () => ended++);
+                Assert.Equal(0f, button.CheckSkillCoolDown());
+                Assert.Equal("", button.CooldownText.text);
+                Assert.Equal(1, ended);
+            }
+            finally
+            {
+                BCModel.Api.Player.Inventory = new PlayerInventory();
+            }
+        }
+
+        [Fact]
+        public void AMultipleShotNeedsItsVipLevelAndTheSameChoiceAgainGoesBackToOne()
+        {
+            var vip = BCModel.Api.Player.InfoBase.VIPLevel;
+            try
+            {
+                Battle();
+                BCConfig.Api.MyselfGunKindInfo = BCCache.Api.DataConfig.Skins.GetGunBaseOnGunID(1);
+                BCConfig.Api.CurrentMultipleShot = 1;
+                BCModel.Api.Player.InfoBase.VIPLevel = 0;
+                SkillController.Api.IsReadyChangeMultiShot = true;
+                SkillController.Api.ActiveGunMultiple(2);
+                Assert.Equal(1, BCConfig.Api.CurrentMultipleShot);
+
+                BCModel.Api.Player.InfoBase.VIPLevel = 1;
+                SkillController.Api.ActiveGunMultiple(2);
+                Assert.Equal(1, BCConfig.Api.CurrentMultipleShot);
+                SkillController.Api.IsReadyChangeMultiShot = true;
+                SkillController.Api.ActiveGunMultiple(2);
+                Assert.Equal(2, BCConfig.Api.CurrentMultipleShot);
+                SkillController.Api.IsReadyChangeMultiShot = true;
+                SkillController.Api.ActiveGunMultiple(2);
+                Assert.Equal(1, BCConfig.Api.CurrentMultipleShot);
+            }
+            finally
+            {
+                BCModel.Api.Player.InfoBase.VIPLevel = vip;
+                BCConfig.Api.MyselfGunKindInfo = null;
+            }
+        }
+
+        #endregion
     }
 }

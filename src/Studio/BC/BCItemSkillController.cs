@@ -23,6 +23,7 @@ namespace Studio.BC
 
         private IngameSkillData _data;
         private float _cooldownEnd;
+        private bool _isCoolingDown;
         private Action _onCooldownComplete;
 
         public IngameSkillData Data()
@@ -92,7 +93,7 @@ namespace Studio.BC
 
         private void Update()
         {
-            if (_cooldownEnd <= 0f)
+            if (!_isCoolingDown)
             {
                 return;
             }
@@ -101,7 +102,7 @@ namespace Studio.BC
             CooldownText.text = timeLeft > 0f ? ((int)Math.Ceiling(timeLeft)).ToString() : string.Empty;
             if (timeLeft <= 0f)
             {
-                _cooldownEnd = 0f;
+                _isCoolingDown = false;
                 var onComplete = _onCooldownComplete;
                 _onCooldownComplete = null;
                 if (onComplete != null) onComplete();
@@ -111,6 +112,7 @@ namespace Studio.BC
         public void Cooldown(float cooldownTime, Action onComplete)
         {
             _cooldownEnd = Time.time + cooldownTime;
+            _isCoolingDown = true;
             _onCooldownComplete = onComplete;
             Update();
         }
