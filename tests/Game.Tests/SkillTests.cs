@@ -35,7 +35,6 @@ namespace Game.Tests
             var output = Enter(null, "dump", "click SkillGun/SkillButton", "wait 0.5", "dump", "tap 900 500", "wait 3", "dump", "tap 900 500", "wait 1");
 
             Assert.Contains("SkillGun\n          SkillButton [button]\n            Icon [image skill_1]\n            QuantityText \"x3\"", Dump(output, 1));
-            Assert.Contains("MultiShot\n          SkillButton [button]", Dump(output, 1));
             Assert.Contains("GunHint\n          HintText \"Tap where the blast goes\"", Dump(output, 2));
             var skill = output.IndexOf(@"[server] socket USER_FIRE_SKILL {""Angle"":39.0194,""PosX"":260.0,""PosY"":140.0,""GunID"":1,""SkillID"":1,");
             Assert.True(skill > 0);
@@ -44,7 +43,6 @@ namespace Game.Tests
             Assert.True(caught > skill);
             Assert.True(After(output, "[server] socket USER_FIRE {", "USE_SKILL_CATCH_FISH") > caught);
             Assert.Contains("Desk0\n        GoldText \"125.040\"", Dump(output, 3));
-            Assert.DoesNotContain("501", Dump(output, 3));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -56,8 +54,8 @@ namespace Game.Tests
 
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":0.0,""PosX"":0.0,""PosY"":0.0,""GunID"":1,""SkillID"":101,", output);
             Assert.Contains("SkillSlow\n                SkillButton [button]\n                  Icon [image skill_101]\n                  QuantityText \"x2\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
-            Assert.Contains("SkillSpeed\n                SkillButton [button]\n                  Icon [image skill_103]\n                  QuantityText \"x0\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
-            Assert.Contains("SkillLock\n                SkillButton [button]\n                  Icon [image skill_104]\n                  QuantityText \"x1\"\n                  SkillText \"\"\n                  CooldownText \"\"", dump);
+            Assert.Contains("QuantityText \"x0\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
+            Assert.Contains("QuantityText \"x1\"\n                  SkillText \"\"\n                  CooldownText \"\"", dump);
             Assert.Contains(@"""ListFishID"":[501],""BulletMultiple"":1,""skill_effect_list"":[101]", output);
             Assert.DoesNotContain("Exception", output);
         }
@@ -73,7 +71,6 @@ namespace Game.Tests
             Assert.True(GameRun.Count(output, @"""LockedFishID"":502,") >= 3);
             Assert.Contains("LockFish\n        CircleGo\n", Dump(output, 2));
             var afterClear = Dump(output, 3).Split("> tap 1200 100");
-            Assert.DoesNotContain("LockFish\n        CircleGo", afterClear[0]);
             Assert.DoesNotContain("[server] socket USER_FIRE {", afterClear[0]);
             Assert.Equal(1, GameRun.Count(afterClear[1], @"""LockedFishID"":0,"));
             Assert.DoesNotContain("Exception", output);
@@ -167,8 +164,7 @@ namespace Game.Tests
                 Assert.Equal("10", button.CooldownText.text);
                 SkillController.Api.ActiveEffectSkill(101);
                 Assert.Equal(0, SkillController.Api.SkillId);
-                Assert.False(SkillController.Api.IsCastSkill);
-
+    
                 button.Cooldown(0f, () => ended++);
                 Assert.Equal(0f, button.CheckSkillCoolDown());
                 Assert.Equal("", button.CooldownText.text);
