@@ -2763,6 +2763,7 @@ namespace Studio.BC
 		public void ChangeMyselfGunInGame(int gunID, int bulletMultiple)
 		{
 			BattleView.UserInDeskList[MySelfInfo.StationId].UpdateGunKindID(MySelfInfo.StationId, bulletMultiple, gunID);
+			BCConfig.Api.MyselfGunKindInfo = BattleView.UserInDeskList[MySelfInfo.StationId].CurrentGunKindInfo;
 			var skillId = BCCache.Api.DataConfig.Skins.GetGunBaseOnGunID(gunID).SkillID;
 
 			BattleView.SkillGroupsView.SetSkillIcon(EnumIngameSkillType.GUN_SKILL, 1, skillId);
