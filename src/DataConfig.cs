@@ -31,6 +31,7 @@ public class DataConfig
     public Dictionary<int, CardPuzzleData> CardPuzzleDictData;
     public OneTwoThreeData OneTwoThreeConfigData;
     public Dictionary<int, VipItemData> VipInfo;
+    public List<ChatInfo> QuickChats;
 
     private Dictionary<int, List<ItemData>> _suiteCommonData;
 
@@ -77,6 +78,7 @@ public class DataConfig
         CardPuzzleDictData = ToDictionary(data, "card_puzzle", "shop_id", x => new CardPuzzleData().Parse(x));
         OneTwoThreeConfigData = new OneTwoThreeData().Parse(Utils.Get<Dictionary<string, object>>(data, "one_two_three"));
         VipInfo = ToDictionary(data, "vip", "level", x => new VipItemData(x, Skins));
+        QuickChats = GetList(data, "quick_chat").ConvertAll(x => new ChatInfo(x));
     }
 
     /// <summary>

@@ -7,9 +7,14 @@ namespace Studio.BC
     /// </summary>
     public class BCBattleLeaderBoardView : MonoBehaviour
     {
+        /// <summary>
+        /// The board's panel; a shot folds it away.
+        /// </summary>
+        public GameObject Panel;
+
         public void HideLeaderBoard()
         {
-            // TODO: battle
+            Panel.SetActive(false);
         }
     }
 }

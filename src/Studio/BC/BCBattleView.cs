@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Studio.BC
 {
@@ -170,19 +172,90 @@ namespace Studio.BC
             // TODO: battle
         }
 
+        /// <summary>
+        /// The level-up rewards: one LevelUpItem row (a copy of the inactive template) per item of
+        /// each reward suite.
+        /// </summary>
+        public Transform LevelUpPanel;
+        public LevelUpItem LevelUpItemTemplate;
+
         public void UserLevelUpAddItem(List<int> suiteIds)
         {
-            // TODO: battle
+            ClearRows(LevelUpPanel, LevelUpItemTemplate.gameObject);
+            foreach (var suiteId in suiteIds)
+            {
+                foreach (var itemData in BCCache.Api.DataConfig.GetSuiteCommonRewards(suiteId))
+                {
+                    var row = Instantiate(LevelUpItemTemplate, LevelUpPanel);
+                    row.gameObject.SetActive(true);
+                    row.InitLevelUpItem(itemData);
+                }
+            }
+            LevelUpPanel.gameObject.SetActive(true);
         }
+
+        /// <summary>
+        /// The wing picker of our own desk: a row per owned wing (a copy of the inactive
+        /// template's button and name); a row sends CHANGE_WING, whose reply closes it.
+        /// </summary>
+        public Transform ChangeWingPanel;
+        public Button WingTemplate;
 
         public void ChangeActiveWing(int wingId)
         {
-            // TODO: battle
+            ChangeWingPanel.gameObject.SetActive(false);
         }
 
         public void ShowChangeWingView()
         {
-            // TODO: battle
+            ClearRows(ChangeWingPanel, WingTemplate.gameObject);
+            foreach (var wingId in BCModel.Api.Player.InfoBase.WingActiveList.Keys)
+            {
+                var id = wingId;
+                AddRow(ChangeWingPanel, WingTemplate, LanguageManager.api.GetKey("ID_ITEM_WING_NAME_" + id), () => BCBattleController.Api.SendChangeWing(id));
+            }
+            ChangeWingPanel.gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// The quick-chat picker: a row per chat entry of the config; a row sends USER_CHAT and
+        /// closes it.
+        /// </summary>
+        public Transform QuickChatPanel;
+        public Button QuickChatTemplate;
+
+        public void ShowQuickChat()
+        {
+            ClearRows(QuickChatPanel, QuickChatTemplate.gameObject);
+            foreach (var chat in BCCache.Api.DataConfig.QuickChats)
+            {
+                var id = chat.ID;
+                AddRow(QuickChatPanel, QuickChatTemplate, LanguageManager.api.GetKey(chat.LocID), () =>
+                {
+                    QuickChatPanel.gameObject.SetActive(false);
+                    BCBattleController.Api.SendChat((data) => { }, id);
+                });
+            }
+            QuickChatPanel.gameObject.SetActive(true);
+        }
+
+        static void ClearRows(Transform panel, GameObject template)
+        {
+            foreach (Transform row in panel)
+            {
+                if (row.gameObject != template)
+                {
+                    Destroy(row.gameObject);
+                }
+            }
+        }
+
+        static void AddRow(Transform panel, Button template, string text, UnityEngine.Events.UnityAction onClick)
+        {
+            var row = Instantiate(template, panel);
+            row.GetComponentInChildren<Text>().text = text;
+            row.onClick.AddListener(onClick);
+            row.gameObject.SetActive(true);
         }
 
         /// <summary>
@@ -253,19 +326,41 @@ namespace Studio.BC
             return 0f;
         }
 
+        /// <summary>
+        /// The jackpot boss's panel: its countdown (seconds) and its price.
+        /// </summary>
+        public GameObject JackpotPanel;
+        public Text JackpotTimeText;
+        public Text JackpotPriceText;
+        private Coroutine _jackpotCountdown;
+
         public void ShowJackpot(int remainTime)
         {
-            // TODO: battle
+            JackpotPanel.SetActive(true);
+            _jackpotCountdown = StartCoroutine(JackpotCountdown(remainTime));
+        }
+
+        IEnumerator JackpotCountdown(int remainTime)
+        {
+            for (var left = remainTime; left >= 0; left--)
+            {
+                JackpotTimeText.text = ((long) left).GetTimeFormatString();
+                yield return new WaitForSeconds(1);
+            }
         }
 
         public void HideJackpot()
         {
-            // TODO: battle
+            if (_jackpotCountdown != null)
+            {
+                StopCoroutine(_jackpotCountdown);
+            }
+            JackpotPanel.SetActive(false);
         }
 
         public void UpdateJackpotPrice(long price)
         {
-            // TODO: battle
+            JackpotPriceText.text = Utils.ToMoneyFormat(price);
         }
 
         public void ChangeChallengeBattlePoint(long battlePoint)

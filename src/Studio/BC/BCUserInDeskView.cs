@@ -106,24 +106,70 @@ namespace Studio.BC
             }
         }
 
+        /// <summary>
+        /// The wing behind the desk's avatar; none for 0.
+        /// </summary>
+        public BCDynamicImage WingImage;
+
         public void ChangeUserWing(int wingId)
         {
-            // TODO: battle
+            WingKindInfo wing;
+            var hasWing = BCCache.Api.DataConfig.Skins.Wings.TryGetValue(wingId, out wing);
+            WingImage.gameObject.SetActive(hasWing);
+            if (hasWing)
+            {
+                WingImage.SetImage(wing.Asset2d);
+            }
         }
+
+        /// <summary>
+        /// The quick chat's bubble over the desk, with its text.
+        /// </summary>
+        public Text ChatText;
 
         public void ShowChatMessage(int chatId)
         {
-            // TODO: battle
+            var chat = BCCache.Api.DataConfig.QuickChats.Find(x => x.ID == chatId);
+            if (chat != null)
+            {
+                ChatText.text = LanguageManager.api.GetKey(chat.LocID);
+                ChatText.gameObject.SetActive(true);
+            }
         }
+
+        /// <summary>
+        /// The task button's notice of a finished quest; while it shows, the desk does not fire.
+        /// </summary>
+        public GameObject TaskButton;
 
         public void ShowNotify(bool isShow)
         {
-            // TODO: battle
+            IsShowTaskButton = isShow;
+            TaskButton.SetActive(isShow);
         }
 
         public void OnHideTaskButtonClick()
         {
-            // TODO: battle
+            ShowNotify(false);
+        }
+
+        /// <summary>
+        /// The avatar: our own opens the wing picker, another player's their info.
+        /// </summary>
+        public void OnClickAvatar()
+        {
+            if (UserInfo == null)
+            {
+                return;
+            }
+            if (UserInfo.UserId == BCBattleController.Api.MySelfInfo.UserId)
+            {
+                BCBattleController.Api.ShowChangeWingView();
+            }
+            else
+            {
+                BCBattleController.Api.ShowOtherUserInfo(UserInfo.StationId, UserInfo.UserId);
+            }
         }
     }
 }
