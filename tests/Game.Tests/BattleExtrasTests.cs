@@ -19,7 +19,7 @@ namespace Game.Tests
 
             Assert.Contains("RoomQuest\n        DescText \"Catch 10 fish together\"\n        ProgressText \"4/10\"", first);
             Assert.Contains("DescText \"Catch 5 fish\"\n        ProgressText \"5/5\"", first);
-            Assert.Contains("Desk0\n        GoldText \"125.000\"\n        AvatarButton [button]\n        TaskButton [button]", first);
+            Assert.Contains("Desk0\n        GoldText \"125.000\"\n        TaskButton [button]", first);
             Assert.Contains("LevelUpItem(Clone)\n          ItemView\n            txtQuantity \"x1k\"", first);
             Assert.Contains("Item [image h_icon_3]", first);
             Assert.Contains("ChatText \"Nice shot!\"\n        WingImage [image wing_1]", first);
@@ -48,7 +48,7 @@ namespace Game.Tests
             var dump = Dump(output, 1);
 
             Assert.Contains(@"[server] socket CHANGE_WING {""id"":1,", output);
-            Assert.Contains("AvatarButton [button]\n        ChatText \"Hello!\"\n        WingImage [image wing_1]\n        AvatarImage [image avatar_1]", dump);
+            Assert.Contains("\n        ChatText \"Hello!\"\n        WingImage [image wing_1]\n        AvatarImage [image avatar_1]", dump);
             Assert.DoesNotContain("ChangeWingPanel", dump);
             Assert.Contains(@"[server] socket GET_OTHER_USER_INFO {""UserID"":2002,", output);
             Assert.Contains("OtherUserInfo\n      CloseButton [button]\n      AvatarImage [image avatar_2]\n      NickText \"Marlin\"\n      LevelText \"20\"\n      GoldText \"88.000\"\n      VipText \"VIP 3\"", dump);

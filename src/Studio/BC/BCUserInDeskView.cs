@@ -154,8 +154,15 @@ namespace Studio.BC
         }
 
         /// <summary>
-        /// The avatar: our own opens the wing picker, another player's their info.
+        /// The avatar's button: our own opens the wing picker, another player's their info.
         /// </summary>
+        public Button AvatarButton;
+
+        private void Start()
+        {
+            AvatarButton.onClick.AddListener(OnClickAvatar);
+        }
+
         public void OnClickAvatar()
         {
             if (UserInfo == null)
