@@ -33,6 +33,7 @@ namespace Game.Tests
             var after = Dump(output, 4);
             Assert.DoesNotContain("Jackpot", after);
             Assert.Contains("Desk0\n        GoldText \"225.000\"", after);
+            Assert.Contains("Desk1\n        GoldText \"93.000\"", after);
             Assert.Contains("EquipmentExpNotify\n      ResetButton [button]\n      Image [image gun_1]\n      txtName \"Basic gun\"", after);
             Assert.Contains(@"[server] socket CHANGE_BATTLE_GUN {""GunID"":1,", output);
             Assert.DoesNotContain("EquipmentExpNotify", Dump(output, 5));

@@ -2478,8 +2478,8 @@ namespace Studio.BC
 					{
 						if (item.isActiveAndEnabled && (userId == item.UserInfo.UserId))
 						{
-							// UserInfo.StationId is passed through GetStationView once more.
-							var stationIDView = GetStationView(item.UserInfo.StationId);
+							// UserInfo.StationId is already a view station.
+							var stationIDView = item.UserInfo.StationId;
 							InstanceFishFx(stationIDView, goldReward, fish, FISH_SIZE.NONE, FISH_SIZE.NONE);
 							// Play Fx
 							fish.PlayDie();
