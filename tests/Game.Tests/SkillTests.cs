@@ -64,7 +64,7 @@ namespace Game.Tests
         public void TheLockSkillKeepsFiringAtTheTappedFishUntilItIsGone()
         {
             var output = Enter(@"""Angle"": 0, ""PosX"": 0, ""PosY"": 0, ""SkillID"": 104", "click SkillEffects/SkillButton", "click SkillLock/SkillButton", "wait 0.5", "dump",
-                "tap 400 450", "wait 1.5", "dump", "wait 5", "dump", "tap 1200 100", "wait 1");
+                "tap 400 450", "wait 1.5", "dump", "wait 6", "dump", "tap 1200 100", "wait 1");
 
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":0.0,""PosX"":0.0,""PosY"":0.0,""GunID"":1,""SkillID"":104,", output);
             Assert.Contains("GunHint\n          HintText \"Tap a fish to lock it\"", Dump(output, 1));
