@@ -28,6 +28,7 @@ public class BCChallengeNotifyView : BaseView {
 	public void SetData(int challengeId, int type = 0, bool isRegister = true){
 		_isRegister = isRegister;
 		_challengeId = challengeId;
+		_tournamentType = type;
 		EnterButton.SetLocalize("ID_GUI_ENTER_NOW");
 		// A positive type means a tournament; otherwise isRegister picks between enter and
 		// register wording.

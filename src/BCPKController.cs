@@ -72,9 +72,64 @@ public class BCPKController
                 }
                 break;
             case "PK_START_MATCH":
-                // TODO: pk (the match in the battle with GAME_STATE.PK, then back to the lobby)
+                // The match's start carries the room: our desk (Gold: the bullets), the others'
+                // ("UserInfoInDesk"), the seconds left and the point.
+                _waitingRoomView = null;
+                BCViewHelper.Api.Popup.Hide("PKWaitingRoomView", false);
+                BCConfig.Api.GameState = GAME_STATE.PK;
+                BCViewHelper.Api.ShowBattle(true, (go) =>
+                {
+                    BCConfig.Api.GameBattleData.SetUpBattleData();
+                    BCBattleController.Api.BattleView.InitBattle();
+                    BCBattleController.Api.LoginBattle(data);
+                    BCBattleController.Api.ChallengeRoomInfo(data);
+                    BCBattleController.Api.UpdateUserResourceResponse(data);
+                }, "Central");
+                break;
+            case "PK_USER_FIRE":
+                BCBattleController.Api.UserFireResponse(data);
+                break;
+            case "PK_END_MATCH":
+                EndMatch();
+                break;
+            default:
+                // The match's other pushes (fish, players) are the battle's.
+                if (BCBattleController.Api != null)
+                {
+                    BCBattleController.Api.OnServerResponse(cmd, data, null);
+                }
                 break;
         }
+    }
+
+    public void SendFire(List<float> angleList, int bulletMultiple, int gunID, int lockedFishId, List<int> listID)
+    {
+        for (int i = 0; i < angleList.Count; i++)
+        {
+            angleList[i] = angleList[i] * BCBattleController.Api.GetAngleView(BCBattleController.Api.MySelfInfo.StationId);
+        }
+        BCPKService.Api.SendRequest(null, "PK_USER_FIRE", "GunID", gunID, "BulletMultiple", bulletMultiple, "Angle", angleList, "LockedFishID", lockedFishId);
+    }
+
+    /// <summary>
+    /// Leaves the match; the battle goes on the server's reply.
+    /// </summary>
+    public void QuitMatch(System.Action onComplete)
+    {
+        BCPKService.Api.SendRequest((data) =>
+        {
+            EndMatch();
+            if (onComplete != null) onComplete();
+        }, "PK_USER_QUIT_BATTLE", "id", PKID);
+    }
+
+    /// <summary>
+    /// The match is over: back to the lobby, and the event's PK button goes (one match per event).
+    /// </summary>
+    private void EndMatch()
+    {
+        PKID = 0;
+        BCViewHelper.Api.ShowBattle(false, null, "Central");
     }
 
     /// <summary>

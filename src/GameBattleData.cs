@@ -55,6 +55,16 @@ public class GameBattleData
             SetUpChallengeData();
             return;
         }
+        if (BCConfig.Api.GameState == GAME_STATE.TOURNAMENT)
+        {
+            SetUpTournamentData();
+            return;
+        }
+        if (BCConfig.Api.GameState == GAME_STATE.PK)
+        {
+            SetUpPKData();
+            return;
+        }
         var battle = BCBattleController.Api;
         isBuyMore = true;
         isUseAmmo = false;
@@ -88,5 +98,33 @@ public class GameBattleData
             BCViewHelper.Api.ShowBattle(false, null, "Central");
             if (onComplete != null) onComplete();
         });
+    }
+
+    /// <summary>
+    /// A tournament: played as a challenge on the external connection (its quick buy from the
+    /// tournament's type); quitting leaves the tournament.
+    /// </summary>
+    private void SetUpTournamentData()
+    {
+        SetUpChallengeData();
+        QuitBattle = onComplete => BCTournamentController.Api.QuitBattleTournament(onComplete);
+    }
+
+    /// <summary>
+    /// A PK match, on the lobby connection: shots spend the match's bullets (the Gold field), none
+    /// can be bought.
+    /// </summary>
+    private void SetUpPKData()
+    {
+        var pk = BCPKController.Api;
+        isBuyMore = false;
+        isUseAmmo = true;
+        SendUserFire = pk.SendFire;
+        AddCatchFish = BCBattleController.Api.AddCatchFish;
+        SendCatchSpecialFish = null;
+        SendFireSkill = null;
+        SendSkillCatchFish = null;
+        NotEnoughMoneyAction = null;
+        QuitBattle = pk.QuitMatch;
     }
 }

@@ -275,6 +275,8 @@ namespace Studio.BC
         public UnityEngine.UI.Text ChallengePointText;
         public UnityEngine.UI.Text ChallengeTotalPlayerText;
         public UnityEngine.UI.Text ChallengeTimeLeftText;
+        public UnityEngine.UI.Text ChallengeRankText;
+        public UnityEngine.UI.Text TournamentClassText;
         private Coroutine _challengeTimeLeft;
 
         public void ChangeChallengeBattlePoint(long battlePoint)
@@ -285,7 +287,8 @@ namespace Studio.BC
 
         public void ChangeChallengeRank(int rank)
         {
-            // TODO: tournament
+            ChallengeInfo.SetActive(true);
+            ChallengeRankText.text = rank.ToString();
         }
 
         public void ChangeChallengeTotalPlayer(int totalPlayer)
@@ -318,7 +321,8 @@ namespace Studio.BC
 
         public void ChangeTournamentClassText(string text)
         {
-            // TODO: tournament
+            ChallengeInfo.SetActive(true);
+            TournamentClassText.text = text;
         }
     }
 }

@@ -504,6 +504,11 @@ namespace Studio.BC
                     }
 
                     break;
+                default:
+                    // A PK match is played on this connection: its other pushes go to the PK controller.
+                    if (BCConfig.Api.GameState == GAME_STATE.PK)
+                        BCPKController.Api.OnServerResponse(cmd, data);
+                    break;
             }
         }
 
