@@ -45,7 +45,8 @@ public class BCPKController
     }
 
     /// <summary>
-    /// The PK room's pushes: the room found (its snapshot), players joining and leaving it.
+    /// The PK room's pushes: the room found (its snapshot), players joining and leaving it; then the
+    /// match: its start, our shots, its end, and the battle's other pushes while it lasts.
     /// </summary>
     public void OnServerResponse(string cmd, Dictionary<string, object> data)
     {
