@@ -21,7 +21,7 @@ namespace Studio.BC
         {
             transform.position = startPos;
             transform.localRotation = Quaternion.Euler(0, 0, angle - 90);
-            if (onCatchFish != null) onCatchFish(FishOnBeams(startPos, Width, angle));
+            if (onCatchFish != null) onCatchFish(TripleLightningSkillController.FishOnBeams(startPos, Width, angle));
             StartCoroutine(Complete(onComplete));
         }
 
@@ -29,34 +29,6 @@ namespace Studio.BC
         {
             yield return new WaitForSeconds(Duration);
             if (onComplete != null) onComplete();
-        }
-
-        /// <summary>
-        /// The fish whose centre lies within half the width of a beam from startPos at angle.
-        /// </summary>
-        private static List<int> FishOnBeams(Vector3 startPos, float width, params float[] angles)
-        {
-            var fishIds = new List<int>();
-            foreach (var fish in BCBattleController.Api.FishManager.Values)
-            {
-                if (fish == null)
-                {
-                    continue;
-                }
-                var offset = fish.transform.position - startPos;
-                foreach (var angle in angles)
-                {
-                    var x = Mathf.Cos(angle * Mathf.Deg2Rad);
-                    var y = Mathf.Sin(angle * Mathf.Deg2Rad);
-                    var along = offset.x * x + offset.y * y;
-                    if (along >= 0 && Mathf.Abs(offset.y * x - offset.x * y) <= width / 2)
-                    {
-                        fishIds.Add(fish.FishId);
-                        break;
-                    }
-                }
-            }
-            return fishIds;
         }
 
     }

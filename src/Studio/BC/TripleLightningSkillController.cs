@@ -36,9 +36,9 @@ namespace Studio.BC
         }
 
         /// <summary>
-        /// The fish whose centre lies within half the width of a beam from startPos at angle.
+        /// The fish whose centre lies within half the width of a beam from startPos at one of the angles (the laser's one beam too).
         /// </summary>
-        private static List<int> FishOnBeams(Vector3 startPos, float width, params float[] angles)
+        internal static List<int> FishOnBeams(Vector3 startPos, float width, params float[] angles)
         {
             var fishIds = new List<int>();
             foreach (var fish in BCBattleController.Api.FishManager.Values)
