@@ -66,7 +66,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SpecialFishDeliverTheirItemsAndTheLightChainReportsItsFish()
+        public void SpecialFishDeliverTheirItemsAndTheLightChainAndTheBlackHoleReportTheirFish()
         {
             var output = Enter("battle_special.json", new[] { "wait 2.5", "dump" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "dump" }, 12).SelectMany(x => x)).ToArray());
             var dumps = output.Substring(output.IndexOf("> wait 0.5"));
@@ -76,7 +76,10 @@ namespace Game.Tests
             Assert.Contains("SpinFx\n          LuckyFly", dumps);
             Assert.Matches(@"Desk0\n(        .*\n)*        FishItemDelivery\n", dumps);
             Assert.Contains(@"[server] socket USER_CATCH_SPECIAL_FISH {""FishID"":801,""effect_id"":2,""ids"":[801,802],""GunID"":1,", output);
-            Assert.Contains("Desk0\n        GoldText \"125.047\"", GameRun.LastDump(output));
+            Assert.Contains("NetContent\n        BlackHoleFx\n", dumps);
+            Assert.Contains(@"[server] socket USER_CATCH_SPECIAL_FISH {""FishID"":805,""effect_id"":4,""ids"":[806],""GunID"":1,", output);
+            Assert.DoesNotContain("BlackHoleFx", GameRun.LastDump(output));
+            Assert.Contains("Desk0\n        GoldText \"125.069\"", GameRun.LastDump(output));
             Assert.DoesNotContain("Exception", output);
         }
 

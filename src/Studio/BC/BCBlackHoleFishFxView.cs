@@ -16,7 +16,13 @@ namespace Studio.BC
         public void Init(SpecialFishFxData data)
         {
             Data = data;
-            // TODO: battle
+            // The callbacks are set after Init returns: the pull ends a second later.
+            LeanTween.delayedCall(1f, () =>
+            {
+                OnUpdateBlackHoldFx(this);
+                OnCompleteFx(this);
+                BCObjectPool.Api.PushEffect(gameObject.name, gameObject);
+            });
         }
     }
 }
