@@ -9,13 +9,11 @@ namespace Game.Tests
         static string Enter(string script, params string[] then) => new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/" + script }
             .Run(new[] { "wait 4", "click Central/BattleButton" }.Concat(then).ToArray());
 
-        static string Dump(string output, int index) => output.Split("> dump")[index];
-
         [Fact]
         public void PushesShowQuestsRewardsChatGiftWingJackpotWorldBossAndTheExpPopupWhoseButtonResetsTheGun()
         {
             var output = Enter("battle_extras.json", "wait 2.5", "dump", "wait 0.5", "dump", "wait 0.5", "dump", "wait 2.5", "dump", "click ResetButton", "wait 1", "dump");
-            var first = Dump(output, 1);
+            var first = GameRun.Dump(output, 1);
 
             Assert.Contains("RoomQuest\n        DescText \"Catch 10 fish together\"\n        ProgressText \"4/10\"", first);
             Assert.Contains("DescText \"Catch 5 fish\"\n        ProgressText \"5/5\"", first);
@@ -28,15 +26,15 @@ namespace Game.Tests
             Assert.Contains("MultipleText \"x50 - x500\"", first);
             Assert.Contains("Jackpot\n        TimeText \"5", first);
             Assert.Contains("PriceText \"5.000.000\"", first);
-            Assert.Contains("TopPriorityContent\n        GiftItemUserVisible\n          ItemImage [image card_1]", Dump(output, 1) + Dump(output, 2) + Dump(output, 3));
+            Assert.Contains("TopPriorityContent\n        GiftItemUserVisible\n          ItemImage [image card_1]", GameRun.Dump(output, 1) + GameRun.Dump(output, 2) + GameRun.Dump(output, 3));
 
-            var after = Dump(output, 4);
+            var after = GameRun.Dump(output, 4);
             Assert.DoesNotContain("Jackpot", after);
             Assert.Contains("Desk0\n        GoldText \"225.000\"", after);
             Assert.Contains("Desk1\n        GoldText \"93.000\"", after);
             Assert.Contains("EquipmentExpNotify\n      ResetButton [button]\n      Image [image gun_1]\n      txtName \"Basic gun\"", after);
             Assert.Contains(@"[server] socket CHANGE_BATTLE_GUN {""GunID"":1,", output);
-            Assert.DoesNotContain("EquipmentExpNotify", Dump(output, 5));
+            Assert.DoesNotContain("EquipmentExpNotify", GameRun.Dump(output, 5));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -46,7 +44,7 @@ namespace Game.Tests
             var output = Enter("battle_extras.json", "wait 3", "click Desk0/AvatarButton", "click ChangeWingPanel/Wing(Clone)", "click Desk1/AvatarButton",
                 "click ChatButton", "click QuickChatPanel/Chat(Clone)", "click UserQuest/UserQuest/Card1", "click Desk0/TaskButton", "wait 1", "dump",
                 "click OtherUserInfo/CloseButton", "tap 900 500", "wait 1", "dump");
-            var dump = Dump(output, 1);
+            var dump = GameRun.Dump(output, 1);
 
             Assert.Contains(@"[server] socket CHANGE_WING {""id"":1,", output);
             Assert.Contains("\n        ChatText \"Hello!\"\n        WingImage [image wing_1]\n        AvatarImage [image avatar_1]", dump);
@@ -58,7 +56,7 @@ namespace Game.Tests
             Assert.Contains("RewardImage [image h_icon_1]\n          RewardText \"1.000\"", dump);
             Assert.Contains("RightScene_LeaderBoard\n        Panel", dump);
 
-            var shot = Dump(output, 2);
+            var shot = GameRun.Dump(output, 2);
             Assert.DoesNotContain("OtherUserInfo", shot);
             Assert.Contains("[server] socket USER_FIRE", output);
             Assert.DoesNotContain("Panel", shot.Substring(shot.IndexOf("RightScene_LeaderBoard")));
@@ -71,7 +69,7 @@ namespace Game.Tests
             var output = Enter("battle_special.json", new[] { "wait 2.5", "dump" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "dump" }, 12).SelectMany(x => x)).ToArray());
             var dumps = output.Substring(output.IndexOf("> wait 0.5"));
 
-            Assert.Contains("804\n              ItemBubble(Clone)\n                img [image card_1]", Dump(output, 1));
+            Assert.Contains("804\n              ItemBubble(Clone)\n                img [image card_1]", GameRun.Dump(output, 1));
             Assert.Contains("FishItemDelivery\n          itemView\n            Border [image m_Sprite]\n            Item [image card_1]", dumps);
             Assert.Contains("SpinFx\n          LuckyFly", dumps);
             Assert.Matches(@"Desk0\n(        .*\n)*        FishItemDelivery\n", dumps);
@@ -90,17 +88,17 @@ namespace Game.Tests
                 "wait 1.5", "click BagButton", "wait 3.3", "dump", "wait 3", "dump");
 
             Assert.Contains(@"[server] socket FISH_GAME_START {""FishID"":701,""fish_game_id"":1,""current_gold"":500,", output);
-            Assert.Contains("OneTwoThreeView\n", Dump(output, 1));
-            Assert.Contains("TimesPlaytxt \"Plays: 3/3\"\n      CatchFishGoldtxt \"500\"\n      RewardGoldtxt \"1000\"\n      CurrentGoldtxt \"500\"", Dump(output, 1));
+            Assert.Contains("OneTwoThreeView\n", GameRun.Dump(output, 1));
+            Assert.Contains("TimesPlaytxt \"Plays: 3/3\"\n      CatchFishGoldtxt \"500\"\n      RewardGoldtxt \"1000\"\n      CurrentGoldtxt \"500\"", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket FISH_GAME_PLAY {""one_two_three_id"":1,""current_gold"":500,", output);
-            Assert.Contains("OneTwoThreeView\n      Win\n", Dump(output, 2));
+            Assert.Contains("OneTwoThreeView\n      Win\n", GameRun.Dump(output, 2));
             Assert.Contains(@"[server] socket FISH_GAME_PLAY {""one_two_three_id"":2,""current_gold"":1000,", output);
-            Assert.Contains("OneTwoThreeView\n      Draw\n", Dump(output, 3));
-            Assert.Contains("RewardGoldtxt \"2000\"\n      CurrentGoldtxt \"1000\"", Dump(output, 3));
+            Assert.Contains("OneTwoThreeView\n      Draw\n", GameRun.Dump(output, 3));
+            Assert.Contains("RewardGoldtxt \"2000\"\n      CurrentGoldtxt \"1000\"", GameRun.Dump(output, 3));
             Assert.Contains(@"[server] socket FISH_GAME_PLAY {""one_two_three_id"":3,", output);
-            Assert.Contains("OneTwoThreeView\n      Lose\n", Dump(output, 4));
+            Assert.Contains("OneTwoThreeView\n      Lose\n", GameRun.Dump(output, 4));
             Assert.Contains(@"[server] socket FISH_GAME_QUIT {""current_gold"":0,", output);
-            Assert.DoesNotContain("OneTwoThreeView", Dump(output, 5));
+            Assert.DoesNotContain("OneTwoThreeView", GameRun.Dump(output, 5));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -110,10 +108,10 @@ namespace Game.Tests
             var output = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_idle.json", Script = "stubs/Server/scripts/battle_extras.json" }
                 .Run("wait 4", "click Central/BattleButton", "wait 2.5", "tap 900 500", "wait 2", "dump", "wait 3", "dump");
 
-            Assert.Contains("Desk0", Dump(output, 1));
+            Assert.Contains("Desk0", GameRun.Dump(output, 1));
             Assert.DoesNotContain("USER_QUIT_BATTLE", output.Substring(0, output.IndexOf("> dump")));
             Assert.Equal(1, GameRun.Count(output, "[server] socket USER_QUIT_BATTLE"));
-            var kicked = Dump(output, 2);
+            var kicked = GameRun.Dump(output, 2);
             Assert.Contains("Central", kicked);
             Assert.Contains("MessageBox\n    Text \"You left the battle after being idle too long.\"", kicked);
             Assert.DoesNotContain("Exception", output);

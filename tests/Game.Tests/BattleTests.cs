@@ -14,8 +14,6 @@ namespace Game.Tests
         static string Enter(params string[] then) => new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/battle.json" }
             .Run(new[] { "wait 4", "click Central/BattleButton" }.Concat(then).ToArray());
 
-        static string Dump(string output, int index) => output.Split("> dump")[index];
-
         #region Jobs
 
         [Fact]
@@ -23,7 +21,7 @@ namespace Game.Tests
         {
             var output = Enter("wait 3", "dump", "wait 3", "dump", "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump",
                 "click Central/BattleButton", "wait 2", "dump");
-            var first = Dump(output, 1);
+            var first = GameRun.Dump(output, 1);
 
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaBattle""", output);
             Assert.Contains(@"[server] socket QUICK_PLAY {""key1"":""battle-key-1"",""key2"":""battle-key-2"",""key3"":""battle-key-3""}", output);
@@ -33,14 +31,14 @@ namespace Game.Tests
             Assert.Contains("Desk0\n        GoldText \"125.000\"\n        AvatarImage [image avatar_1]\n        NickText \"Captain\"\n        LevelText \"12\"\n        GemText \"350\"", first);
             Assert.Contains("Desk1\n        GoldText \"87.999\"\n        AvatarImage [image avatar_2]\n        NickText \"Marlin\"", first);
             Assert.Contains("NickText \"Shark\"", first);
-            Assert.DoesNotContain("Shark", Dump(output, 2));
+            Assert.DoesNotContain("Shark", GameRun.Dump(output, 2));
 
             Assert.Equal(1, GameRun.Count(output, "[server] socket USER_QUIT_BATTLE"));
             Assert.Equal(1, GameRun.Count(output, "[server] socket EXTEND_SERVER_LEFT"));
-            var quit = Dump(output, 3);
+            var quit = GameRun.Dump(output, 3);
             Assert.Contains("Main\n    Central", quit);
             Assert.DoesNotContain("Desk0", quit);
-            Assert.Contains("NickText \"Marlin\"", Dump(output, 4));
+            Assert.Contains("NickText \"Marlin\"", GameRun.Dump(output, 4));
             Assert.Equal(2, GameRun.Count(output, "[server] socket QUICK_PLAY"));
             Assert.DoesNotContain("Exception", output);
         }
@@ -49,13 +47,13 @@ namespace Game.Tests
         public void SpawnedFishStandOnTheirPathsAndClearFishLeavesTheBoss()
         {
             var output = Enter("wait 5.5", "dump", "wait 5.5", "dump");
-            var spawned = Dump(output, 1);
+            var spawned = GameRun.Dump(output, 1);
 
             Assert.Contains("FishContent\n        1\n          ListBone\n            501\n        2\n          ListBone\n            502\n", spawned);
             Assert.Contains("50\n          ListBone\n            0\n              601\n            1\n              602\n            2\n              603\n", spawned);
             Assert.Contains("90\n          ListBone\n            900\n", spawned);
             Assert.Contains("BossAppearFX\n          Fish\n            Image [image boss_20_gold]", spawned);
-            var cleared = Dump(output, 2);
+            var cleared = GameRun.Dump(output, 2);
             Assert.Contains("FishContent\n        90\n          ListBone\n            900\n      Desk0", cleared);
             Assert.DoesNotContain("Exception", output);
         }

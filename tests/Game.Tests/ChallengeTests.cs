@@ -13,8 +13,6 @@ namespace Game.Tests
     {
         const string Script = "stubs/Server/scripts/challenge.json";
 
-        static string Dump(string output, int index) => output.Split("> dump")[index];
-
         #region Jobs
 
         [Fact]
@@ -28,17 +26,17 @@ namespace Game.Tests
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
             Assert.Contains(@"[server] socket EXTEND_SERVER_JOINED {""type"":2,", output);
             Assert.Contains(@"[server] socket GET_LIST_CHALLENGE {""key1"":""challenge-key-1""", output);
-            var list = Dump(output, 1);
+            var list = GameRun.Dump(output, 1);
             Assert.DoesNotContain("\n  Loading\n", list);
             Assert.Contains("Challenge_1\n          txtName \"Reef challenge\"\n          txtFee \"1.000\"\n          txtTime \"00:05:00\"\n          EnterButton [button]\n          DetailButton", list);
             Assert.Contains("Challenge_2\n          txtName \"Deep sea challenge\"\n          txtFee \"5.000\"\n          txtTime \"00:10:00\"\n          RegisterButton [button]\n          DetailButton", list);
-            Assert.Contains("txtRank \"1\"\n              txtGold \"1000\"\n              txtMedal \"10\"\n            prefabCell(Clone)\n              txtRank \"2-5\"", Dump(output, 2));
-            Assert.Contains("txtLimitJoin \"3\"\n        txtDesc \"Catch the most fish in 5 minutes.\"", Dump(output, 3));
+            Assert.Contains("txtRank \"1\"\n              txtGold \"1000\"\n              txtMedal \"10\"\n            prefabCell(Clone)\n              txtRank \"2-5\"", GameRun.Dump(output, 2));
+            Assert.Contains("txtLimitJoin \"3\"\n        txtDesc \"Catch the most fish in 5 minutes.\"", GameRun.Dump(output, 3));
             Assert.Contains(@"[server] socket CHALLENGE_GET_LEADERBOARD {""id"":1,", output);
-            Assert.Contains("txtRank \"1\"\n              avatarView\n                Border [image m_Sprite]\n                Avatar [image avatar_2]\n              txtName \"Marlin\"\n              txtVip \"3\"\n              txtAchievement \"4200\"", Dump(output, 4));
+            Assert.Contains("txtRank \"1\"\n              avatarView\n                Border [image m_Sprite]\n                Avatar [image avatar_2]\n              txtName \"Marlin\"\n              txtVip \"3\"\n              txtAchievement \"4200\"", GameRun.Dump(output, 4));
             Assert.Contains(@"[server] socket CHALLENGE_REGISTER {""id"":2,", output);
-            Assert.Contains("txtTime \"00:10:00\"\n          EnterButton [button]", Dump(output, 5));
-            Assert.DoesNotContain("ChallengeDetailView", Dump(output, 5));
+            Assert.Contains("txtTime \"00:10:00\"\n          EnterButton [button]", GameRun.Dump(output, 5));
+            Assert.DoesNotContain("ChallengeDetailView", GameRun.Dump(output, 5));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -50,19 +48,19 @@ namespace Game.Tests
                 "click ChallengeQuickBuyView/BuyButton", "wait 1", "dump", "wait 3", "dump", "click EndChallengeView/CloseButton", "wait 2", "dump");
 
             Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
-            var battle = Dump(output, 1);
+            var battle = GameRun.Dump(output, 1);
             Assert.Contains("Desk0\n        GoldText \"100\"", battle);
             Assert.Contains("NickText \"Marlin\"", battle);
             Assert.Contains("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:04:5", battle);
             Assert.DoesNotContain("ChallengeView", battle);
             Assert.DoesNotContain("Central", battle);
             Assert.Equal(1, GameRun.Count(output, @"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,""BulletMultiple"":1,"));
-            Assert.Contains("ChallengeQuickBuyView\n      BuyButton [button]\n      CloseButton [button]\n      txtReceive \"1.000\"\n      txtCost \"100\"", Dump(output, 2));
+            Assert.Contains("ChallengeQuickBuyView\n      BuyButton [button]\n      CloseButton [button]\n      txtReceive \"1.000\"\n      txtCost \"100\"", GameRun.Dump(output, 2));
             Assert.Contains(@"[server] socket CHALLENGE_QUICK_BUY {""id"":1,", output);
-            Assert.Contains("Desk0\n        GoldText \"1.000\"", Dump(output, 3));
-            Assert.Contains("EndChallengeView\n      CloseButton [button]\n      txtRank \"2\"\n      txtPoint \"1.500\"", Dump(output, 4));
+            Assert.Contains("Desk0\n        GoldText \"1.000\"", GameRun.Dump(output, 3));
+            Assert.Contains("EndChallengeView\n      CloseButton [button]\n      txtRank \"2\"\n      txtPoint \"1.500\"", GameRun.Dump(output, 4));
             Assert.Contains(@"[server] socket EXTEND_SERVER_LEFT {""type"":2,", output);
-            var back = Dump(output, 5);
+            var back = GameRun.Dump(output, 5);
             Assert.Contains("Main\n    Central", back);
             Assert.DoesNotContain("Desk0", back);
             Assert.DoesNotContain("EndChallengeView", back);
@@ -76,11 +74,11 @@ namespace Game.Tests
                 "\"inventory\": []\n        }\n      },\n      { \"delay\": 1, \"push\": \"CHALLENGE_NOTIFY_START\", \"params\": { \"ec\": 0, \"id\": 1, \"is_register\": 1 } }");
             var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait 5", "dump", "click ChallengeNotifyView/EnterButton", "wait 3", "dump");
 
-            Assert.Contains("ChallengeNotifyView\n      EnterButton \"Enter now\" [button]", Dump(output, 1));
-            Assert.Contains("DescText \"The challenge is starting. Join now!\"", Dump(output, 1));
+            Assert.Contains("ChallengeNotifyView\n      EnterButton \"Enter now\" [button]", GameRun.Dump(output, 1));
+            Assert.Contains("DescText \"The challenge is starting. Join now!\"", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
             Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
-            var battle = Dump(output, 2);
+            var battle = GameRun.Dump(output, 2);
             Assert.Contains("ChallengeInfo\n        PointText \"1.500\"", battle);
             Assert.DoesNotContain("ChallengeNotifyView", battle);
             Assert.DoesNotContain("Exception", output);

@@ -80,6 +80,9 @@ namespace Game.Tests
 
         public static int Count(string output, string text) => Regex.Matches(output, Regex.Escape(text)).Count;
 
+        // What the index-th "dump" printed (from 1).
+        public static string Dump(string output, int index) => output.Split("> dump")[index];
+
         // What the last "dump" printed.
         public static string LastDump(string output) => output.Substring(output.LastIndexOf("> dump", StringComparison.Ordinal));
 

@@ -23,8 +23,6 @@ namespace Game.Tests
                 .Run(new[] { "wait 4", "click Central/BattleButton", "wait 2" }.Concat(then).ToArray());
         }
 
-        static string Dump(string output, int index) => output.Split("> dump")[index];
-
         static int After(string output, string text, string after) => output.IndexOf(text, output.IndexOf(after));
 
         #region Jobs
@@ -34,15 +32,15 @@ namespace Game.Tests
         {
             var output = Enter(null, "dump", "click SkillGun/SkillButton", "wait 0.5", "dump", "tap 900 500", "wait 3", "dump", "tap 900 500", "wait 1");
 
-            Assert.Contains("SkillGun\n          SkillButton [button]\n            Icon [image skill_1]\n            QuantityText \"x3\"", Dump(output, 1));
-            Assert.Contains("GunHint\n          HintText \"Tap where the blast goes\"", Dump(output, 2));
+            Assert.Contains("SkillGun\n          SkillButton [button]\n            Icon [image skill_1]\n            QuantityText \"x3\"", GameRun.Dump(output, 1));
+            Assert.Contains("GunHint\n          HintText \"Tap where the blast goes\"", GameRun.Dump(output, 2));
             var skill = output.IndexOf(@"[server] socket USER_FIRE_SKILL {""Angle"":39.0194,""PosX"":260.0,""PosY"":140.0,""GunID"":1,""SkillID"":1,");
             Assert.True(skill > 0);
             Assert.DoesNotContain("[server] socket USER_FIRE {", output.Substring(0, skill));
             var caught = After(output, @"[server] socket USE_SKILL_CATCH_FISH {""GunID"":1,""SkillID"":1,""ListFish"":[501],", "USER_FIRE_SKILL");
             Assert.True(caught > skill);
             Assert.True(After(output, "[server] socket USER_FIRE {", "USE_SKILL_CATCH_FISH") > caught);
-            Assert.Contains("Desk0\n        GoldText \"125.040\"", Dump(output, 3));
+            Assert.Contains("Desk0\n        GoldText \"125.040\"", GameRun.Dump(output, 3));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -50,7 +48,7 @@ namespace Game.Tests
         public void AnEffectSkillCoolsTheOtherEffectsDownAndGoesWithTheCatches()
         {
             var output = Enter(@"""SkillID"": 101", "click SkillEffects/SkillButton", "click SkillSlow/SkillButton", "wait 0.5", "dump", "tap 900 500", "wait 2.5");
-            var dump = Dump(output, 1);
+            var dump = GameRun.Dump(output, 1);
 
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":0.0,""PosX"":0.0,""PosY"":0.0,""GunID"":1,""SkillID"":101,", output);
             Assert.Contains("SkillSlow\n                SkillButton [button]\n                  Icon [image skill_101]\n                  QuantityText \"x2\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
@@ -67,10 +65,10 @@ namespace Game.Tests
                 "tap 400 450", "wait 1.5", "dump", "wait 6", "dump", "tap 1200 100", "wait 1");
 
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":0.0,""PosX"":0.0,""PosY"":0.0,""GunID"":1,""SkillID"":104,", output);
-            Assert.Contains("GunHint\n          HintText \"Tap a fish to lock it\"", Dump(output, 1));
+            Assert.Contains("GunHint\n          HintText \"Tap a fish to lock it\"", GameRun.Dump(output, 1));
             Assert.True(GameRun.Count(output, @"""LockedFishID"":502,") >= 3);
-            Assert.Contains("LockFish\n        CircleGo\n", Dump(output, 2));
-            var afterClear = Dump(output, 3).Split("> tap 1200 100");
+            Assert.Contains("LockFish\n        CircleGo\n", GameRun.Dump(output, 2));
+            var afterClear = GameRun.Dump(output, 3).Split("> tap 1200 100");
             Assert.DoesNotContain("[server] socket USER_FIRE {", afterClear[0]);
             Assert.Equal(1, GameRun.Count(afterClear[1], @"""LockedFishID"":0,"));
             Assert.DoesNotContain("Exception", output);
@@ -82,12 +80,12 @@ namespace Game.Tests
             var output = Enter(@"""Angle"": 79.2157, ""PosX"": -240, ""PosY"": 90, ""SkillID"": 1001", "tap 900 500", "wait 2.5", "dump", "click EnergySkillButton", "wait 0.5",
                 "tap 400 450", "wait 2.5", "dump");
 
-            Assert.Contains("EnergyText \"100%\"", Dump(output, 1));
-            Assert.Contains("EnergySkillButton [button]", Dump(output, 1));
+            Assert.Contains("EnergyText \"100%\"", GameRun.Dump(output, 1));
+            Assert.Contains("EnergySkillButton [button]", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":79.2157,""PosX"":-240.0,""PosY"":90.0,""GunID"":1,""SkillID"":1001,", output);
             Assert.Contains(@"[server] socket USE_SKILL_CATCH_FISH {""GunID"":1,""SkillID"":1001,""ListFish"":[502],", output);
-            Assert.Contains("EnergyText \"0%\"", Dump(output, 2));
-            Assert.DoesNotContain("EnergySkillButton", Dump(output, 2));
+            Assert.Contains("EnergyText \"0%\"", GameRun.Dump(output, 2));
+            Assert.DoesNotContain("EnergySkillButton", GameRun.Dump(output, 2));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -96,7 +94,7 @@ namespace Game.Tests
         {
             var output = Enter(null, "click MultiShot/SkillButton", "click MultiShotX2/SkillButton", "wait 0.5", "dump", "tap 900 500", "wait 1");
 
-            Assert.Contains("GunHint\n          HintText \"Firing x2\"", Dump(output, 1));
+            Assert.Contains("GunHint\n          HintText \"Firing x2\"", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket USER_FIRE {""GunID"":1,""BulletMultiple"":1,""Angle"":[29.019402,49.0194],", output);
             Assert.DoesNotContain("Exception", output);
         }
@@ -106,11 +104,11 @@ namespace Game.Tests
         {
             var output = Enter(null, "click SkillEffects/SkillButton", "click SkillSpeed/SkillButton", "wait 1", "dump", "click BuyItemView/btnAdd", "click BuyItemView/btnOK", "wait 1.5", "dump");
 
-            Assert.Contains("BuyItemView\n      txtTitle \"BUY ITEM\"\n      imgItem [image skill_103]\n      txtItemName \"Speed\"\n      sliderQuantity\n      txtCurrentQuantity \"1\"", Dump(output, 1));
+            Assert.Contains("BuyItemView\n      txtTitle \"BUY ITEM\"\n      imgItem [image skill_103]\n      txtItemName \"Speed\"\n      sliderQuantity\n      txtCurrentQuantity \"1\"", GameRun.Dump(output, 1));
             Assert.DoesNotContain("USER_FIRE_SKILL", output);
             Assert.Contains(@"[server] socket BUY_SHOP_ITEM {""shop_id"":3,""quantity"":2,", output);
-            Assert.DoesNotContain("BuyItemView", Dump(output, 2));
-            Assert.Contains("SkillSpeed\n                SkillButton [button]\n                  Icon [image skill_103]\n                  QuantityText \"x2\"", Dump(output, 2));
+            Assert.DoesNotContain("BuyItemView", GameRun.Dump(output, 2));
+            Assert.Contains("SkillSpeed\n                SkillButton [button]\n                  Icon [image skill_103]\n                  QuantityText \"x2\"", GameRun.Dump(output, 2));
             Assert.DoesNotContain("Exception", output);
         }
 

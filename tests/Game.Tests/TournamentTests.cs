@@ -10,7 +10,6 @@ namespace Game.Tests
     // quit; the PK match from the waiting room to the lobby; then the rules (each mode's battle actions).
     public class TournamentTests
     {
-        static string Dump(string output, int index) => output.Split("> dump")[index];
 
         [Fact]
         public void TheNoticeEntersTheTournamentBattleWithItsRankAndQuitLeavesIt()
@@ -19,23 +18,23 @@ namespace Game.Tests
                 "click ChallengeNotifyView/EnterButton", "wait 3", "dump", "tap 900 500", "wait 2", "tap 900 500", "wait 1", "dump",
                 "click ChallengeQuickBuyView/BuyButton", "wait 1", "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump");
 
-            Assert.Contains("DescText \"The tournament is starting. Join now!\"", Dump(output, 1));
+            Assert.Contains("DescText \"The tournament is starting. Join now!\"", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
             Assert.Contains(@"[server] socket TOURNAMENT_ENTER {""id"":7,""type"":1,""key1"":""tournament-key-1""", output);
-            var battle = Dump(output, 2);
+            var battle = GameRun.Dump(output, 2);
             Assert.Contains("Desk0\n        GoldText \"100\"", battle);
             Assert.Contains("RankText \"5\"\n        ClassText \"Bronze class\"", battle);
             Assert.Contains("Popup\n    TournamentFloatView", battle);
             Assert.DoesNotContain("ChallengeNotifyView", battle);
             Assert.Contains(@"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,", output);
             Assert.Contains(@"[server] socket CHALLENGE_USER_CATCH_FISH {""ListGun"":[{""GunID"":1,""ListFish"":[{""ListFishID"":[501]", output);
-            var quickBuy = Dump(output, 3);
+            var quickBuy = GameRun.Dump(output, 3);
             Assert.Contains("RankText \"2\"", quickBuy);
             Assert.Contains("txtReceive \"2.000\"\n      txtCost \"200\"", quickBuy);
             Assert.Contains(@"[server] socket CHALLENGE_QUICK_BUY {", output);
             Assert.Contains(@"[server] socket TOURNAMENT_USER_QUIT_BATTLE {""id"":7,", output);
             Assert.Contains(@"[server] socket EXTEND_SERVER_LEFT {""type"":2,", output);
-            var back = Dump(output, 4);
+            var back = GameRun.Dump(output, 4);
             Assert.Contains("Main\n    Central", back);
             Assert.DoesNotContain("Desk0", back);
             Assert.DoesNotContain("TournamentFloatView", back);
@@ -48,17 +47,17 @@ namespace Game.Tests
             var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/pk_match.json" }.Run("wait 5",
                 "click Central/PKButton", "wait 4", "dump", "tap 900 500", "wait 1.5", "dump", "wait 3", "dump");
 
-            var match = Dump(output, 1);
+            var match = GameRun.Dump(output, 1);
             Assert.DoesNotContain("PKWaitingRoomView", match);
             Assert.Contains("Desk0\n        GoldText \"10\"", match);
             Assert.Contains("NickText \"Marlin\"", match);
             Assert.Contains("PointText \"0\"", match);
             Assert.Contains(@"[server] socket PK_USER_FIRE {""GunID"":1,", output);
             Assert.Contains(@"[server] socket PK_USER_CATCH_FISH {""ListGun"":[{""GunID"":1,""ListFish"":[{""ListFishID"":[501]", output);
-            var caught = Dump(output, 2);
+            var caught = GameRun.Dump(output, 2);
             Assert.Contains("Desk0\n        GoldText \"9\"", caught);
             Assert.Contains("PointText \"20\"", caught);
-            var back = Dump(output, 3);
+            var back = GameRun.Dump(output, 3);
             Assert.Contains("Main\n    Central", back);
             Assert.DoesNotContain("Desk0", back);
             Assert.DoesNotContain("PKButton", back);
