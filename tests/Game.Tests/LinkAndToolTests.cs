@@ -78,7 +78,7 @@ namespace Game.Tests
         {
             var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_demo.json", Script = "stubs/Server/scripts/battle_demo.json" };
             var output = run.Run("wait 4", "click DemoStart/DemoButton", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1", "pick FishPathDropDown 1",
-                "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 5", "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
+                "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 8", "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
 
             var demo = output.Split("> dump")[1];
             Assert.Contains("  Battle\n    Battle\n      FishContent\n        2\n          ListBone\n", demo);
