@@ -66,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void SpecialFishDeliverTheirItemsAndTheLightChainAndTheBlackHoleReportTheirFish()
         {
-            var output = Enter("battle_special.json", new[] { "wait 2.5", "dump" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "dump" }, 12).SelectMany(x => x)).ToArray());
+            var output = Enter("battle_special.json", new[] { "wait 2.5", "dump" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "dump" }, 16).SelectMany(x => x)).ToArray());
             var dumps = output.Substring(output.IndexOf("> wait 0.5"));
 
             Assert.Contains("804\n              ItemBubble(Clone)\n                img [image card_1]", GameRun.Dump(output, 1));
