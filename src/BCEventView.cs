@@ -340,8 +340,8 @@ public class BCEventView : BaseView
     }
 
     /// <summary>
-    /// The reward popup claims through currentEvent, that is, the tab that was shown when the popup
-    /// opened. The response is not checked for an error code here, so any reply marks the milestone
+    /// The reward popup claims through the event that holds the clicked milestone, whichever panel
+    /// drew it. The response is not checked for an error code here, so any reply marks the milestone
     /// as Received.
     /// </summary>
     public void OnClickMileStone(BCEventMileStoneView view)
@@ -357,12 +357,12 @@ public class BCEventView : BaseView
                 {
                     BCViewHelper.Api.ShowLoading();
                     BCGameService.Api.ReceiveEventReward(
-                        currentEvent.EventType, 
+                        eventData.Find(x => x.MileStones.Contains(view.Data)).EventType, 
                         view.Data.EventDetailId,
                         (response) =>
                         {
                             view.Data.Status = EnumMilestoneStatus.Received;
-                            DrawView.SetData(currentEvent);
+                            view.SetData(view.Data);
 
                                                         
                             #region FX fish in reward

@@ -16,6 +16,7 @@ public class BCFirstChargeView : MonoBehaviour
     {
         data.Update(detail);
         DrawView.SetData(data, tab);
+        DrawView.OnClickAction = eventView.OnClickMileStone;
         ChargeButton.gameObject.SetActive(data.MileStones.TrueForAll(x => x.Status == EnumMilestoneStatus.None));
         ChargeButton.AddClickListener(GetType().Name, eventView.OnClickCharge);
     }

@@ -16,5 +16,6 @@ public class BCFishPointView : MonoBehaviour
         data.Update(detail);
         txtPoint.SetLocalize("ID_GUI_EVENT_FISH_POINT", Utils.Get<int>(detail, "point").ToMoneyFormat());
         DrawView.SetData(data, tab);
+        DrawView.OnClickAction = eventView.OnClickMileStone;
     }
 }

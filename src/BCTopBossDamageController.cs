@@ -11,5 +11,6 @@ public class BCTopBossDamageController : MonoBehaviour
     public void SetData(EventData data)
     {
         DrawView.SetData(data);
+        DrawView.OnClickAction = GetComponentInParent<BCEventView>().OnClickMileStone;
     }
 }

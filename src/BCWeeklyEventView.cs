@@ -15,5 +15,6 @@ public class BCWeeklyEventView : MonoBehaviour
         data.Update(detail);
         txtPoint.SetLocalize("ID_GUI_EVENT_POINT", Utils.Get<int>(detail, "point").ToMoneyFormat());
         DrawView.SetData(data, tab);
+        DrawView.OnClickAction = effectParent.GetComponent<BCEventView>().OnClickMileStone;
     }
 }

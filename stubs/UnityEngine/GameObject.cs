@@ -156,6 +156,8 @@ namespace UnityEngine
             }
         }
 
+        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
+
         public T[] GetComponentsInParent<T>()
         {
             var found = new List<T>();

@@ -16,36 +16,44 @@ namespace Game.Tests
 
         static string[] Then(params string[] lines) => Open.Concat(lines).ToArray();
 
+        // Each milestone panel (charge, weekly, first charge, fish point, top boss) claims through the event view.
+        static readonly (string Tab, string Panel, int Value, int Id)[] Claims =
+            { ("Tab4", "EventLogin", 1000, 21), ("Tab2", "WeeklyEvent", 1000, 21), ("Tab3", "FirstCharge", 1000, 21), ("Tab5", "FishPoint", 1000, 21), ("Tab6", "TopBossDamage", 1, 61) };
+
         [Fact]
         public void EventViewShowsATabPerKeptEventAndEachTabItsPanel()
         {
-            var output = Events().Run(Then("click DailyWheelView/CloseButton", "dump", "click Tab8/TabButton", "wait 0.5", "dump",
-                "click Tab4/TabButton", "wait 1", "click MileStone1000/MileStoneButton", "wait 0.5", "click EventRewardView/ReceiveButton", "wait 1", "dump",
-                "click EventView/CloseButton", "wait 0.5", "dump"));
+            var output = Events().Run(Then(new[] { "click DailyWheelView/CloseButton", "dump", "click Tab8/TabButton", "wait 0.5", "dump" }
+                .Concat(Claims.SelectMany(x => new[] { $"click {x.Tab}/TabButton", "wait 1", $"click MileStone{x.Value}/MileStoneButton", "wait 0.5", "click EventRewardView/ReceiveButton", "wait 1", "dump" }))
+                .Concat(new[] { "click EventView/CloseButton", "wait 0.5", "dump" }).ToArray()));
 
             var dumps = output.Split("> dump");
-            // Type 6 has no config block and type 34 is hidden: four tabs, the first one's panel filled.
+            // Type 7 has no config block and type 34 is hidden: seven tabs, the first one's panel filled.
             Assert.Contains("Container\n        Tab2\n          NotifyGo\n          SelectedGo\n          txtName \"Weekly\"", dumps[1]);
             Assert.Contains("Tab1\n          NotifyGo\n          txtName \"Daily login\"", dumps[1]);
             Assert.Contains("Tab8\n          txtName \"Exchange\"", dumps[1]);
             Assert.Contains("Tab4\n          NotifyGo\n          txtName \"Charge\"", dumps[1]);
-            Assert.DoesNotContain("Tab6", output);
+            Assert.Contains("Tab6\n          NotifyGo\n          txtName \"Top boss\"", dumps[1]);
+            Assert.DoesNotContain("Tab7", output);
             Assert.DoesNotContain("Tab34", output);
             Assert.Contains("txtPoint \"Points: 1.200\"", dumps[1]);
             Assert.DoesNotContain("\n  Loading\n", dumps[1]);
             Assert.DoesNotContain("has command", output);
-            Assert.Equal(3, GameRun.Count(output, "socket GET_EVENT_DETAIL"));
+            Assert.Equal(6, GameRun.Count(output, "socket GET_EVENT_DETAIL"));
 
             Assert.DoesNotContain("WeeklyEvent", dumps[2]);
             Assert.Contains("CurrencyTxt \"Li xi: 0\"", dumps[2]);
             Assert.Contains("Item [image card_1]", dumps[2]);
             Assert.Contains("txtRequire \"Costs 30\"", dumps[2]);
 
-            Assert.Contains("socket RECEIVE_EVENT_REWARD {\"type\":4,\"event_detail_id\":21,", output);
-            Assert.Contains("ReceivedGo\n              MileStoneButton [button, not interactable]", dumps[3]);
+            for (int i = 0; i < Claims.Length; i++)
+            {
+                Assert.Contains($"socket RECEIVE_EVENT_REWARD {{\"type\":{Claims[i].Tab.Substring(3)},\"event_detail_id\":{Claims[i].Id},", output);
+                Assert.Matches($"\n      {Claims[i].Panel}\n(        .*\n)+            MileStone{Claims[i].Value}\n(              .*\n)+              ReceivedGo\n              MileStoneButton \\[button, not interactable\\]", dumps[3 + i]);
+                Assert.DoesNotContain("\n    EventRewardView\n", dumps[3 + i]);
+            }
             Assert.Contains("btnCharge [button]", dumps[3]);
-            Assert.DoesNotContain("EventRewardView", dumps[3]);
-            Assert.DoesNotContain("EventView", dumps[4]);
+            Assert.DoesNotContain("EventView", dumps[8]);
             Assert.DoesNotContain("Exception", output);
         }
 
