@@ -11,16 +11,22 @@ namespace Player
 {
     public static class Commands
     {
-        public static void Execute(string command, string rest, TextWriter output)
+        // False while the target is not on screen (its message is printed only on the last try).
+        public static bool Execute(string command, string rest, TextWriter output, bool lastTry)
         {
             switch (command)
             {
                 case "click":
-                    var button = Find<Selectable>(rest).FirstOrDefault(b => (b is Button || b is Toggle) && b.IsActive() && b.IsInteractable());
+                    var buttons = Find<Selectable>(rest).Where(b => (b is Button || b is Toggle) && b.IsActive()).ToArray();
+                    var button = buttons.FirstOrDefault(b => b.IsInteractable());
                     if (button == null)
                     {
+                        if (buttons.Length == 0 && !lastTry)
+                        {
+                            return false;
+                        }
                         output.WriteLine("click: no active, interactable button " + rest);
-                        return;
+                        return true;
                     }
                     EventSystem.current.SimulateClick(button.gameObject);
                     break;
@@ -34,19 +40,28 @@ namespace Player
                     var field = Find<InputField>(parts[0]).FirstOrDefault(f => f.IsActive());
                     if (field == null)
                     {
+                        if (!lastTry)
+                        {
+                            return false;
+                        }
                         output.WriteLine("type: no active input field " + parts[0]);
-                        return;
+                        return true;
                     }
                     field.text = parts.Length > 1 ? parts[1] : "";
                     field.onEndEdit.Invoke(field.text);
                     break;
                 case "pick":
                     var pick = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                    var dropdown = Find<Dropdown>(pick[0]).FirstOrDefault(d => d.IsActive() && d.IsInteractable());
+                    var dropdowns = Find<Dropdown>(pick[0]).Where(d => d.IsActive()).ToArray();
+                    var dropdown = dropdowns.FirstOrDefault(d => d.IsInteractable());
                     if (dropdown == null)
                     {
+                        if (dropdowns.Length == 0 && !lastTry)
+                        {
+                            return false;
+                        }
                         output.WriteLine("pick: no active, interactable dropdown " + pick[0]);
-                        return;
+                        return true;
                     }
                     dropdown.value = int.Parse(pick[1], CultureInfo.InvariantCulture);
                     break;
@@ -60,6 +75,7 @@ namespace Player
                     output.WriteLine("unknown input line: " + command + " " + rest);
                     break;
             }
+            return true;
         }
 
         // The components T on active objects whose path is the given one or ends with "/" + it.

@@ -23,9 +23,11 @@ namespace Player
     // }
     // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
     // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | pick <path> <index> | link <url> | dump | quit
+    // (click, type and pick wait up to TargetSeconds for an active object at their path)
     public static class Runner
     {
         const float FrameSeconds = 1f / 60f;
+        const double TargetSeconds = 20;
 
         public static int Run(string[] args, TextWriter output)
         {
@@ -92,10 +94,22 @@ namespace Player
                 reader.Start();
             }
             var clock = Stopwatch.StartNew();
-            double last = 0, waitUntil = 0;
+            double last = 0, waitUntil = 0, giveUpAt = 0;
+            string[] pending = null;
             while (!EngineLoop.HasQuit)
             {
-                if (clock.Elapsed.TotalSeconds >= waitUntil)
+                if (pending != null)
+                {
+                    // A click, type or pick whose target is not on screen yet is tried again each frame, as a player waits for it.
+                    bool done = true, lastTry = clock.Elapsed.TotalSeconds >= giveUpAt;
+                    EngineLoop.Guard(() => done = Commands.Execute(pending[0], pending[1], output, lastTry));
+                    if (done)
+                    {
+                        pending = null;
+                        continue;
+                    }
+                }
+                else if (clock.Elapsed.TotalSeconds >= waitUntil)
                 {
                     string line = null;
                     bool ended = script != null ? !script.MoveNext() : stdin.IsCompleted;
@@ -121,8 +135,9 @@ namespace Player
                             case "quit":
                                 return;
                             default:
-                                EngineLoop.Guard(() => Commands.Execute(parts[0], rest, output));
-                                break;
+                                pending = new[] { parts[0], rest };
+                                giveUpAt = clock.Elapsed.TotalSeconds + TargetSeconds;
+                                continue;
                         }
                         continue;
                     }
