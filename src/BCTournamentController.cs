@@ -94,6 +94,14 @@ public class BCTournamentController
         BCExternalService.Api.SendRequest("TOURNAMENT_USER_QUIT_BATTLE", "id", _tournamentId);
     }
 
+    /// <summary>
+    /// The challenge's quick buy, naming the tournament entered.
+    /// </summary>
+    public void CmdQuickBuy()
+    {
+        BCExternalService.Api.SendRequest(BCExternalEvent.CHALLENGE_QUICK_BUY, "id", _tournamentId);
+    }
+
     public void Leave()
     {
         _isInit = false;

@@ -182,6 +182,8 @@ public class BCViewHelper : MonoBehaviour
         }
 
         Battle.Hide("Battle", false);
+        // A quick buy still open goes with the battle.
+        Popup.Hide("ChallengeQuickBuyView", false, false);
         backViewName = backViewName ?? _battleBackViewName;
         if (backViewName != null)
         {

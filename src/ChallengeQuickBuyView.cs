@@ -31,11 +31,19 @@ public class ChallengeQuickBuyView : MonoBehaviour
     }
 
     /// <summary>
-    /// Buys and closes; the reply brings the new battle gold, so onClose (which checks it) does not run.
+    /// Buys (for the tournament entered, in a tournament) and closes; the reply brings the new battle
+    /// gold, so onClose (which checks it) does not run.
     /// </summary>
     public void OnClickBuy()
     {
-        BCChallengeController.Api.CmdQuickBuy();
+        if (BCConfig.Api.TournamentGameState())
+        {
+            BCTournamentController.Api.CmdQuickBuy();
+        }
+        else
+        {
+            BCChallengeController.Api.CmdQuickBuy();
+        }
         BCViewHelper.Api.Popup.Hide("ChallengeQuickBuyView", false, false);
     }
 

@@ -2731,7 +2731,7 @@ namespace Studio.BC
 						// the player leaves the battle.
 						if (MySelfInfo.Gold < gunKindInfo.BulletMultiple[0].Money)
 						{
-							QuitBattle();
+							BCConfig.Api.GameBattleData.QuitBattle(null);
 						}
 					});
 				},
