@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     // Challenge mode (issue 14): the list over the external connection, its detail, register and enter, play with
-    // quick buy, the end and the notice, run with the challenge script; then the rules (catch batching by gun, the
-    // register/enter choice).
+    // quick buy (declined short of gold it leaves, issue 23), the end and the notice, run with the challenge script;
+    // then the rules (catch batching by gun, the register/enter choice).
     public class ChallengeTests
     {
         const string Script = "stubs/Server/scripts/challenge.json";
@@ -45,7 +45,8 @@ namespace Game.Tests
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2",
                 "click Challenge_1/EnterButton", "wait 3", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "dump",
-                "click ChallengeQuickBuyView/BuyButton", "wait 1", "dump", "wait 3", "dump", "click EndChallengeView/CloseButton", "wait 2", "dump");
+                "click ChallengeQuickBuyView/BuyButton", "wait 1", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait 5", "dump",
+                "click EndChallengeView/CloseButton", "wait 2", "dump");
 
             Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
             var battle = GameRun.Dump(output, 1);
@@ -54,16 +55,33 @@ namespace Game.Tests
             Assert.Contains("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:04:5", battle);
             Assert.DoesNotContain("ChallengeView", battle);
             Assert.DoesNotContain("Central", battle);
-            Assert.Equal(1, GameRun.Count(output, @"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,""BulletMultiple"":1,"));
+            Assert.Equal(2, GameRun.Count(output, @"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,""BulletMultiple"":1,"));
             Assert.Contains("ChallengeQuickBuyView\n      BuyButton [button]\n      CloseButton [button]\n      txtReceive \"1.000\"\n      txtCost \"100\"", GameRun.Dump(output, 2));
             Assert.Contains(@"[server] socket CHALLENGE_QUICK_BUY {""id"":1,", output);
             Assert.Contains("Desk0\n        GoldText \"1.000\"", GameRun.Dump(output, 3));
             Assert.Contains("EndChallengeView\n      CloseButton [button]\n      txtRank \"2\"\n      txtPoint \"1.500\"", GameRun.Dump(output, 4));
+            Assert.Contains("Popup\n    ChallengeQuickBuyView", GameRun.Dump(output, 4));
             Assert.Contains(@"[server] socket EXTEND_SERVER_LEFT {""type"":2,", output);
             var back = GameRun.Dump(output, 5);
             Assert.Contains("Main\n    Central", back);
             Assert.DoesNotContain("Desk0", back);
             Assert.DoesNotContain("EndChallengeView", back);
+            Assert.DoesNotContain("ChallengeQuickBuyView", back);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void DecliningTheQuickBuyShortOfGoldLeavesTheChallengeForCentral()
+        {
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2",
+                "click Challenge_1/EnterButton", "wait 3", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "click ChallengeQuickBuyView/CloseButton",
+                "wait 2", "dump");
+
+            Assert.Contains(@"[server] socket CHALLENGE_USER_QUIT_BATTLE {", output);
+            var back = GameRun.Dump(output, 1);
+            Assert.Contains("Main\n    Central", back);
+            Assert.DoesNotContain("Desk0", back);
+            Assert.DoesNotContain("ChallengeQuickBuyView", back);
             Assert.DoesNotContain("Exception", output);
         }
 

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The fish hook game (issue 13): a catch, a bomb on a shield, the shop's unpaid buy and a finished ad, run with the
-    // fish hook settings; then the rules (the bomb's loss, game over, the ad button's cooldown and daily limit).
+    // The fish hook game (issue 13): a catch, a bomb on a shield, the shop's unpaid buy, the leaderboard (issue 23) and a
+    // finished ad, run with the fish hook settings; then the rules (the bomb's loss, game over, the ad button's cooldown and daily limit).
     public class FishHookTests
     {
         // The sample fish hook data with some values changed.
@@ -66,9 +66,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AShopPackBoughtUnpaidShowsTheFailedMessageAndGivesNoPoints()
+        public void AShopPackBoughtUnpaidShowsTheFailedMessageAndGivesNoPointsAndTheLeaderboardShowsThemAndCloses()
         {
-            var output = Play(Game(), "click AddPointButton", "wait 1", "dump", "click btnBuy", "wait 1", "dump");
+            var output = Play(Game(), "click AddPointButton", "wait 1", "dump", "click btnBuy", "wait 1", "dump",
+                "click LeaderBoardButton", "wait 1", "dump", "click FishHook_LeaderboardView/CloseButton", "wait 1", "dump");
             var dumps = output.Split("> dump");
 
             Assert.Contains("purchaseItemView(Clone)\n                  txtName \"Gold\"\n                  txtQuantity \"1.000\"", dumps[1]);
@@ -76,6 +77,9 @@ namespace Game.Tests
             Assert.Contains("FishHook_GemView", dumps[2]);
             Assert.Contains("MessageBox\n          Text \"The store is not available right now.\"", dumps[2]);
             Assert.Contains("PointTxt \"1.000\"", dumps[2]);
+            Assert.Contains("txtRank \"2\"\n              txtName \"Coral\"\n              txtValue \"2.500\"", dumps[3]);
+            Assert.Contains("myRank\n          txtRank \"3\"\n          txtName \"Bob\"\n          txtValue \"1.000\"", dumps[3]);
+            Assert.DoesNotContain("FishHook_LeaderboardView", dumps[4]);
             Assert.DoesNotContain("Exception", output);
         }
 

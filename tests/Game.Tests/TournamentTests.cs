@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Tournament and PK match (issue 15): the tournament notice's enter into the battle with its rank, quick buy and
-    // quit; the PK match from the waiting room to the lobby; then the rules (each mode's battle actions).
+    // Tournament and PK match (issue 15): the tournament notice's enter into the battle with its rank, quick buy (its id,
+    // issue 23) and quit; the PK match from the waiting room to the lobby; then the rules (each mode's battle actions).
     public class TournamentTests
     {
 
@@ -16,7 +16,8 @@ namespace Game.Tests
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/tournament.json" }.Run("wait 5", "dump",
                 "click ChallengeNotifyView/EnterButton", "wait 3", "dump", "tap 900 500", "wait 2", "tap 900 500", "wait 1", "dump",
-                "click ChallengeQuickBuyView/BuyButton", "wait 1", "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump");
+                "click ChallengeQuickBuyView/BuyButton", "wait 1", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "dump",
+                "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump");
 
             Assert.Contains("DescText \"The tournament is starting. Join now!\"", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
@@ -31,13 +32,15 @@ namespace Game.Tests
             var quickBuy = GameRun.Dump(output, 3);
             Assert.Contains("RankText \"2\"", quickBuy);
             Assert.Contains("txtReceive \"2.000\"\n      txtCost \"200\"", quickBuy);
-            Assert.Contains(@"[server] socket CHALLENGE_QUICK_BUY {", output);
+            Assert.Contains(@"[server] socket CHALLENGE_QUICK_BUY {""id"":7,", output);
+            Assert.Contains("Popup\n    ChallengeQuickBuyView", GameRun.Dump(output, 4));
             Assert.Contains(@"[server] socket TOURNAMENT_USER_QUIT_BATTLE {""id"":7,", output);
             Assert.Contains(@"[server] socket EXTEND_SERVER_LEFT {""type"":2,", output);
-            var back = GameRun.Dump(output, 4);
+            var back = GameRun.Dump(output, 5);
             Assert.Contains("Main\n    Central", back);
             Assert.DoesNotContain("Desk0", back);
             Assert.DoesNotContain("TournamentFloatView", back);
+            Assert.DoesNotContain("ChallengeQuickBuyView", back);
             Assert.DoesNotContain("Exception", output);
         }
 
