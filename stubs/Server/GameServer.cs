@@ -20,7 +20,8 @@
 // }
 // A {reply}, login, join or {params} may be given as a list: each request takes the next item, the last repeats.
 // action: { "delay": seconds after the previous action (optional), and one of
-//   "push": "<cmd>", "params": {...}    an EXTENSION_RESPONSE nobody asked for
+//   "push": "<cmd>", "params": {...}    an EXTENSION_RESPONSE nobody asked for ("lobby": true: on each connection
+//                                       answered from "socket" instead, e.g. after a battle zone's command)
 //   "join": "<room>"                    the server joins the user to a room (as a server-side join): as "join" above
 //   "close": "<reason>"                 drops the connection; the client reports CONNECTION_LOST with this reason
 //   "event": "retry" | "resume"         CONNECTION_RETRY / CONNECTION_RESUME }
@@ -362,7 +363,18 @@ namespace Server
                     }
                     if (action["push"] != null)
                     {
-                        Send("ext", new JObject { ["cmd"] = action["push"], ["params"] = action["params"] ?? new JObject() });
+                        var to = new[] { this };
+                        if ((bool?)action["lobby"] == true)
+                        {
+                            lock (server.connections)
+                            {
+                                to = server.connections.Where(c => c.InLobby).ToArray();
+                            }
+                        }
+                        foreach (var c in to)
+                        {
+                            c.Send("ext", new JObject { ["cmd"] = action["push"], ["params"] = action["params"] ?? new JObject() });
+                        }
                     }
                     else if (action["join"] != null)
                     {

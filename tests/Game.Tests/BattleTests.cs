@@ -29,7 +29,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Central", first);
             Assert.DoesNotContain("\n  Loading\n", first);
             Assert.Contains("Desk0\n        GoldText \"125.000\"\n        AvatarImage [image avatar_1]\n        NickText \"Captain\"\n        LevelText \"12\"\n        GemText \"350\"", first);
-            Assert.Contains("Desk1\n        GoldText \"87.999\"\n        AvatarImage [image avatar_2]\n        NickText \"Marlin\"", first);
+            Assert.Contains("Desk1\n        GoldText \"87.999\"\n        WingImage [image wing_1]\n        AvatarImage [image avatar_2]\n        NickText \"Marlin\"", first);
             Assert.Contains("NickText \"Shark\"", first);
             Assert.DoesNotContain("Shark", GameRun.Dump(output, 2));
 

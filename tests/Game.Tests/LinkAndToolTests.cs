@@ -66,10 +66,11 @@ namespace Game.Tests
                 "pick FishPathDropDown 1", "click SpawnButton", "wait 1", "dump", "click BackButton", "wait 1", "dump");
 
             var first = output.Split("> dump")[1];
-            Assert.Contains("FishDropDown [dropdown \"Fish 2\"]\n    FishPathDropDown [dropdown \"FishPath 2\"]", first);
+            Assert.Contains("    BattleTest\n      FishDropDown [dropdown \"Fish 2\"]\n      FishPathDropDown [dropdown \"FishPath 2\"]", first);
             Assert.Contains("> click SpawnButton\n2; 2\n", output);
             Assert.Contains("    Battle\n      FishContent\n        2\n          ListBone\n            0\n", first);
             Assert.Contains("  Main\n    Central\n", GameRun.LastDump(output));
+            Assert.DoesNotContain("BattleTest", GameRun.LastDump(output));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -78,11 +79,19 @@ namespace Game.Tests
         {
             var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_demo.json", Script = "stubs/Server/scripts/battle_demo.json" };
             var output = run.Run("wait 4", "click DemoStart/DemoButton", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1", "pick FishPathDropDown 1",
-                "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 8", "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
+                "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 0.5", "click SkillGun/SkillButton", "wait 0.5", "dump", "tap 1270 400", "wait 1", "dump", "wait 7", "dump",
+                "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
 
             var demo = output.Split("> dump")[1];
             Assert.Contains("  Battle\n    Battle\n      FishContent\n        2\n          ListBone\n", demo);
             Assert.DoesNotContain("Central", demo);
+            Assert.Contains("NickText \"Captain\"", demo);
+            // The gun skill's button arms the demo skill (the gun change locked), a tap fires it through SendDemoFireSkill.
+            Assert.Contains("ChangeGunButton [button, not interactable]", GameRun.Dump(output, 2));
+            Assert.Contains("Skill_2_fire", GameRun.Dump(output, 3));
+            // UPDATE_USER_RESOURCE reaches the demo's desk; the skill is over.
+            Assert.Contains("GoldText \"126.000\"", GameRun.Dump(output, 4));
+            Assert.Contains("ChangeGunButton [button]", GameRun.Dump(output, 4));
             Assert.Equal(1, GameRun.Count(output, "$login"));
             Assert.DoesNotContain("USER_FIRE {", output);
             Assert.DoesNotContain("QUICK_PLAY", output);

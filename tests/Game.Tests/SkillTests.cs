@@ -34,6 +34,7 @@ namespace Game.Tests
 
             Assert.Contains("SkillGun\n          SkillButton [button]\n            Icon [image skill_1]\n            QuantityText \"x3\"", GameRun.Dump(output, 1));
             Assert.Contains("GunHint\n          HintText \"Tap where the blast goes\"", GameRun.Dump(output, 2));
+            Assert.Contains("GemText \"350\"\n        ChangeGunButton [button, not interactable]", GameRun.Dump(output, 2));
             var skill = output.IndexOf(@"[server] socket USER_FIRE_SKILL {""Angle"":39.0194,""PosX"":260.0,""PosY"":140.0,""GunID"":1,""SkillID"":1,");
             Assert.True(skill > 0);
             Assert.DoesNotContain("[server] socket USER_FIRE {", output.Substring(0, skill));
@@ -41,6 +42,9 @@ namespace Game.Tests
             Assert.True(caught > skill);
             Assert.True(After(output, "[server] socket USER_FIRE {", "USE_SKILL_CATCH_FISH") > caught);
             Assert.Contains("Desk0\n        GoldText \"125.040\"", GameRun.Dump(output, 3));
+            // The armed skill gave the gun change back; the lobby's UPDATE_INVENTORY after the cast: 2 cards left.
+            Assert.Contains("GemText \"350\"\n        ChangeGunButton [button]", GameRun.Dump(output, 3));
+            Assert.Contains("Icon [image skill_1]\n            QuantityText \"x2\"", GameRun.Dump(output, 3));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -51,7 +55,7 @@ namespace Game.Tests
             var dump = GameRun.Dump(output, 1);
 
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":0.0,""PosX"":0.0,""PosY"":0.0,""GunID"":1,""SkillID"":101,", output);
-            Assert.Contains("SkillSlow\n                SkillButton [button]\n                  Icon [image skill_101]\n                  QuantityText \"x2\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
+            Assert.Contains("SkillSlow\n                SkillButton [button]\n                  Icon [image skill_101]\n                  QuantityText \"x1\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
             Assert.Contains("QuantityText \"x0\"\n                  SkillText \"\"\n                  CooldownText \"10\"", dump);
             Assert.Contains("QuantityText \"x1\"\n                  SkillText \"\"\n                  CooldownText \"\"", dump);
             Assert.Contains(@"""ListFishID"":[501],""BulletMultiple"":1,""skill_effect_list"":[101]", output);

@@ -177,9 +177,42 @@ namespace Studio.BC
             UserInDeskList[stationId].Gun.GunObject.transform.localRotation = Quaternion.Euler(0, 0, angle - 90);
         }
 
+        /// <summary>
+        /// A skill armed on the desk's gun (a positive id) locks its gun change; 0 or below gives
+        /// back the normal gun.
+        /// </summary>
         public void UserUpdateGunSkill(int stationId, int skillId)
         {
-            // TODO: battle
+            UserInDeskList[stationId].ChangeGunButton.interactable = skillId <= 0;
+        }
+
+        private void OnEnable()
+        {
+            BCGameController.Api.OnUpdateInventory += UpdateItemCardQuantities;
+        }
+
+        private void OnDisable()
+        {
+            BCGameController.Api.OnUpdateInventory -= UpdateItemCardQuantities;
+        }
+
+        /// <summary>
+        /// The lobby's UPDATE_INVENTORY during a battle: the skill buttons show the casts the cards
+        /// left give, the gun skill's for the gun in hand only.
+        /// </summary>
+        private void UpdateItemCardQuantities()
+        {
+            if (!BCConfig.Api.AllBattleGameState())
+            {
+                return;
+            }
+            foreach (var skill in BCCache.Api.DataConfig.SkillInfos.Values)
+            {
+                var item = BCModel.Api.Player.Inventory.GetItem(EnumItemType.SkillItem, skill.Id);
+                var quantity = item != null ? item.Quantity / skill.NumberItemRequire : 0;
+                SkillController.Api.SetItemCardQuantity(skill.Id, quantity);
+                BCBattleController.Api.SetEffectItemCardQuantity(skill.Id, quantity);
+            }
         }
 
         /// <summary>

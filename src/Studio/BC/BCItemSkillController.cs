@@ -63,14 +63,22 @@ namespace Studio.BC
         }
 
         /// <summary>
-        /// The group's button shows or hides the listed skills; the others act as their type says.
+        /// The group's button shows or hides the listed skills; the others act as their type says (a
+        /// gun skill in the demo arms the demo skill).
         /// </summary>
         private void OnClick()
         {
             switch (_data.SkillType)
             {
                 case EnumIngameSkillType.GUN_SKILL:
-                    SkillController.Api.ActiveGunSkill(_data.ID);
+                    if (BCConfig.Api.DemoGameState())
+                    {
+                        SkillController.Api.ActiveDemoSkill();
+                    }
+                    else
+                    {
+                        SkillController.Api.ActiveGunSkill(_data.ID);
+                    }
                     break;
 
                 case EnumIngameSkillType.EFFECT_SKILL:

@@ -29,7 +29,7 @@ namespace Studio.BC
         private readonly Dictionary<string, GameObject> _skills = new Dictionary<string, GameObject>();
 
         /// <summary>
-        /// Shows the desk with the player's nick, gold, gem, avatar and gun.
+        /// Shows the desk with the player's nick, gold, gem, avatar, gun and wing.
         /// </summary>
         public void SetData(UserInDeskInfo userInfo)
         {
@@ -39,6 +39,7 @@ namespace Studio.BC
             UpdateGem(userInfo.Gem);
             ChangeAvatar(userInfo.AvatarID);
             UpdateGunKindID(userInfo.StationId, userInfo.PKBulletMultiple, userInfo.ActiveGun);
+            ChangeUserWing(userInfo.ActiveWing);
             gameObject.SetActive(true);
         }
 
