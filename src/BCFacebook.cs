@@ -33,6 +33,8 @@ public class BCFacebook
     /// </summary>
     public void GetAvatar(string facebookId, Action<Sprite> onLoaded)
     {
-        // TODO: popups
+        // No picture is fetched (that takes the SDK's signed-in session, FB.IsLoggedIn): the
+        // callback gets none, and the caller hides the image.
+        onLoaded(null);
     }
 }

@@ -39,7 +39,7 @@ public class SmartfoxServerClient : MonoBehaviour
     private string _token;
     private int _serverId;
 
-    private SmartFox sm;
+    protected SmartFox sm;
 
     private Action _onReconnectCompleteAction;
     private Action<string, Dictionary<string, object>, Action<Dictionary<string, object>>> _onServerCommand;

@@ -21,6 +21,7 @@
 // A {reply}, login, join or {params} may be given as a list: each request takes the next item, the last repeats.
 // action: { "delay": seconds after the previous action (optional), and one of
 //   "push": "<cmd>", "params": {...}    an EXTENSION_RESPONSE nobody asked for
+//   "privmsg": "<text>", "from": <user id>, "params": {...}   a private message from that user (PRIVATE_MESSAGE)
 //   "join": "<room>"                    the server joins the user to a room (as a server-side join): as "join" above
 //   "close": "<reason>"                 drops the connection; the client reports CONNECTION_LOST with this reason
 //   "event": "retry" | "resume"         CONNECTION_RETRY / CONNECTION_RESUME }
@@ -363,6 +364,10 @@ namespace Server
                     if (action["push"] != null)
                     {
                         Send("ext", new JObject { ["cmd"] = action["push"], ["params"] = action["params"] ?? new JObject() });
+                    }
+                    else if (action["privmsg"] != null)
+                    {
+                        Send("privmsg", new JObject { ["msg"] = action["privmsg"], ["from"] = action["from"], ["params"] = action["params"] ?? new JObject() });
                     }
                     else if (action["join"] != null)
                     {

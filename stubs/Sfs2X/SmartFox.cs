@@ -21,7 +21,7 @@ namespace Sfs2X
     /// <summary>
     /// Each message is {"t": kind, "p": fields}, the fields an SFSObject written by Protocol.Wire. Client to server:
     /// login, logout, join, ext, pubmsg, privmsg, uvars, ping. Server to client: login, login_error, join, join_error,
-    /// ext, logout, pong, retry, resume, and close (the reason of the disconnection that follows).
+    /// ext, privmsg, logout, pong, retry, resume, and close (the reason of the disconnection that follows).
     /// </summary>
     public class SmartFox
     {
@@ -184,6 +184,9 @@ namespace Sfs2X
                     break;
                 case "ext":
                     Dispatch(SFSEvent.EXTENSION_RESPONSE, "cmd", p.GetUtfString("cmd"), "params", p.GetSFSObject("params"));
+                    break;
+                case "privmsg":
+                    Dispatch(SFSEvent.PRIVATE_MESSAGE, "sender", new SFSUser(p.GetInt("from")), "message", p.GetUtfString("msg"), "data", p.GetSFSObject("params"));
                     break;
                 case "logout":
                     LastJoinedRoom = null;

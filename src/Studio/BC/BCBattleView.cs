@@ -224,6 +224,13 @@ namespace Studio.BC
                 var id = wingId;
                 AddRow(ChangeWingPanel, WingTemplate, LanguageManager.api.GetKey("ID_ITEM_WING_NAME_" + id), () => BCBattleController.Api.SendChangeWing(id));
             }
+            // After the wings, a row opens our own info (UserInfoFullView).
+            AddRow(ChangeWingPanel, WingTemplate, LanguageManager.api.GetKey("ID_GUI_USER_INFO"), () =>
+            {
+                ChangeWingPanel.gameObject.SetActive(false);
+                BCBattleController.Api.ShowUserInfo();
+            });
+            ChangeWingPanel.GetChild(ChangeWingPanel.childCount - 1).name = "UserInfo";
             ChangeWingPanel.gameObject.SetActive(true);
         }
 

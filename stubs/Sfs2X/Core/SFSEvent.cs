@@ -16,6 +16,7 @@ namespace Sfs2X.Core
         public static readonly string ROOM_JOIN_ERROR = "roomJoinError";
         public static readonly string EXTENSION_RESPONSE = "extensionResponse";
         public static readonly string PING_PONG = "pingPong";
+        public static readonly string PRIVATE_MESSAGE = "privateMessage";
         public static readonly string USER_VARIABLES_UPDATE = "userVariablesUpdate";
         public static readonly string PROXIMITY_LIST_UPDATE = "proximityListUpdate";
 
