@@ -33,7 +33,8 @@ namespace Game.Tests
         [Fact]
         public void MailShowsOneRowPerMailAndTheNewMailNotice()
         {
-            var output = Popups().Run("wait 4", "dump", "click Central/MailButton", "wait 2", "dump", "click MailView/CloseButton", "wait 1", "dump");
+            var output = Popups().Run("wait 4", "dump", "click Central/MailButton", "wait 2", "dump", "click Mail_1/Items/Reward/Border", "wait 1", "dump",
+                "click ItemDetail/CloseButton", "click MailView/CloseButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
             Assert.Contains("MailNotify", dumps[1]);
@@ -41,10 +42,13 @@ namespace Game.Tests
             Assert.DoesNotContain("MailNotify", dumps[2]);
             Assert.Contains("Mail_1\n          txtTitle \"Welcome aboard\"\n          txtDesc \"Welcome, Captain! Here is a gift to start with.\"\n"
                 + "          txtDate \"10/12/2026 08:00\"\n          txtExpired \"24/12/2026 08:00\"", dumps[2]);
-            Assert.Contains("txtQuantity \"x5k\"\n              Border [image m_Sprite]\n              Item [image h_icon_1]", dumps[2]);
+            Assert.Contains("Border [button] [image m_Sprite]\n              txtQuantity \"x5k\"\n              Item [image h_icon_1]", dumps[2]);
             Assert.Contains("Item [image card_1]", dumps[2]);
             Assert.Contains("Mail_2\n          txtTitle \"Rank 3 this week\"", dumps[2]);
-            Assert.DoesNotContain("MailView", dumps[3]);
+            Assert.Contains("Item [image h_icon_1]\n        Gold [button]\n        ExpValueText \"\"\n        default [image m_Sprite]\n"
+                + "      Name \"Gold\"\n      Quantity \"Quantity: 5k\"\n      Desc \"Gold to fire with.\"", dumps[3]);
+            Assert.DoesNotContain("MailView", dumps[4]);
+            Assert.DoesNotContain("ItemDetail", dumps[4]);
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -60,24 +64,30 @@ namespace Game.Tests
             Assert.Contains("txtName \"Nemo\"", dumps[1]);
             Assert.Contains("myRank\n        txtRank \"15\"", dumps[1]);
             Assert.Contains("txtValueTitle \"Level\"", dumps[1]);
+            Assert.Contains("LeaderboardLevel\n          goSelected", dumps[1]);
+            Assert.Equal(1, GameRun.Count(dumps[1], "goSelected"));
             Assert.Contains("[server] socket GET_LEADERBOARD {\"type\":2,", dumps[1]);
             Assert.Contains("txtName \"Goldie\"\n            txtValue \"9.800.000\"", dumps[2]);
             Assert.DoesNotContain("Marlin", dumps[2]);
             Assert.Contains("txtName \"Captain\"\n        txtValue \"125.000\"", dumps[2]);
             Assert.Contains("txtValueTitle \"Gold\"", dumps[2]);
+            Assert.Contains("LeaderboardGold\n          goSelected", dumps[2]);
+            Assert.Equal(1, GameRun.Count(dumps[2], "goSelected"));
             Assert.DoesNotContain("LeaderboardView", dumps[3]);
             Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
-        public void FriendsListSendsTheGiftOfItsRowAndChatsPrivately()
+        public void FriendsListSendsTheGiftOfItsRowAndChatsPrivatelyAndShowsAReceivedMessage()
         {
             var output = Popups().Run("wait 4", "click Central/FriendButton", "wait 2", "dump", "click prefabItem(Clone)/SendGift", "wait 0.5",
                 "click prefabItem(Clone)/Chat", "wait 0.5", "type FriendView/ChatGroup/inputChat hello Marlin", "wait 0.5", "dump",
                 "click FriendView/CloseButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
-            Assert.Contains("SendGift [button]\n            ReceiveGift [button]\n            Chat [button]\n            UnFriend [button]\n"
+            // Marlin's pushed message: a notice on his chat tab and row until the tab is selected.
+            Assert.Contains("txtName \"Marlin\"\n          Notify", dumps[1]);
+            Assert.Contains("SendGift [button]\n            ReceiveGift [button]\n            Chat [button]\n              Notify\n            UnFriend [button]\n"
                 + "            AvatarView\n              Border [image border_2]\n              Avatar [image avatar_2]\n"
                 + "            txtName \"Marlin\"\n            txtLevel \"20\"\n            txtOnline \"Online\"", dumps[1]);
             Assert.Contains("Chat [button, not interactable]", dumps[1]);
@@ -86,6 +96,9 @@ namespace Game.Tests
             Assert.Contains("FlyText \"You sent 1 Gold box to Marlin.\"", dumps[2]);
             Assert.Contains("SendGift [button, not interactable]\n            ReceiveGift [button]", dumps[2]);
             Assert.Contains("ChatTab_Marlin [button]", dumps[2]);
+            Assert.DoesNotContain("txtName \"Marlin\"\n          Notify", dumps[2]);
+            Assert.Contains("Chat [button]\n            UnFriend [button]\n            AvatarView\n              Border [image border_2]", dumps[2]);
+            Assert.Contains("Messages\n          Message \"Marlin: Hi Captain!\"\n          Message \"Captain: hello Marlin\"", dumps[2]);
             Assert.Contains("[server] socket $login {\"user\":\"captain\",\"pass\":\"standin-token\",\"zone\":\"Chat\"", output);
             Assert.Contains("[server] socket $privmsg {\"msg\":\"hello Marlin\",\"to\":2002,\"params\":{\"username\":\"Captain\"}}", output);
             Assert.DoesNotContain("FriendView", dumps[3]);
@@ -93,12 +106,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FriendRequestsAreAcceptedOrDeniedAndSearchedPlayersAsked()
+        {
+            var output = Popups().Run("wait 4", "click Central/FriendButton", "wait 2", "click Tabs/FriendRequest/TabButton", "wait 0.5", "dump",
+                "click prefabItem(Clone)/AcceptRequest", "wait 0.5", "click prefabItem(Clone)/DenyRequest", "wait 0.5", "click Tabs/FriendSearch/TabButton", "wait 0.5",
+                "click prefabItem(Clone)/SendRequest", "wait 0.5", "dump", "click Tabs/FriendList/TabButton", "wait 0.5", "dump");
+
+            var dumps = output.Split("> dump");
+            Assert.Contains("Chat [button]\n            AcceptRequest [button]\n            DenyRequest [button]\n            AvatarView\n", dumps[1]);
+            // Dory's avatar id is not in the config: a Facebook id, whose picture does not come, so the image hides.
+            Assert.Contains("Border [image border_1]\n              Avatar\n            txtName \"Dory\"", dumps[1]);
+            Assert.Contains("txtName \"Gill\"", dumps[1]);
+            Assert.Contains("[server] socket FRIEND_ACCEPT_REQUEST {\"UserID\":2004,", output);
+            Assert.Contains("[server] socket FRIEND_DENY_REQUEST {\"UserID\":2005,", output);
+            Assert.Contains("[server] socket FRIEND_SEND_REQUEST {\"UserID\":2006,", output);
+            Assert.DoesNotContain("prefabItem(Clone)", dumps[2]);
+            Assert.Contains("txtName \"Dory\"", dumps[3]);
+            Assert.DoesNotContain("Gill", dumps[3]);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void OwnInfoOpensFromTheBattlesWingPicker()
+        {
+            var output = Popups().Run("wait 4", "click Central/BattleButton", "wait 4", "click Desk0/AvatarButton", "click ChangeWingPanel/UserInfo", "wait 1", "dump");
+
+            Assert.Contains("UserInfoFullView\n      CloseButton [button]\n      AvatarView\n        Border [image border_1]\n        Avatar [image avatar_1]\n"
+                + "      txtName \"Captain\"\n      txtLevel \"12\"\n      txtVip \"VIP 2\"\n      txtGold \"125.000\"\n      txtGem \"350\"", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void InventoryCellsSelectAndItemsAreUsedByTheirSubType()
         {
             var output = Popups().Run("wait 4", "click Central/InventoryButton", "wait 2", "tap 640 275", "wait 0.5", "dump",
-                "click prefabItem(Clone)/Border", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnAdd", "wait 0.5", "dump",
-                "click InventoryUseItemView/btnUse_Gold box", "wait 1", "dump", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnUse_Basic gun", "wait 1", "dump",
-                "click EquipmentUnlockSuccess/CloseButton", "click InventoryView/CloseButton", "wait 1", "dump");
+                "click prefabItem(Clone)/Border", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnAdd", "click itemView/Gold box", "wait 1", "dump",
+                "click ItemDetail/CloseButton", "click InventoryUseItemView/btnUse_Gold box", "wait 1", "dump", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnUse_Basic gun", "wait 1", "dump",
+                "click EquipmentUnlockSuccess/CloseButton", "tap 640 275", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "dump",
+                "click InventoryUseItemView/CloseButton", "click InventoryView/CloseButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
             // The tap on the second cell shows the gun; a click on the first brings the gold box back.
@@ -107,13 +152,18 @@ namespace Game.Tests
             Assert.Contains("InventoryUseItemView", dumps[2]);
             Assert.Contains("txtCurrentQuantity \"2\"", dumps[2]);
             Assert.Contains("[server] socket INVENTORY_USE_ITEM {\"id\":1,\"quantity\":2,\"itemGroupType\":1,", dumps[2]);
+            // The use view's icon opens ItemDetail with its item.
+            Assert.Contains("Name \"Gold box\"\n      Quantity \"Quantity: 2\"\n      Desc \"Open it for gold.\"", dumps[2]);
             Assert.Contains("FlyText \"You used the item: <color=yellow>2 opened, 10000 Gold</color>\"", dumps[3]);
             Assert.DoesNotContain("gold_box", dumps[3]);
             Assert.DoesNotContain("    InventoryUseItemView", dumps[3]);
             Assert.Contains("[server] socket INVENTORY_USE_ITEM {\"id\":3,\"quantity\":1,", dumps[3]);
             Assert.Contains("EquipmentUnlockSuccess\n      Image [image gun_1]\n      txtName \"Basic gun\"\n      txtTitle \"Unlocked!\"\n      txtExp \"7 days\"", dumps[4]);
-            Assert.DoesNotContain("EquipmentUnlockSuccess", dumps[5]);
-            Assert.DoesNotContain("InventoryView", dumps[5]);
+            // Li xi's use view hides the gun's name with TopGroup.
+            Assert.Contains("btnUse_Li xi", dumps[5]);
+            Assert.DoesNotContain("Basic gun", dumps[5]);
+            Assert.DoesNotContain("EquipmentUnlockSuccess", dumps[6]);
+            Assert.DoesNotContain("InventoryView", dumps[6]);
             Assert.DoesNotContain("Exception", output);
         }
 
