@@ -1,4 +1,4 @@
-// Stand-in for a player's hands: the input lines that click (pointer down and click), tap, type, pick, follow a link and look at the screen.
+// Stand-in for a player's hands and eyes: the input lines that wait for an object, click (pointer down and click), tap, type, pick, follow a link and look at the screen.
 using System;
 using System.Globalization;
 using System.IO;
@@ -64,6 +64,16 @@ namespace Player
                         return true;
                     }
                     dropdown.value = int.Parse(pick[1], CultureInfo.InvariantCulture);
+                    break;
+                case "wait":
+                    if (Find<Transform>(rest).Length == 0)
+                    {
+                        if (!lastTry)
+                        {
+                            return false;
+                        }
+                        output.WriteLine("wait: no active object " + rest);
+                    }
                     break;
                 case "link":
                     Firebase.DynamicLinks.DynamicLinks.Receive(rest);

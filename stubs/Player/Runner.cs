@@ -22,8 +22,8 @@ namespace Player
     //   "ads": "Finished" | "Skipped" | "Failed"           optional: what every rewarded ad answers (none: never ready)
     // }
     // ${HTTP_PORT} and ${SOCKET_PORT} in the settings become the server's ports.
-    // Input lines: wait <seconds> | click <path> | tap <x> <y> | type <path> <text> | pick <path> <index> | link <url> | dump | quit
-    // (click, type and pick wait up to TargetSeconds for an active object at their path)
+    // Input lines: wait <seconds> | wait <path> | click <path> | tap <x> <y> | type <path> <text> | pick <path> <index> | link <url> | dump | quit
+    // (wait <path>, click, type and pick wait up to TargetSeconds for an active object at their path)
     public static class Runner
     {
         const float FrameSeconds = 1f / 60f;
@@ -100,7 +100,7 @@ namespace Player
             {
                 if (pending != null)
                 {
-                    // A click, type or pick whose target is not on screen yet is tried again each frame, as a player waits for it.
+                    // A wait for an object, or a click, type or pick whose target is not on screen yet, is tried again each frame, as a player waits for it.
                     bool done = true, lastTry = clock.Elapsed.TotalSeconds >= giveUpAt;
                     EngineLoop.Guard(() => done = Commands.Execute(pending[0], pending[1], output, lastTry));
                     if (done)
@@ -129,8 +129,8 @@ namespace Player
                         var rest = parts.Length > 1 ? parts[1].Trim() : "";
                         switch (parts[0])
                         {
-                            case "wait":
-                                waitUntil = clock.Elapsed.TotalSeconds + double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+                            case "wait" when double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds):
+                                waitUntil = clock.Elapsed.TotalSeconds + seconds;
                                 break;
                             case "quit":
                                 return;

@@ -12,7 +12,10 @@ namespace Game.Tests
         [Fact]
         public void PushesShowQuestsRewardsChatGiftWingJackpotWorldBossAndTheExpPopupWhoseButtonResetsTheGun()
         {
-            var output = Enter("battle_extras.json", "wait 2.5", "dump", "wait 0.5", "dump", "wait 0.5", "dump", "wait 2.5", "dump", "click ResetButton", "wait 1", "dump");
+            // Each dump as soon as its push shows: SPAWN_BOSS's jackpot (the counts start from its nTSP 40 and remaining_time
+            // 60), the gift a second later, the rewards and the exp popup two seconds after that (the gold counted up 2 s on).
+            var output = Enter("battle_extras.json", "wait Jackpot", "dump", "wait GiftItemUserVisible", "dump", "wait EquipmentExpNotify", "wait 2", "dump",
+                "click ResetButton", "wait 1", "dump");
             var first = GameRun.Dump(output, 1);
 
             Assert.Contains("RoomQuest\n        DescText \"Catch 10 fish together\"\n        ProgressText \"4/10\"", first);
@@ -22,19 +25,19 @@ namespace Game.Tests
             Assert.Contains("Item [image h_icon_3]", first);
             Assert.Contains("ChatText \"Nice shot!\"\n        WingImage [image wing_1]", first);
             Assert.Contains("GemText \"25\"", first);
-            Assert.Contains("WorldBoss\n        FishImage [image boss_20]\n        TimeText \"3", first);
+            Assert.Matches("WorldBoss\n        FishImage \\[image boss_20\\]\n        TimeText \"(40|39) seconds\"", first);
             Assert.Contains("MultipleText \"x50 - x500\"", first);
-            Assert.Contains("Jackpot\n        TimeText \"5", first);
+            Assert.Matches("Jackpot\n        TimeText \"(1 minutes|59 seconds)\"", first);
             Assert.Contains("PriceText \"5.000.000\"", first);
-            Assert.Contains("TopPriorityContent\n        GiftItemUserVisible\n          ItemImage [image card_1]", GameRun.Dump(output, 1) + GameRun.Dump(output, 2) + GameRun.Dump(output, 3));
+            Assert.Contains("TopPriorityContent\n        GiftItemUserVisible\n          ItemImage [image card_1]", GameRun.Dump(output, 2));
 
-            var after = GameRun.Dump(output, 4);
+            var after = GameRun.Dump(output, 3);
             Assert.DoesNotContain("Jackpot", after);
             Assert.Contains("Desk0\n        GoldText \"225.000\"", after);
             Assert.Contains("Desk1\n        GoldText \"93.000\"", after);
             Assert.Contains("EquipmentExpNotify\n      ResetButton [button]\n      Image [image gun_1]\n      txtName \"Basic gun\"", after);
             Assert.Contains(@"[server] socket CHANGE_BATTLE_GUN {""GunID"":1,", output);
-            Assert.DoesNotContain("EquipmentExpNotify", GameRun.Dump(output, 5));
+            Assert.DoesNotContain("EquipmentExpNotify", GameRun.Dump(output, 4));
             Assert.DoesNotContain("Exception", output);
         }
 

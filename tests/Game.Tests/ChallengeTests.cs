@@ -52,7 +52,8 @@ namespace Game.Tests
             var battle = GameRun.Dump(output, 1);
             Assert.Contains("Desk0\n        GoldText \"100\"", battle);
             Assert.Contains("NickText \"Marlin\"", battle);
-            Assert.Contains("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:04:5", battle);
+            // timeLeft 300 counts down from CHALLENGE_ROOM_INFO, at most 3 s before the dump.
+            Assert.Matches("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:0(5:00|4:5[7-9])\"", battle);
             Assert.DoesNotContain("ChallengeView", battle);
             Assert.DoesNotContain("Central", battle);
             Assert.Equal(2, GameRun.Count(output, @"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,""BulletMultiple"":1,"));

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -27,6 +28,18 @@ namespace Game.Tests
                 at = output.IndexOf(text, at, StringComparison.Ordinal);
                 Assert.True(at >= 0, "missing, or out of order: " + text);
             }
+        }
+
+        // Each whole key the code names (a prefix that data completes ends in "_") has its text in the sample language
+        // table, but the start-up's own texts (BCConfig's first localize, shown before the table loads).
+        [Fact]
+        public void EveryKeyTheCodeNamesHasItsText()
+        {
+            var code = string.Concat(Directory.GetFiles(Path.Combine(GameRun.Root, "src"), "*.cs", SearchOption.AllDirectories).Select(File.ReadAllText));
+            var en = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/resource/language.json")))["en"];
+            var firstLocalize = Regex.Matches(code, @"GetFirstLocalize\(""(\w+)""\)").Select(m => m.Groups[1].Value);
+
+            Assert.Empty(Regex.Matches(code, @"""(ID_\w*[A-Za-z0-9])""").Select(m => m.Groups[1].Value).Except(firstLocalize).Where(key => en[key] == null));
         }
 
         [Fact]
