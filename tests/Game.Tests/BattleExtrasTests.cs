@@ -44,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void DeskButtonsPickAWingShowAnotherPlayerAndChatAndACardShowsItsSpin()
         {
-            var output = Enter("battle_extras.json", "wait 3", "click Desk0/AvatarButton", "click ChangeWingPanel/Wing(Clone)", "click Desk1/AvatarButton",
+            var output = Enter("battle_extras.json", "wait Jackpot", "click Desk0/AvatarButton", "click ChangeWingPanel/Wing(Clone)", "click Desk1/AvatarButton",
                 "click ChatButton", "click QuickChatPanel/Chat(Clone)", "click UserQuest/UserQuest/Card1", "click Desk0/TaskButton", "wait 1", "dump",
                 "click OtherUserInfo/CloseButton", "tap 900 500", "wait 1", "dump");
             var dump = GameRun.Dump(output, 1);
@@ -69,7 +69,7 @@ namespace Game.Tests
         [Fact]
         public void SpecialFishDeliverTheirItemsAndTheLightChainAndTheBlackHoleReportTheirFish()
         {
-            var output = Enter("battle_special.json", new[] { "wait 2.5", "dump" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "dump" }, 16).SelectMany(x => x)).ToArray());
+            var output = Enter("battle_special.json", new[] { "wait 804/ItemBubble(Clone)", "dump" }.Concat(Enumerable.Repeat(new[] { "wait 0.5", "dump" }, 16).SelectMany(x => x)).ToArray());
             var dumps = output.Substring(output.IndexOf("> wait 0.5"));
 
             Assert.Contains("804\n              ItemBubble(Clone)\n                img [image card_1]", GameRun.Dump(output, 1));
@@ -87,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void OneTwoThreeOpensAfterTheCatchAndPlaysAWinADrawAndALossThenQuits()
         {
-            var output = Enter("battle_special.json", "wait 7", "dump", "click ScissorsButton", "wait 3.5", "dump", "wait 2.5", "click HammerButton", "wait 3.5", "dump",
+            var output = Enter("battle_special.json", "wait OneTwoThreeView", "wait 1", "dump", "click ScissorsButton", "wait 3.5", "dump", "wait 2.5", "click HammerButton", "wait 3.5", "dump",
                 "wait 1.5", "click BagButton", "wait 3.3", "dump", "wait 3", "dump");
 
             Assert.Contains(@"[server] socket FISH_GAME_START {""FishID"":701,""fish_game_id"":1,""current_gold"":500,", output);
@@ -109,7 +109,7 @@ namespace Game.Tests
         public void IdleKickQuitsAfterTheIdleSecondsSinceTheLastRequestAndShowsItsBox()
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_idle.json", Script = "stubs/Server/scripts/battle_extras.json" }
-                .Run("wait 4", "click Central/BattleButton", "wait 2.5", "tap 900 500", "wait 2", "dump", "wait 3", "dump");
+                .Run("wait 4", "click Central/BattleButton", "wait Jackpot", "tap 900 500", "wait 2", "dump", "wait 3", "dump");
 
             Assert.Contains("Desk0", GameRun.Dump(output, 1));
             Assert.DoesNotContain("USER_QUIT_BATTLE", output.Substring(0, output.IndexOf("> dump")));

@@ -19,8 +19,9 @@ namespace Game.Tests
         [Fact]
         public void BattleButtonShowsTheDesksThatJoinAndLeaveAndQuitGoesBackToCentral()
         {
-            var output = Enter("wait 3", "dump", "wait 3", "dump", "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump",
-                "click Central/BattleButton", "wait 2", "dump");
+            // From the first fish on (0.5 s after LOGIN_BATTLE): Shark joins 0.5 s on and leaves 3 s on, Marlin fires 1 s on.
+            var output = Enter("wait ListBone/501", "wait 2", "dump", "wait 3", "dump", "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump",
+                "click Central/BattleButton", "wait ListBone/501", "dump");
             var first = GameRun.Dump(output, 1);
 
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaBattle""", output);
@@ -46,7 +47,8 @@ namespace Game.Tests
         [Fact]
         public void SpawnedFishStandOnTheirPathsAndClearFishLeavesTheBoss()
         {
-            var output = Enter("wait 5.5", "dump", "wait 5.5", "dump");
+            // The boss comes 3 s after SPAWN_BOSS (BirthTime 0), while its appear effect plays (6 s); CLEAR_FISH 4 s later.
+            var output = Enter("wait ListBone/900", "dump", "wait 6", "dump");
             var spawned = GameRun.Dump(output, 1);
 
             Assert.Contains("FishContent\n        1\n          ListBone\n            501\n        2\n          ListBone\n            502\n", spawned);
@@ -61,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void TapFiresAndTheCaughtFishGoesWithItsGoldAndEffect()
         {
-            var output = Enter("wait 2", "tap 900 500", "wait 2.5", "dump");
+            var output = Enter("wait ListBone/501", "tap 900 500", "wait 2.5", "dump");
             var dump = GameRun.LastDump(output);
 
             Assert.Contains(@"[server] socket USER_FIRE {""GunID"":1,""BulletMultiple"":1,""Angle"":[39.0194],""LockedFishID"":0,", output);

@@ -11,7 +11,7 @@ namespace Game.Tests
     // requirement of a multiple shot).
     public class SkillTests
     {
-        // The battle script, its battle zone's USER_FIRE_SKILL reply for that skill (null: the sample's replies).
+        // The battle script, its battle zone's USER_FIRE_SKILL reply for that skill (null: the sample's replies), from its first fish on.
         static string Enter(string skillReply, params string[] then)
         {
             var script = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/battle.json")).Replace("${SOCKET_PORT}", "65001"));
@@ -20,7 +20,7 @@ namespace Game.Tests
                 script["zones"]["BanCaBattle"]["replies"]["USER_FIRE_SKILL"] = JObject.Parse(@"{""ec"": 0, ""StationID"": 0, ""GunID"": 1, " + skillReply + "}");
             }
             return new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script.ToString().Replace("65001", "${SOCKET_PORT}") }
-                .Run(new[] { "wait 4", "click Central/BattleButton", "wait 2" }.Concat(then).ToArray());
+                .Run(new[] { "wait 4", "click Central/BattleButton", "wait ListBone/501" }.Concat(then).ToArray());
         }
 
         static int After(string output, string text, string after) => output.IndexOf(text, output.IndexOf(after));
@@ -66,7 +66,7 @@ namespace Game.Tests
         public void TheLockSkillKeepsFiringAtTheTappedFishUntilItIsGone()
         {
             var output = Enter(@"""Angle"": 0, ""PosX"": 0, ""PosY"": 0, ""SkillID"": 104", "click SkillEffects/SkillButton", "click SkillLock/SkillButton", "wait 0.5", "dump",
-                "tap 400 450", "wait 1.5", "dump", "wait 6", "dump", "tap 1200 100", "wait 1");
+                "tap 400 450", "wait 1.5", "dump", "wait 7", "dump", "tap 1200 100", "wait 1");
 
             Assert.Contains(@"[server] socket USER_FIRE_SKILL {""Angle"":0.0,""PosX"":0.0,""PosY"":0.0,""GunID"":1,""SkillID"":104,", output);
             Assert.Contains("GunHint\n          HintText \"Tap a fish to lock it\"", GameRun.Dump(output, 1));
