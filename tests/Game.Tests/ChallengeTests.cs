@@ -18,7 +18,7 @@ namespace Game.Tests
         [Fact]
         public void ChallengeButtonListsTheChallengesWhoseRowsOpenTheirDetailAndRegister()
         {
-            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2", "dump",
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait Challenge_1", "dump",
                 "click Challenge_1/DetailButton", "wait 1", "dump", "click Tabs/Content/TabButton", "wait 1", "dump",
                 "click Tabs/Leaderboard/TabButton", "wait 1", "dump", "click ChallengeDetailView/CloseButton",
                 "click Challenge_2/RegisterButton", "wait 2", "dump");
@@ -44,16 +44,16 @@ namespace Game.Tests
         public void EnterShowsTheChallengeBattleWhereQuickBuyRefillsAndTheEndGoesBackToCentral()
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2",
-                "click Challenge_1/EnterButton", "wait 3", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "dump",
-                "click ChallengeQuickBuyView/BuyButton", "wait 1", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait 5", "dump",
+                "click Challenge_1/EnterButton", "wait ChallengeInfo", "wait 1", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "dump",
+                "click ChallengeQuickBuyView/BuyButton", "wait 1", "dump", "tap 900 500", "wait 1", "tap 900 500", "wait EndChallengeView", "dump",
                 "click EndChallengeView/CloseButton", "wait 2", "dump");
 
             Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
             var battle = GameRun.Dump(output, 1);
             Assert.Contains("Desk0\n        GoldText \"100\"", battle);
             Assert.Contains("NickText \"Marlin\"", battle);
-            // timeLeft 300 counts down from CHALLENGE_ROOM_INFO, at most 3 s before the dump.
-            Assert.Matches("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:0(5:00|4:5[7-9])\"", battle);
+            // timeLeft 300 counts down from CHALLENGE_ROOM_INFO, which comes with the LOGIN_BATTLE that shows ChallengeInfo a second before the dump.
+            Assert.Matches("ChallengeInfo\n        PointText \"1.500\"\n        PlayerText \"12\"\n        TimeLeftText \"00:0(5:00|4:5[89])\"", battle);
             Assert.DoesNotContain("ChallengeView", battle);
             Assert.DoesNotContain("Central", battle);
             Assert.Equal(2, GameRun.Count(output, @"[server] socket CHALLENGE_USER_FIRE {""GunID"":1,""BulletMultiple"":1,"));
@@ -75,7 +75,7 @@ namespace Game.Tests
         public void DecliningTheQuickBuyShortOfGoldLeavesTheChallengeForCentral()
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = Script }.Run("wait 4", "click Central/ChallengeButton", "wait 2",
-                "click Challenge_1/EnterButton", "wait 3", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "click ChallengeQuickBuyView/CloseButton",
+                "click Challenge_1/EnterButton", "wait ChallengeInfo", "wait 1", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "click ChallengeQuickBuyView/CloseButton",
                 "wait 2", "dump");
 
             Assert.Contains(@"[server] socket CHALLENGE_USER_QUIT_BATTLE {", output);
@@ -91,7 +91,7 @@ namespace Game.Tests
         {
             var script = File.ReadAllText(Path.Combine(GameRun.Root, Script)).Replace("\"inventory\": []\n        }\n      }",
                 "\"inventory\": []\n        }\n      },\n      { \"delay\": 1, \"push\": \"CHALLENGE_NOTIFY_START\", \"params\": { \"ec\": 0, \"id\": 1, \"is_register\": 1 } }");
-            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait 5", "dump", "click ChallengeNotifyView/EnterButton", "wait 3", "dump");
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait ChallengeNotifyView", "dump", "click ChallengeNotifyView/EnterButton", "wait ChallengeInfo", "wait 1", "dump");
 
             Assert.Contains("ChallengeNotifyView\n      EnterButton \"Enter now\" [button]", GameRun.Dump(output, 1));
             Assert.Contains("DescText \"The challenge is starting. Join now!\"", GameRun.Dump(output, 1));

@@ -14,8 +14,9 @@ namespace Game.Tests
         [Fact]
         public void FindingRoomThenWaitingRoomFollowingJoinAndLeaveThenCloseLeaves()
         {
-            var output = LoggedIn("stubs/Server/scripts/pk.json").Run("wait 5", "dump", "click Central/PKButton", "wait 1", "dump",
-                "wait 3", "dump", "wait 2", "dump", "wait 2", "dump", "click PKWaitingRoomView/CloseButton", "wait 1", "dump");
+            // From the finding room (PK_FIND_ROOM's waitingTime 10): the waiting room 3 s on, then a join and a leave 2 s apart.
+            var output = LoggedIn("stubs/Server/scripts/pk.json").Run("wait Central/PKButton", "dump", "click Central/PKButton", "wait PKFindingRoomView", "wait 1", "dump",
+                "wait PKWaitingRoomView", "wait 1", "dump", "wait 2", "dump", "wait 2", "dump", "click PKWaitingRoomView/CloseButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
             Assert.Contains("PKButton [button]\n        Text \"PK\"", dumps[1]);

@@ -14,8 +14,8 @@ namespace Game.Tests
         [Fact]
         public void TheNoticeEntersTheTournamentBattleWithItsRankAndQuitLeavesIt()
         {
-            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/tournament.json" }.Run("wait 5", "dump",
-                "click ChallengeNotifyView/EnterButton", "wait 3", "dump", "tap 900 500", "wait 2", "tap 900 500", "wait 1", "dump",
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/tournament.json" }.Run("wait ChallengeNotifyView", "dump",
+                "click ChallengeNotifyView/EnterButton", "wait ListBone/501", "dump", "tap 900 500", "wait 2", "tap 900 500", "wait 1", "dump",
                 "click ChallengeQuickBuyView/BuyButton", "wait 1", "tap 900 500", "wait 1", "tap 900 500", "wait 1", "dump",
                 "click Battle/SettingButton", "click SettingPanel/QuitButton", "wait 2", "dump");
 
@@ -48,7 +48,7 @@ namespace Game.Tests
         public void ThePKMatchPlaysForPointsThenGoesBackToTheLobbyWithoutThePKButton()
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/pk_match.json" }.Run("wait 5",
-                "click Central/PKButton", "wait 4", "dump", "tap 900 500", "wait 1.5", "dump", "wait 3", "dump");
+                "click Central/PKButton", "wait ListBone/501", "dump", "tap 900 500", "wait 1.5", "dump", "wait 3", "dump");
 
             var match = GameRun.Dump(output, 1);
             Assert.DoesNotContain("PKWaitingRoomView", match);
