@@ -39,7 +39,8 @@ namespace Game.Tests
         public void SavedLoginReachesCentralWithTheScriptsPlayerAndItsPushes()
         {
             var run = LoggedIn();
-            var output = run.Run("wait 4.5", "dump", "wait 7", "dump");
+            // Central a second after it shows, then the broadcast, 6 s after the join (the gold 2 s before it).
+            var output = run.Run("wait Central", "wait 1", "dump", "wait BroadcastPrefab(Clone)", "dump");
             var first = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
 
             Assert.Contains(@"[server] web LOGIN {""gameOS"":""android"",""gameVersion"":""999"",""language"":""EN"",""emulator"":0,""username"":""captain"",""password"":""123456"",""login_type"":0}", output);
@@ -68,7 +69,7 @@ namespace Game.Tests
         [Fact]
         public void WithoutASavedLoginTheLoginScreenShows()
         {
-            var output = new GameRun().Run("wait 3", "dump");
+            var output = new GameRun().Run("wait Login", "dump");
 
             Assert.Contains(LoginScreen, GameRun.LastDump(output));
             Assert.DoesNotContain("[server] web LOGIN ", output);
@@ -79,7 +80,7 @@ namespace Game.Tests
         {
             var run = LoggedIn();
             run.Script = "stubs/Server/scripts/lobby_login_failed.json";
-            var output = run.Run("wait 3", "dump", "quit");
+            var output = run.Run("wait MessageBox", "dump", "quit");
 
             var dump = GameRun.LastDump(output);
             Assert.Contains("MessageBox\n    Text \"Wrong user name or password.\"", dump);
@@ -102,7 +103,7 @@ namespace Game.Tests
                 Push("TOURNAMENT_NOTIFY_START", @"{ ""id"": 3, ""type"": 1 }"),
                 Push("GEM_NOTIFY", @"{ ""loc_id"": ""ID_GEM_NOTIFY_RECEIVED"", ""param"": [""50""] }"),
                 Push("MAIL_GET_ALL", @"{ ""ec"": 7, ""es"": ""ID_SERVICE_GET_INFO_ERROR"" }"),
-                Push("FORCE_APP", @"{ ""type"": 1, ""message"": ""You were kicked."" }", 3)))).Run("wait 4.5", "dump", "click CloseButton", "wait 0.5", "click CloseButton", "wait 5", "click CloseButton", "wait 1", "dump");
+                Push("FORCE_APP", @"{ ""type"": 1, ""message"": ""You were kicked."" }", 3)))).Run("wait Central", "wait 1", "dump", "click CloseButton", "wait 0.5", "click CloseButton", "wait 5", "click CloseButton", "wait 1", "dump");
 
             var lobby = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
             Assert.Contains("GoldText \"1.000\"", lobby);
@@ -122,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void ForcedKillQuitsAfterItsMessageIsClosed()
         {
-            var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }"))).Run("wait 4", "dump", "click CloseButton", "wait 6", "dump");
+            var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }"))).Run("wait MessageBox", "dump", "click CloseButton", "wait 6", "dump");
 
             Assert.Contains("Text \"Bye.\"", output);
             Assert.Contains("Allowing Quitting", output);
@@ -134,7 +135,7 @@ namespace Game.Tests
         {
             var run = LoggedIn();
             run.Script = "stubs/Server/scripts/lobby_disconnect.json";
-            var output = run.Run("wait 7", "dump", "click CloseButton", "wait 1", "dump", "quit");
+            var output = run.Run("wait MessageBox", "dump", "click CloseButton", "wait 1", "dump", "quit");
 
             var disconnected = output.Substring(0, output.LastIndexOf("> dump", StringComparison.Ordinal));
             Assert.Contains("Text \"You were kicked from the server.\"", disconnected);
