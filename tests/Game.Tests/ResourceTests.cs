@@ -7,7 +7,7 @@ namespace Game.Tests
     // The sample start-up, run once for the tests that read it.
     public class SampleStartUp
     {
-        public readonly string Output = new GameRun().Run("wait 3", "dump");
+        public readonly string Output = new GameRun().Run("wait Login", "dump");
     }
 
     // After the service config: asset bundles, the atlas, BCLoading and the hand-off.
@@ -53,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void FailedBundleShowsTheErrorStatus()
         {
-            var output = new GameRun { ServerFiles = { ["bundles/bundles.json"] = "{\"bundles\": [\"atlas\", \"missing\", \"views\", \"effects\"]}" } }.Run("wait 3", "dump");
+            var output = new GameRun { ServerFiles = { ["bundles/bundles.json"] = "{\"bundles\": [\"atlas\", \"missing\", \"views\", \"effects\"]}" } }.Run("wait Login", "dump");
 
             Assert.Matches("ErrorText \"missing :: .+\"", output);
             InOrder(output, "Download progress: 25%", "Download progress: 50%", "Download progress: 75%", "Download progress: 100%");
@@ -65,7 +65,7 @@ namespace Game.Tests
         {
             const string fail = "Text \"Khởi tạo dữ liệu thất bại. Vui lòng tải lại dữ liệu!\"";
             var output = new GameRun { ServerFiles = { ["bundles/atlas"] = "{\"assets\": {}}" } }
-                .Run("wait 3", "dump", "click MessageBox/CloseButton", "wait 2", "dump");
+                .Run("wait MessageBox", "dump", "click MessageBox/CloseButton", "wait 2", "wait MessageBox", "dump");
 
             Assert.Contains(fail, output);
             Assert.Contains(fail, GameRun.LastDump(output));
@@ -77,7 +77,7 @@ namespace Game.Tests
         [Fact]
         public void LocalResourcesUseTheInspectorAtlas()
         {
-            var output = new GameRun { Inspector = { ["Resource"] = "Local" } }.Run("wait 3", "dump");
+            var output = new GameRun { Inspector = { ["Resource"] = "Local" } }.Run("wait Login", "dump");
 
             Assert.DoesNotContain("[server] http /bundles/", output);
             Assert.Contains("\n_AtlasUI", GameRun.LastDump(output));
@@ -96,7 +96,7 @@ namespace Game.Tests
         public void FishHookShowsFishHookGoInsteadOfTheLobby()
         {
             var config = GameRun.Config(new JObject { ["is_play_fish_hook"] = 1 });
-            var output = new GameRun { ServerFiles = { ["service_config.json"] = config } }.Run("wait 3", "dump");
+            var output = new GameRun { ServerFiles = { ["service_config.json"] = config } }.Run("wait FishHook_NameView", "dump");
             var dump = GameRun.LastDump(output);
 
             Assert.Contains("[server] http /resource/language.json", output);

@@ -24,7 +24,7 @@ namespace Game.Tests
                     ["service_config.json"] = GameRun.Config(new JObject { ["dataconfigurl_dev"] = GameRun.Url("data_config_dev.json") }),
                     ["data_config_dev.json"] = File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")),
                 },
-            }.Run("wait 3", "dump");
+            }.Run("wait Login", "dump");
 
             Assert.Matches(@"\[server\] http /service_config.json \{""gameVersion"":""123"",""gameOS"":""android"",""emulator"":""0"",""language"":""en"",""rnd"":""\d{14}", output);
             Assert.Contains("[server] http /data_config_dev.json", output);
@@ -39,7 +39,7 @@ namespace Game.Tests
         {
             var run = StopsAtMaintenance();
             run.Prefs = saved == null ? null : new JObject { ["language"] = saved };
-            var output = run.Run("wait 1.5", "dump");
+            var output = run.Run("wait MessageBox", "dump");
 
             Assert.Contains("\"language\":\"" + locale + "\"", output);
             Assert.Contains("StatusText \"" + status, output);
@@ -56,7 +56,7 @@ namespace Game.Tests
             {
                 run.Inspector[key] = GameRun.Url(key == link ? Maintenance : "wrong.json");
             }
-            var output = run.Run("wait 1.5", "dump");
+            var output = run.Run("wait MessageBox", "dump");
 
             Assert.Contains("VersionText \"" + label + "\"", output);
             Assert.Contains("[server] http /" + Maintenance, output);
@@ -66,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void FailingConfigUrlRetriesWithTheCountInTheStatus()
         {
-            var output = new GameRun { Inspector = { ["ServiceConfigLink_Release"] = GameRun.Url("missing.json") } }.Run("wait 1.5", "dump");
+            var output = new GameRun { Inspector = { ["ServiceConfigLink_Release"] = GameRun.Url("missing.json") } }.Run("wait 3", "dump");
 
             Assert.True(GameRun.Count(output, "[server] http /missing.json") >= 3);
             var retry = Regex.Match(GameRun.LastDump(output), @"StatusText ""Loading config from server retry\[(\d+)\]""");
@@ -77,7 +77,7 @@ namespace Game.Tests
         public void EncodedConfigIsDecoded()
         {
             var maintenance = File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data", Maintenance));
-            var output = new GameRun { ServerFiles = { ["service_config.json"] = Studio.Utils.SimpleEncryptDecrypt.Encrypt(maintenance) } }.Run("wait 1.5", "dump");
+            var output = new GameRun { ServerFiles = { ["service_config.json"] = Studio.Utils.SimpleEncryptDecrypt.Encrypt(maintenance) } }.Run("wait MessageBox", "dump");
 
             Assert.Contains("ServiceContent:: {", output);
             Assert.Contains(MaintenanceMessage, output);
@@ -89,7 +89,7 @@ namespace Game.Tests
         public void EmptyBodyOrCode1ShowsTheConfigErrorAndRetriesOnClose(string body, string message)
         {
             var output = new GameRun { ServerFiles = { ["service_config.json"] = body } }
-                .Run("wait 1.5", "dump", "click MessageBox/CloseButton", "wait 1.5", "dump");
+                .Run("wait MessageBox", "dump", "click MessageBox/CloseButton", "wait 1.5", "wait MessageBox", "dump");
             var closed = output.IndexOf("> click", StringComparison.Ordinal);
 
             Assert.Equal(1, GameRun.Count(output.Substring(0, closed), "[server] http /service_config.json"));
@@ -103,7 +103,7 @@ namespace Game.Tests
         public void DifferentServiceConfigUrlRedirects()
         {
             var redirect = new JObject { ["service_config_url"] = GameRun.Url(Maintenance) }.ToString();
-            var output = new GameRun { ServerFiles = { ["service_config.json"] = redirect } }.Run("wait 1.5", "dump");
+            var output = new GameRun { ServerFiles = { ["service_config.json"] = redirect } }.Run("wait MessageBox", "dump");
 
             Assert.Contains("[server] http /service_config.json {\"gameVersion\":\"999\"", output);
             Assert.Contains("[server] http /" + Maintenance + " {\"gameVersion\":\"999\"", output);
@@ -113,7 +113,7 @@ namespace Game.Tests
         [Fact]
         public void EmptyLocalAssetPathShowsTheStorageMessageAndQuitsOnClose()
         {
-            var output = new GameRun { BrokenStorage = true }.Run("wait 1.5", "dump", "click MessageBox/CloseButton", "wait 1.5", "dump");
+            var output = new GameRun { BrokenStorage = true }.Run("wait MessageBox", "dump", "click MessageBox/CloseButton", "wait 1.5", "dump");
 
             Assert.Contains("Text \"Thiết bị gặp sự cố lưu trữ dữ liệu. Vui lòng restart lại thiết bị.\"", output);
             Assert.DoesNotContain("[server] http /service_config", output);
@@ -123,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void MaintenanceShowsItsMessageAndQuitsOnClose()
         {
-            var output = StopsAtMaintenance().Run("wait 1.5", "dump", "click MessageBox/CloseButton", "wait 1.5", "dump");
+            var output = StopsAtMaintenance().Run("wait MessageBox", "dump", "click MessageBox/CloseButton", "wait 1.5", "dump");
 
             Assert.Contains(MaintenanceMessage, output);
             Assert.DoesNotContain("[server] http /bundles/", output);
@@ -140,7 +140,7 @@ namespace Game.Tests
                 ["force_update_game_url"] = "http://127.0.0.1/store",
             });
             var output = new GameRun { ServerFiles = { ["service_config.json"] = config } }
-                .Run("wait 1.5", "dump", "click MessageBox/CloseButton", "wait 1", "dump");
+                .Run("wait MessageBox", "dump", "click MessageBox/CloseButton", "wait 1", "dump");
 
             Assert.Contains("Text \"A new version is out\"", output);
             Assert.Contains("OpenURL: http://127.0.0.1/store", output);
