@@ -79,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void CardPuzzlePushShowsItsCellsAndUseSendsAndLowersTheQuantity()
         {
-            var output = Events().Run("wait 4", "dump", "click UseButton", "click ConfirmBox/OkButton", "wait 1", "dump");
+            var output = Events().Run("wait CardPuzzleView", "wait 0.5", "dump", "click UseButton", "click ConfirmBox/OkButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
             Assert.Contains("CardPuzzleQuantityTxt \"45\"", dumps[1]);

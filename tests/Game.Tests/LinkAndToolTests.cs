@@ -16,7 +16,7 @@ namespace Game.Tests
         public void TrackedPopupTabAndCloseButtonAreLogged()
         {
             var run = new GameRun { Prefs = GameRun.SamplePrefs, Script = "stubs/Server/scripts/popups.json" };
-            var output = run.Run("wait 4", "click Central/FriendButton", "wait 2", "click prefabItem(Clone)/Chat", "wait 1", "click ChatTabs/ChatTab_Marlin",
+            var output = run.Run("wait 4", "click Central/FriendButton", "wait FriendView", "wait 2", "click prefabItem(Clone)/Chat", "wait 1", "click ChatTabs/ChatTab_Marlin",
                 "click FriendView/CloseButton", "wait 1");
 
             Assert.Equal(1, GameRun.Count(output, "[Firebase] LogEvent(user_login, user_view, FriendView)"));
@@ -30,7 +30,7 @@ namespace Game.Tests
         public void DynamicLinkAndAppLinkAreEachSentOnce()
         {
             var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/links.json", Script = "stubs/Server/scripts/links.json" };
-            var output = run.Run("wait 5", "link https://link.example/invite?from=42", "wait 2");
+            var output = run.Run("wait Central", "wait 1", "link https://link.example/invite?from=42", "wait 2");
 
             Assert.Equal(1, GameRun.Count(output, @"[server] web UPDATE_REFLINK {""gameOS"":""android"",""gameVersion"":""999"",""language"":""EN"",""emulator"":0,""url"":""https://link.example/invite?from=42"",""deviceId"":"));
             Assert.Equal(1, GameRun.Count(output, @"[server] web UPDATE_DEEPLINK {""gameOS"":""android"",""gameVersion"":""999"",""language"":""EN"",""emulator"":0,""url"":""https://app.example/open?ref=captain"""));
@@ -62,7 +62,7 @@ namespace Game.Tests
         public void FishTestingSpawnsTheChosenFishOnTheChosenPathAndBackShowsCentral()
         {
             var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/fishtest.json", Script = "stubs/Server/scripts/fishtest.json" };
-            var output = run.Run("wait 4", "click Central/BattleButton", "wait 3", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1",
+            var output = run.Run("wait 4", "click Central/BattleButton", "wait SkillGun", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1",
                 "pick FishPathDropDown 1", "click SpawnButton", "wait 1", "dump", "click BackButton", "wait 1", "dump");
 
             var first = output.Split("> dump")[1];
@@ -78,7 +78,7 @@ namespace Game.Tests
         public void DemoBattleShowsFishWithoutBattleLoginOrFireAndLeavesToCentral()
         {
             var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_demo.json", Script = "stubs/Server/scripts/battle_demo.json" };
-            var output = run.Run("wait 4", "click DemoStart/DemoButton", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1", "pick FishPathDropDown 1",
+            var output = run.Run("wait Central", "click DemoStart/DemoButton", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1", "pick FishPathDropDown 1",
                 "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 0.5", "click SkillGun/SkillButton", "wait 0.5", "dump", "tap 1270 400", "wait 1", "dump", "wait 7", "dump",
                 "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
 

@@ -33,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void MailShowsOneRowPerMailAndTheNewMailNotice()
         {
-            var output = Popups().Run("wait 4", "dump", "click Central/MailButton", "wait 2", "dump", "click Mail_1/Items/Reward/Border", "wait 1", "dump",
+            var output = Popups().Run("wait Central", "wait 2", "dump", "click Central/MailButton", "wait 2", "dump", "click Mail_1/Items/Reward/Border", "wait 1", "dump",
                 "click ItemDetail/CloseButton", "click MailView/CloseButton", "wait 1", "dump");
 
             var dumps = output.Split("> dump");
