@@ -71,6 +71,8 @@ namespace Game.Tests
             Assert.Contains("    Battle\n      FishContent\n        2\n          ListBone\n            0\n", first);
             Assert.Contains("  Main\n    Central\n", GameRun.LastDump(output));
             Assert.DoesNotContain("BattleTest", GameRun.LastDump(output));
+            // ROOM_INFO hides the battle's loading.
+            Assert.DoesNotMatch(@"\n\s*Loading\n", output);
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -80,7 +82,7 @@ namespace Game.Tests
             var run = new GameRun { Prefs = GameRun.SamplePrefs, SettingsFile = "stubs/Player/battle_demo.json", Script = "stubs/Server/scripts/battle_demo.json" };
             var output = run.Run("wait Central", "click DemoStart/DemoButton", "click FishTesting/OpenButton", "wait 0.5", "pick FishDropDown 1", "pick FishPathDropDown 1",
                 "click SpawnButton", "wait 1", "dump", "tap 900 500", "wait 0.5", "click SkillGun/SkillButton", "wait 0.5", "dump", "tap 1270 400", "wait 1", "dump", "wait 7", "dump",
-                "click ChallengeNotifyView/EnterButton", "wait 1", "dump");
+                "click ChallengeNotifyView/EnterButton", "wait Challenge_1", "dump");
 
             var demo = output.Split("> dump")[1];
             Assert.Contains("  Battle\n    Battle\n      FishContent\n        2\n          ListBone\n", demo);
@@ -92,12 +94,15 @@ namespace Game.Tests
             // UPDATE_USER_RESOURCE reaches the demo's desk; the skill is over.
             Assert.Contains("GoldText \"126.000\"", GameRun.Dump(output, 4));
             Assert.Contains("ChangeGunButton [button]", GameRun.Dump(output, 4));
-            Assert.Equal(1, GameRun.Count(output, "$login"));
+            Assert.Equal(1, GameRun.Count(output.Split("> click ChallengeNotifyView")[0], "$login"));
             Assert.DoesNotContain("USER_FIRE {", output);
             Assert.DoesNotContain("QUICK_PLAY", output);
             var left = GameRun.LastDump(output);
             Assert.Contains("Main\n    Central", left);
             Assert.DoesNotContain("FishContent", left);
+            // An unregistered challenge's Enter opens the challenge list, the notice gone.
+            Assert.Contains("ChallengeView\n      CloseButton [button]\n      Content\n        Challenge_1", left);
+            Assert.DoesNotMatch(@"ChallengeNotifyView|\n\s*Loading\n", left);
             Assert.DoesNotContain("Exception", output);
         }
     }

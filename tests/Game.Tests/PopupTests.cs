@@ -139,8 +139,8 @@ namespace Game.Tests
         [Fact]
         public void InventoryCellsSelectAndItemsAreUsedByTheirSubType()
         {
-            var output = Popups().Run("wait 4", "click Central/InventoryButton", "wait 2", "tap 640 275", "wait 0.5", "dump",
-                "click prefabItem(Clone)/Border", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnAdd", "click itemView/Gold box", "wait 1", "dump",
+            var output = Popups().Run("wait 4", "click Central/InventoryButton", "wait 2", "tap 640 275", "wait 0.5", "click InventoryView/DetailView/btnUse", "click itemView/Basic gun", "wait 1", "dump",
+                "click ItemDetail/CloseButton", "click InventoryUseItemView/CloseButton", "click prefabItem(Clone)/Border", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnAdd", "click itemView/Gold box", "wait 1", "dump",
                 "click ItemDetail/CloseButton", "click InventoryUseItemView/btnUse_Gold box", "wait 1", "dump", "click InventoryView/DetailView/btnUse", "wait 1", "click InventoryUseItemView/btnUse_Basic gun", "wait 1", "dump",
                 "click EquipmentUnlockSuccess/CloseButton", "tap 640 275", "wait 0.5", "click InventoryView/DetailView/btnUse", "wait 1", "dump",
                 "click InventoryUseItemView/CloseButton", "click InventoryView/CloseButton", "wait 1", "dump");
@@ -148,6 +148,8 @@ namespace Game.Tests
             var dumps = output.Split("> dump");
             // The tap on the second cell shows the gun; a click on the first brings the gold box back.
             Assert.Contains("txtName \"Basic gun\"\n        txtSL \"Quantity: 1\"\n        txtDesc \"Fires 1 bullet at a time.\"", dumps[1]);
+            // The gun's ItemDetail takes the parameters of the skin whose asset is its loc_id.
+            Assert.Contains("Name \"Basic gun\"\n      Quantity \"Quantity: 1\"\n      Desc \"Fires 1 bullet at a time.\"", dumps[1]);
             Assert.Contains("txtName \"Gold box\"\n        txtSL \"Quantity: 2\"\n        txtDesc \"Open it for gold.\"", dumps[2]);
             Assert.Contains("InventoryUseItemView", dumps[2]);
             Assert.Contains("txtCurrentQuantity \"2\"", dumps[2]);
