@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The fish hook game (issue 13): a catch, a bomb on a shield, the shop's unpaid buy, the leaderboard (issue 23) and a
-    // finished ad, run with the fish hook settings; then the rules (the bomb's loss, game over, the ad button's cooldown and daily limit).
+    // finished ad, run with the fish hook settings; then the rules (the bomb's loss, game over, replay and the stars, the ad button's cooldown and daily limit).
     public class FishHookTests
     {
         // The sample fish hook data with some values changed.
@@ -130,6 +130,7 @@ namespace Game.Tests
 
             ui.AddBombPoint(-5);
             Assert.Equal("0", ui.BombPointTxt.text);
+            Assert.Equal(0, PlayerPrefs.GetInt("fishhook_bomb"));
             ui.LosingPoint(-80, new GameObject("BombBubble"));
             Assert.Equal(920, PlayerPrefs.GetInt("fishhook_point"));
             Assert.False(ui.CheckGameOver());
@@ -140,6 +141,24 @@ namespace Game.Tests
             Assert.Equal("0", ui.PointTxt.text);
             Assert.True(ui.GameOverObject.activeSelf);
             Assert.True(ui.CheckGameOver());
+        }
+
+        [Fact]
+        public void ReplayKeepsTheScoreAndEachLostHealthHidesAStarUntilTheLastEndsTheGame()
+        {
+            var ui = UI();
+            ui.StarList = new List<GameObject> { new GameObject("Star1"), new GameObject("Star2") };
+            ui.OnReplayButtonClick();
+            Assert.Equal("1.000", ui.PointTxt.text);
+            Assert.False(ui.CheckGameOver());
+
+            ui.LoseHealth();
+            Assert.True(ui.StarList[0].activeSelf);
+            Assert.False(ui.StarList[1].activeSelf);
+            Assert.False(ui.MenuObject.activeSelf);
+            ui.LoseHealth();
+            Assert.False(ui.StarList[0].activeSelf);
+            Assert.True(ui.MenuObject.activeSelf);
         }
 
         [Fact]

@@ -71,7 +71,7 @@ public class BCFishHookController : MonoBehaviour
 		// keeps firing whenever _canShoot is true again.
 		if (Input.GetMouseButton(0) || Input.GetMouseButtonDown(0))
 		{
-			if (_canShoot)
+			if (_canShoot && UI != null && _hook != null)
 			{
 				PointerEventData eventData = new PointerEventData(EventSystem.current);
 				eventData.position = Input.mousePosition;
@@ -181,10 +181,10 @@ public class BCFishHookController : MonoBehaviour
 
 		int posY = UnityEngine.Random.Range(BCConfig.Api.M_FishHookData.MinY,
 			BCConfig.Api.M_FishHookData.MaxY);
-		// Int Random.Range excludes the maximum, so the highest configured kind or path is never
-		// picked, and only values between min and max count, not the listed entries themselves.
-		int fishKind = UnityEngine.Random.Range(BCConfig.Api.M_FishHookData.FishKinds.Min(), BCConfig.Api.M_FishHookData.FishKinds.Max());
-		int pathKind = UnityEngine.Random.Range(BCConfig.Api.M_FishHookData.FishPaths.Min(), BCConfig.Api.M_FishHookData.FishPaths.Max());
+		// Int Random.Range excludes the maximum, so it is one above the highest configured kind or
+		// path, and only values between min and max count, not the listed entries themselves.
+		int fishKind = UnityEngine.Random.Range(BCConfig.Api.M_FishHookData.FishKinds.Min(), BCConfig.Api.M_FishHookData.FishKinds.Max() + 1);
+		int pathKind = UnityEngine.Random.Range(BCConfig.Api.M_FishHookData.FishPaths.Min(), BCConfig.Api.M_FishHookData.FishPaths.Max() + 1);
 
 		Dictionary<string, object> fishDic = new Dictionary<string, object>();
 		// Ids count up from the value set in OnPlayButtonClick, so each spawned fish in a session

@@ -47,8 +47,8 @@ public class BCFishHookUIController : MonoBehaviour {
         BCUtils.AddClickListener(ViewAdsButton_GameOver, "Fish Hook - GameOver", ShowAds_GameOver);
         BCUtils.AddClickListener(BuyGoldButton_GameOver, "Fish Hook - GameOver", ShowIAP_GameOver);
         BCUtils.AddClickListener(QuitButton_GameOver, "Fish Hook - GameOver", OnQuitButtonClick);
-        // Restart resets the score to 0 and clears the board, then the saved values just below
-        // overwrite the score.
+        // Restart reloads the saved score and clears the board, then the saved values just below
+        // set the score, or its first-run value.
         Restart();
         // A saved score is restored. On first run the player starts with 1000 points, and that
         // value is saved at once.
@@ -140,7 +140,7 @@ public class BCFishHookUIController : MonoBehaviour {
     }
     
     /// <summary>
-    /// Shield count is clamped at 0 and is not saved here, unlike in LosingPoint.
+    /// Shield count is clamped at 0 and saved, as in LosingPoint.
     /// </summary>
     public void AddBombPoint(int point)
     {
@@ -150,6 +150,7 @@ public class BCFishHookUIController : MonoBehaviour {
             _currentBombPoint = 0;
         }
         BombPointTxt.text = _currentBombPoint.ToString();
+        SaveBombPoint(_currentBombPoint);
     }
 
     public void LosingPoint(long point, GameObject bombObject)
@@ -201,8 +202,8 @@ public class BCFishHookUIController : MonoBehaviour {
 
     public void LoseHealth()
     {
-        // _currentHealth starts at 0 after Restart, so the first call makes it negative and ends
-        // the game at once.
+        // _currentHealth starts at the star count after Restart, so each call hides one star and
+        // the last one ends the game.
         _currentHealth -= 1;
         for (int i = 0; i < StarList.Count; i++)
         {
@@ -322,10 +323,10 @@ public class BCFishHookUIController : MonoBehaviour {
     public void Restart()
     {
         Fader.SetActive(false);
-        _targetPoint = 0;
-        _currentPoint = 0;
+        _targetPoint = PlayerPrefs.GetInt("fishhook_point");
+        _currentPoint = _targetPoint;
         PointTxt.text = Utils.ToMoneyFormat(_targetPoint);
-        _currentHealth = 0;
+        _currentHealth = StarList.Count;
         foreach (var star in StarList)
         {
             star.SetActive(true);
