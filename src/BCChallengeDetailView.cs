@@ -49,8 +49,15 @@ public class BCChallengeDetailView : BaseView {
 			// The leaderboard is requested at most once per ChallengeData; later clicks reuse the
 			// cached result, or show the empty text if it had no items.
 			if(!_data.IsUpdatedLeaderboard){
+				ChallengeData data = _data;
 				BCViewHelper.Api.ShowLoading();
-				BCChallengeController.Api.CmdGetChallengeLeaderboard(_data.Id, response =>{
+				BCChallengeController.Api.CmdGetChallengeLeaderboard(data.Id, response =>{
+					// A reply for a challenge no longer shown is dropped; one for a tab no longer
+					// selected is kept without being shown.
+					if( data != _data ){
+						BCViewHelper.Api.HideLoading();
+						return;
+					}
 					_data.IsUpdatedLeaderboard = true;
 					List<object> list = Utils.Get<List<object>>(response, "items");
 					if( list != null && list.Count > 0 ){
@@ -59,9 +66,9 @@ public class BCChallengeDetailView : BaseView {
 							ChallengeLeaderboardData lbData = new ChallengeLeaderboardData(item);
 							_leaderBoardResult.Add(lbData);
 						}
-						Leaderboard.SetData(_leaderBoardResult);
+						if( tab.goSelected.activeSelf ) Leaderboard.SetData(_leaderBoardResult);
 					}
-					else {
+					else if( tab.goSelected.activeSelf ) {
 						NoLeaderBoardDataText.SetActive(true);
 					}
 					BCViewHelper.Api.HideLoading();

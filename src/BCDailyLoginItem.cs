@@ -110,6 +110,11 @@ public class BCDailyLoginItem : DynamicScrollerCellView
 
         ItemText.SetLocalize("ID_GUI_DAY_N", new []{data.BaseData.MileStoneValue.ToString()});
 
+        // A recycled cell first gives back the effect and selection of the day it showed before.
+        var oldFx = Item.transform.Find("gift_new");
+        if (oldFx != null) BCObjectPool.Api.PushEffect("gift_new", oldFx.gameObject);
+        Item.EnableSelected(false);
+
         // A claimable day gets a "gift_new" effect; its name lets OnClickItem find it and return
         // it to the pool.
         if (Data.BaseData.Status == EnumMilestoneStatus.Active)

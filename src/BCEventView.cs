@@ -88,6 +88,7 @@ public class BCEventView : BaseView
         txtEventDate.gameObject.SetActive(true);
         DrawView.gameObject.SetActive(true);
         
+        int? selectedType = _selectedTab != null ? _selectedTab.Type : (int?)null;
         // Deactivating every pooled tab first lets the loop below pick free ones with an
         // activeSelf check.
         foreach (var item in tabs)
@@ -115,8 +116,9 @@ public class BCEventView : BaseView
             tabView.EnableSelected(false);
         }
 
-        // Reopening keeps the previously chosen tab; otherwise the first pooled tab is selected.
-        // That may be an inactive tab when every event is hidden.
+        // Reopening keeps the tab of the previously chosen event; otherwise the first pooled tab is
+        // selected. That may be an inactive tab when every event is hidden.
+        _selectedTab = tabs.Find(x => x.gameObject.activeSelf && x.Type == selectedType);
         if (_selectedTab != null)
         {
             OnClickTab(_selectedTab);

@@ -56,8 +56,8 @@ public class TestDynamicScrollerView : MonoBehaviour, IDynamicScrollerDelegate
     #region Event from inspector
     public void Jump()
     {
-        // int.Parse throws FormatException on empty or non-numeric text.
-        int jumpIndex = int.Parse(ifJumpIndex.text);
+        // Empty or non-numeric text jumps nowhere.
+        if (!int.TryParse(ifJumpIndex.text, out int jumpIndex)) return;
         Scroller.JumpToDataIndex(jumpIndex, 0.5f, null, 0.5f);
     }
     #endregion

@@ -89,17 +89,42 @@ namespace Game.Tests
         [Fact]
         public void TheChallengeNoticeEntersARegisteredChallenge()
         {
+            // The same notice announced a tournament a second before.
             var script = File.ReadAllText(Path.Combine(GameRun.Root, Script)).Replace("\"inventory\": []\n        }\n      }",
-                "\"inventory\": []\n        }\n      },\n      { \"delay\": 1, \"push\": \"CHALLENGE_NOTIFY_START\", \"params\": { \"ec\": 0, \"id\": 1, \"is_register\": 1 } }");
-            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait ChallengeNotifyView", "dump", "click ChallengeNotifyView/EnterButton", "wait ChallengeInfo", "wait 1", "dump");
+                "\"inventory\": []\n        }\n      },\n      { \"delay\": 1, \"push\": \"TOURNAMENT_NOTIFY_START\", \"params\": { \"ec\": 0, \"id\": 7, \"type\": 1 } },\n"
+                + "      { \"delay\": 1, \"push\": \"CHALLENGE_NOTIFY_START\", \"params\": { \"ec\": 0, \"id\": 1, \"is_register\": 1 } }");
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait ChallengeNotifyView", "wait 2", "dump", "click ChallengeNotifyView/EnterButton", "wait ChallengeInfo", "wait 1", "dump");
 
             Assert.Contains("ChallengeNotifyView\n      EnterButton \"Enter now\" [button]", GameRun.Dump(output, 1));
             Assert.Contains("DescText \"The challenge is starting. Join now!\"", GameRun.Dump(output, 1));
             Assert.Contains(@"[server] socket $login {""user"":""captain"",""pass"":""standin-token"",""zone"":""BanCaChallenge""", output);
             Assert.Contains(@"[server] socket CHALLENGE_ENTER {""id"":1,", output);
+            Assert.DoesNotContain("TOURNAMENT_ENTER", output);
             var battle = GameRun.Dump(output, 2);
             Assert.Contains("ChallengeInfo\n        PointText \"1.500\"", battle);
             Assert.DoesNotContain("ChallengeNotifyView", battle);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void ALeaderboardReplyShowsOnlyOnTheChallengeAndTabThatAskedForIt()
+        {
+            // CHALLENGE_GET_LEADERBOARD answers 2 s late: once after the tab changed, once after the challenge changed.
+            var script = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, Script)).Replace("${SOCKET_PORT}", "65001"));
+            var zone = script["zones"]["BanCaChallenge"];
+            zone["after"]["CHALLENGE_GET_LEADERBOARD"] = new JArray(new JObject { ["delay"] = 2, ["push"] = "CHALLENGE_GET_LEADERBOARD", ["params"] = zone["replies"]["CHALLENGE_GET_LEADERBOARD"] });
+            zone["replies"]["CHALLENGE_GET_LEADERBOARD"].Parent.Remove();
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script.ToString().Replace("65001", "${SOCKET_PORT}") }.Run(
+                "click Central/ChallengeButton", "click Challenge_1/DetailButton", "click Tabs/Leaderboard/TabButton", "click Tabs/Content/TabButton", "wait 3", "dump",
+                "click ChallengeDetailView/CloseButton", "click Challenge_2/DetailButton", "click Tabs/Leaderboard/TabButton", "click ChallengeDetailView/CloseButton",
+                "click Challenge_1/DetailButton", "wait 3", "dump", "click Tabs/Leaderboard/TabButton", "wait 3", "dump");
+
+            Assert.Contains("txtDesc \"Catch the most fish in 5 minutes.\"", GameRun.Dump(output, 1));
+            Assert.DoesNotContain("Marlin", GameRun.Dump(output, 1));
+            Assert.DoesNotContain("Marlin", GameRun.Dump(output, 2));
+            // Challenge 1's leaderboard is asked for again, as challenge 2's reply was not taken for it.
+            Assert.Equal(2, GameRun.Count(output, @"[server] socket CHALLENGE_GET_LEADERBOARD {""id"":1,"));
+            Assert.Contains("txtName \"Marlin\"", GameRun.Dump(output, 3));
             Assert.DoesNotContain("Exception", output);
         }
 

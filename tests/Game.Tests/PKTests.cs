@@ -38,6 +38,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARowThatShowedAReadyPlayerShowsNoReadyLabelForAPlayerNotReady()
+        {
+            // Marlin (ready) above Captain (not ready): Marlin's leave moves Captain into his row.
+            var script = File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/pk.json")).Replace(
+                "{ \"UserID\": 1001, \"Nickname\": \"Captain\", \"status\": 2 }, { \"UserID\": 2002, \"Nickname\": \"Marlin\", \"status\": 1 }",
+                "{ \"UserID\": 2002, \"Nickname\": \"Marlin\", \"status\": 2 }, { \"UserID\": 1001, \"Nickname\": \"Captain\", \"status\": 1 }");
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("click Central/PKButton", "wait PKWaitingRoomView", "wait 5", "dump");
+
+            Assert.Contains("Name \"Captain\"\n            Status \"\"\n", GameRun.LastDump(output));
+            Assert.DoesNotContain("Marlin", GameRun.LastDump(output));
+        }
+
+        [Fact]
         public void PKButtonIsLockedBelowTheLevel()
         {
             var output = LoggedIn("stubs/Server/scripts/pk_locked.json").Run("wait 5", "dump", "click Central/PKButton", "wait 1");

@@ -198,11 +198,10 @@ namespace Studio.BC
             // keep their place; short queues are left alone.
             if (_broadcastMessageList.Count <= (_maxBroadcast + 2)) return;
 
-            // Moves higher-priority entries toward the tail region's front, but the inner loop
-            // always starts at a fixed index, not at i+1.
+            // Moves higher-priority entries toward the tail region's front.
             for (int i = _maxBroadcast; i < _broadcastMessageList.Count - 1; i++)
             {
-                for (int j = (_maxBroadcast + 1); j < _broadcastMessageList.Count; j++)
+                for (int j = i + 1; j < _broadcastMessageList.Count; j++)
                 {
                     if (_broadcastMessageList[j].Data.Priority > _broadcastMessageList[i].Data.Priority)
                     {

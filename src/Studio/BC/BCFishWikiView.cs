@@ -106,10 +106,14 @@ namespace Studio.BC
         }
         BCCache.Api.GetFishPrefabAsync(data.Asset3D, (prefab) =>
         {
-          // If the prefab comes back null, _isLoading is never cleared and this view accepts no
-          // further SetData calls.
+          // A null prefab shows no fish but still ends the loading. An earlier load's fish,
+          // still pending when the view was reopened, is replaced.
           if (prefab != null)
           {
+            if (goFish != null)
+            {
+              Destroy(goFish);
+            }
             goFish = Instantiate(prefab);
             goFish.transform.SetParent(fishContainer, false);
             goFish.SetLayer("FishLobby");
@@ -117,9 +121,9 @@ namespace Studio.BC
             goFish.gameObject.SetActive(true);
             goFish.transform.localScale = new Vector3(scale, scale, scale);
             goFish.name = data.FishKind.ToString();
-            BCViewHelper.Api.HideLoading();
-            _isLoading = false;
           }
+          BCViewHelper.Api.HideLoading();
+          _isLoading = false;
         });
       }
     }

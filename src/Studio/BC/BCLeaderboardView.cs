@@ -122,7 +122,8 @@ namespace Studio.BC
 			{
 				BCGameController.Api.GetLeaderBoardData(type, data =>
 				{
-					Init(data);
+					// A reply for a tab no longer selected is dropped.
+					if (type == currentType) Init(data, null, _onCloseAction);
 				});
 			}
 			else

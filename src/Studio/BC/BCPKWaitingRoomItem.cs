@@ -31,18 +31,16 @@ namespace Studio.BC
                     Name.gameObject.SetActive(value: true);
                     Status.gameObject.SetActive(value: true);
                     Waiting.gameObject.SetActive(value: false);
-                    // Only the ready state writes text; other states keep whatever the reused cell
-                    // showed before.
                     Name.text = _data.Name;
                     Status.text = LanguageManager.api.GetKey("ID_GUI_PK_ROOM_READY");
                     break;
-                // NOT_READY shows the name and status objects but sets no status text, so that keeps
-                // what the recycled cell last held.
+                // NOT_READY clears the status text, so a recycled cell drops its last ready label.
                 case EnumPKWaitingStatus.NOT_READY:
                     Name.gameObject.SetActive(value: true);
                     Status.gameObject.SetActive(value: true);
                     Waiting.gameObject.SetActive(value: false);
                     Name.text = _data.Name;
+                    Status.text = string.Empty;
                     break;
             }
         }

@@ -72,6 +72,7 @@ namespace Studio.BC
         {
             if (vipExpRequire > 0)
             {
+                txtRequired.gameObject.SetActive(true);
                 txtRequired.SetTokens(Utils.ToQuantityFormat(vipExpRequire, false), (BCModel.Api.Player.InfoBase.VIPLevel + 1).ToString());
             }
             else
