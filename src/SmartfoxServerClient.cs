@@ -53,9 +53,9 @@ public class SmartfoxServerClient : MonoBehaviour
     /// </summary>
     private Dictionary<string, Action<Dictionary<string, object>>> _listener;
     private Dictionary<string, Action> _listenerError;
-    private List<string> _ignoreCatchFishCommandsList;
-    private List<string> _ignoreSendCommandList;
-    private List<string> _ignoreResponseCommandList;
+    private List<string> _ignoreCatchFishCommandsList = new List<string>();
+    private List<string> _ignoreSendCommandList = new List<string>();
+    private List<string> _ignoreResponseCommandList = new List<string>();
 
     public Action<int> OnConnectionRetryAction;
     public Action OnConnectionResumAction;
@@ -495,8 +495,7 @@ public class SmartfoxServerClient : MonoBehaviour
 
     protected virtual void OnJoinRoomSuccess(string roomName)
     {
-        // The three lists are rebuilt on every room join. Send() and onExtensionResponse use them,
-        // so both expect at least one successful join first.
+        // The three lists are rebuilt on every room join. Before the first join they are empty.
         if (_ignoreCatchFishCommandsList == null)
         {
             _ignoreCatchFishCommandsList = new List<string>();
@@ -712,8 +711,8 @@ public class SmartfoxServerClient : MonoBehaviour
         SFSObject dataObj = (SFSObject)evt.Params["params"];
         string cmd = (string)evt.Params["cmd"];
 
-        // A reply that carries an "errorMessage" key is never queued, so its waiting callback
-        // stays registered.
+        // A reply that carries an "errorMessage" key is never queued; its waiting callbacks are
+        // dropped, so the next Send for this command is accepted again.
         var isSuccess = !dataObj.ContainsKey("errorMessage");
 
         if (cmd == "$SignUp.Submit")
@@ -747,6 +746,11 @@ public class SmartfoxServerClient : MonoBehaviour
 
                     _dataResponseQueue.Enqueue(new ResponseData(cmd, dataObj));
                 }
+            }
+            else
+            {
+                _listener.Remove(cmd);
+                _listenerError.Remove(cmd);
             }
         }
     }
@@ -853,8 +857,11 @@ public class SmartfoxServerClient : MonoBehaviour
         if (!sm.IsConnected)
         {
             // While disconnected the head request is logged and thrown away, one per frame, not
-            // kept for later.
-            DebugX.Log(_queue.Dequeue().Cmd);
+            // kept for later; its callbacks go with it.
+            var dropped = _queue.Dequeue();
+            DebugX.Log(dropped.Cmd);
+            _listener.Remove(dropped.Cmd);
+            _listenerError.Remove(dropped.Cmd);
             DebugX.Log("The game is not connected, please call Connect() before Send() !");
             return;
         }

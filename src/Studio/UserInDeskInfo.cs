@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Sfs2X.Entities.Data;
 namespace Studio
@@ -784,8 +785,8 @@ namespace Studio
 
 			/// <summary>
 			/// Expects "x:y:z", for example "1.5:2:0" gives (1.5, 2, 0). With fewer than three
-			/// parts it returns Vector3.zero. float.Parse uses the current culture and throws on
-			/// non-numeric parts.
+			/// parts it returns Vector3.zero. float.Parse reads the server's dot decimals whatever the
+			/// device culture, and throws on non-numeric parts.
 			/// </summary>
 			private Vector3 StringConverter(string input)
             {
@@ -793,7 +794,7 @@ namespace Studio
 				Vector3 position = Vector3.zero;
 				if (positions.Length > 2)
 				{
-					position = new Vector3(float.Parse(positions[0]), float.Parse(positions[1]), float.Parse(positions[2]));
+					position = new Vector3(float.Parse(positions[0], CultureInfo.InvariantCulture), float.Parse(positions[1], CultureInfo.InvariantCulture), float.Parse(positions[2], CultureInfo.InvariantCulture));
 				}
 				return position;
 			}

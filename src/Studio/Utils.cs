@@ -3,6 +3,7 @@ using System.Collections;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 
 namespace Studio
@@ -198,8 +199,8 @@ namespace Studio
         }
 
         /// <summary>
-        /// The three parts go straight into x, y, z with w = 0, not through Euler angles, so
-        /// "0:0:0" gives an all-zero quaternion while the empty-input paths return identity.
+        /// The three parts are Euler angles in degrees, so "0:0:0" gives identity, as the
+        /// empty-input paths do.
         /// </summary>
         public static Quaternion ToQuaternion(this string v)
         {
@@ -213,27 +214,27 @@ namespace Studio
                 return Quaternion.Euler(0, 0, 0);
             }
 
-            return new Quaternion(p_vArr[0].ToFloat(), p_vArr[1].ToFloat(), p_vArr[2].ToFloat(), 0);
+            return Quaternion.Euler(p_vArr[0].ToFloat(), p_vArr[1].ToFloat(), p_vArr[2].ToFloat());
         }
 
         /// <summary>
-        /// Culture-dependent float text; ToVector2 reads it back with the same culture, so both
-        /// ends must agree on the decimal mark.
+        /// Float text with a dot decimal mark whatever the culture, as ToVector2 reads it back.
         /// </summary>
         public static string Vector2ToString(this Vector2 v)
         {
-            return v.x + ":" + v.y;
+            return v.x.ToString(CultureInfo.InvariantCulture) + ":" + v.y.ToString(CultureInfo.InvariantCulture);
         }
 
         public static string Vector3ToString(this Vector3 v)
         {
-            return v.x + ":" + v.y + ":" + v.z;
+            return v.x.ToString(CultureInfo.InvariantCulture) + ":" + v.y.ToString(CultureInfo.InvariantCulture) + ":" + v.z.ToString(CultureInfo.InvariantCulture);
         }
 
         #region number and string convention
         /// <summary>
-        /// All To* helpers parse value.ToString() with the current culture and fall back to
-        /// defaultValue; a null value throws NullReferenceException.
+        /// All To* helpers parse value.ToString() and fall back to defaultValue (ToFloat with a dot
+        /// decimal mark, as the server sends it, the others with the current culture); a null
+        /// value throws NullReferenceException.
         /// </summary>
         public static int ToInt(this object value, int defaultValue = 0)
         {
@@ -252,7 +253,7 @@ namespace Studio
         public static float ToFloat(this object value, float defaultValue = 0)
         {
             float result = defaultValue;
-            bool isParse = float.TryParse(value.ToString(), out result);
+            bool isParse = float.TryParse(value.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
             return isParse ? result : defaultValue;
         }
 
@@ -801,14 +802,14 @@ namespace Studio
         }
 
         /// <summary>
-        /// Column count is truncated, so a partly filled last column is not counted; one spacing is
-        /// taken off when there are two or more.
+        /// Columns round up, e.g. 7 children at 3 per column make 3 columns; one spacing is taken
+        /// off when there are two or more.
         /// </summary>
         public static void SetGroupSizeHorizal(RectTransform rt)
         {
             GridLayoutGroup layoutGroup = rt.GetComponent<GridLayoutGroup>();
             int count = rt.childCount;
-            int rows = count / layoutGroup.constraintCount;
+            int rows = (count + layoutGroup.constraintCount - 1) / layoutGroup.constraintCount;
             float height = (layoutGroup.cellSize.x * rows) + (layoutGroup.spacing.x * rows);
             if (rows > 1)
             {

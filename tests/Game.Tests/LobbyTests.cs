@@ -121,6 +121,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALobbyThatJoinsNoRoomSendsItsCommands()
+        {
+            var script = Lobby(Push("GEM_NOTIFY", @"{ ""loc_id"": ""ID_GEM_NOTIFY_RECEIVED"", ""param"": [""50""] }"))
+                .Replace(@"""after_login"": [ { ""join"": ""Lobby"" } ],", "").Replace("after_join", "after_login");
+            var output = LoggedIn(script).Run("wait MessageBox", "wait 1", "dump");
+
+            Assert.Contains("[server] socket BROADCAST_READY", output);
+            Assert.Contains("Text \"You received 50 gems.\"", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void ForcedKillQuitsAfterItsMessageIsClosed()
         {
             var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }"))).Run("wait MessageBox", "dump", "click CloseButton", "wait 6", "dump");
@@ -184,15 +196,20 @@ namespace Game.Tests
             client.Send("PING");
             Assert.Equal(2, Requests(client));
 
-            // Not connected: the head request is dropped, one per frame.
+            // Not connected: the head request is dropped, one per frame, and frees its command.
             Call(client, "LateUpdate");
             Assert.Equal(1, Requests(client));
+            client.Send(d => { }, () => { }, "MAIL_GET_ALL");
+            Assert.Equal(2, Requests(client));
 
-            // The reply frees the command for the next request.
+            // The reply, or one with an error message, frees the command for the next request.
             Reply(client, "MAIL_GET_ALL");
             Call(client, "LateUpdate");
             client.Send(d => { }, "MAIL_GET_ALL");
-            Assert.Equal(1, Requests(client));
+            Assert.Equal(2, Requests(client));
+            Reply(client, "MAIL_GET_ALL", key: "errorMessage");
+            client.Send(d => { }, "MAIL_GET_ALL");
+            Assert.Equal(3, Requests(client));
         }
 
         [Fact]

@@ -99,11 +99,14 @@ namespace Game.Tests
             Assert.Contains("retry[1]", GameRun.LastDump(output));
         }
 
-        [Fact]
-        public void DifferentServiceConfigUrlRedirects()
+        [Theory]
+        [InlineData("Online", "ServiceConfigLink_Release")]
+        [InlineData("EGT", "ServiceConfigLink_Egt")]
+        public void DifferentServiceConfigUrlRedirects(string type, string link)
         {
             var redirect = new JObject { ["service_config_url"] = GameRun.Url(Maintenance) }.ToString();
-            var output = new GameRun { ServerFiles = { ["service_config.json"] = redirect } }.Run("wait MessageBox", "dump");
+            var output = new GameRun { Inspector = { ["ConfigUrlType"] = type, [link] = GameRun.Url("service_config.json") }, ServerFiles = { ["service_config.json"] = redirect } }
+                .Run("wait MessageBox", "dump");
 
             Assert.Contains("[server] http /service_config.json {\"gameVersion\":\"999\"", output);
             Assert.Contains("[server] http /" + Maintenance + " {\"gameVersion\":\"999\"", output);

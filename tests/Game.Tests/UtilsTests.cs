@@ -1,6 +1,7 @@
 using System.Globalization;
 using Studio;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -115,10 +116,43 @@ namespace Game.Tests
             Assert.Equal(new Vector3(1f, 2f, 0f), "1:2:x".ToVector3());
             Assert.Equal(Vector3.zero, "1:2".ToVector3());
             Assert.Equal(Vector3.zero, "".ToVector3());
-            Assert.Equal(new Quaternion(1f, 2f, 3f, 0f), "1:2:3".ToQuaternion());
+            Assert.Equal(Quaternion.Euler(10f, 20f, 30f), "10:20:30".ToQuaternion());
+            Assert.Equal(Quaternion.identity, "0:0:0".ToQuaternion());
             Assert.Equal(Quaternion.Euler(0, 0, 0), ((string)null).ToQuaternion());
             Assert.Equal("1.5:-2", new Vector2(1.5f, -2f).Vector2ToString());
             Assert.Equal("1:2:3", new Vector3(1f, 2f, 3f).Vector3ToString());
+        }
+
+        [Fact]
+        public void ServerDotDecimalsReadTheSameOnACommaCulture()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
+            try
+            {
+                var gift = new Studio.BC.UserGiftPosition().Parse(new Dictionary<string, object>
+                {
+                    ["data"] = new List<object> { new Dictionary<string, object> { ["user_position"] = new List<object> { "1.5:-2.25:0" } } },
+                });
+
+                Assert.Equal(new Vector3(1.5f, -2.25f, 0f), Assert.Single(gift.UserPositions));
+                Assert.Equal(new Vector3(1.5f, -2.25f, 0f), "1.5:-2.25:0".ToVector3());
+                Assert.Equal("1.5:-2.25", new Vector2(1.5f, -2.25f).Vector2ToString());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            }
+        }
+
+        [Fact]
+        public void HorizontalGroupSizeCountsAPartlyFilledLastColumn()
+        {
+            var rt = (RectTransform)new GameObject("grid", typeof(RectTransform), typeof(GridLayoutGroup)).transform;
+            rt.GetComponent<GridLayoutGroup>().constraintCount = 3;
+            for (int i = 0; i < 7; i++) new GameObject("cell").transform.SetParent(rt);
+            Utils.SetGroupSizeHorizal(rt);
+
+            Assert.Equal(300f, rt.sizeDelta.x);
         }
     }
 }

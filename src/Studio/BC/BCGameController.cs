@@ -221,9 +221,9 @@ namespace Studio.BC
         void OnServerResponse(string cmd, Dictionary<string, object> data, Action<Dictionary<string, object>> onCallComplete)
         {
             // Any nonzero "ec" goes to OnServerError and returns before the switch, so the cases
-            // below run only for responses with ec == 0.
+            // below run only for responses with ec == 0, but CARD_PUZZLE_SHOW, which shows its own.
             int ec = Utils.Get<int>(data, "ec");
-            if (ec != 0)
+            if (ec != 0 && cmd != "CARD_PUZZLE_SHOW")
             {
                 OnServerError(cmd, data);
                 return;
@@ -544,7 +544,7 @@ namespace Studio.BC
         {
             BCViewHelper.Api.HideLoading();
             string message = Utils.Get<string>(data, "message");
-            // The message is localized here and looked up once more when it is shown.
+            // The message is localized here and shown as it is.
             message = LanguageManager.api.GetKey(message);
             switch (cmd)
             {
@@ -552,10 +552,10 @@ namespace Studio.BC
                     // A failed web login also clears the saved login, so the same credentials are
                     // not reused automatically.
                     ClearLogin();
-                    BCViewHelper.Api.ShowMessageBox(LanguageManager.api.GetKey(message));
+                    BCViewHelper.Api.ShowMessageBox(message);
                     break;
                 default:
-                    BCViewHelper.Api.ShowMessageBox(LanguageManager.api.GetKey(message));
+                    BCViewHelper.Api.ShowMessageBox(message);
                     break;
             }
         }

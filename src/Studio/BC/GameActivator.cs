@@ -381,11 +381,12 @@ namespace Studio.BC
         }
 
         /// <summary>
-        /// Updates the Beta and Online links together, so either type uses the redirected URL.
+        /// Updates the Beta, EGT and Online links together, so every type uses the redirected URL.
         /// </summary>
         public void SetServiceConfigURL(string url)
         {
             this.ServiceConfigLink_Release = url;
+            this.ServiceConfigLink_Egt = url;
             this.ServiceConfigLink = url;
             BCConfig.Api.ServiceConfigURL = url;
         }
