@@ -187,6 +187,9 @@ namespace Game.Tests
 
         static int Requests(SmartfoxServerClient client) => Field<Queue<RequestData>>(client, "_queue").Count;
 
+        // The requests leave, as on a connected socket (this client's LateUpdate would drop them with their callbacks).
+        static void Sent(SmartfoxServerClient client) => Field<Queue<RequestData>>(client, "_queue").Clear();
+
         [Fact]
         public void OneRequestWaitsPerCommandAndLeavesOnePerFrame()
         {
@@ -221,6 +224,7 @@ namespace Game.Tests
             int ok = 0, failed = 0, fine = 0;
             client.Send(d => ok++, () => failed++, "BUY_SHOP_ITEM");
             client.Send(d => fine++, "GET_VIP_INFO");
+            Sent(client);
             Reply(client, "BUY_SHOP_ITEM", 5);
             Reply(client, "GET_VIP_INFO");
             Reply(client, "GEM_NOTIFY", key: "errorMessage");
@@ -281,6 +285,7 @@ namespace Game.Tests
                 BCBattleController.Api = go.AddComponent<BCBattleController>();
                 client.Send(d => second++, "USER_FIRE");
                 Assert.Equal(2, Requests(client));
+                Sent(client);
                 Reply(client, "USER_FIRE");
                 Call(client, "LateUpdate");
                 Assert.Equal((0, 1), (first, second));
@@ -300,6 +305,7 @@ namespace Game.Tests
             client.Init("127.0.0.1", 1, "u", 1, "t", "Z", "", "en", "1");
             Call(client, "OnJoinRoomSuccess", "Lobby");
             BCGameController.Api.GetTimeServer();
+            Sent(client);
             Reply(client, "GET_TIME_SERVER", key: "time_server", value: 1765000000000);
             Call(client, "LateUpdate");
 
