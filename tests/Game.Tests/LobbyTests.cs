@@ -121,6 +121,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALobbyThatJoinsNoRoomSendsItsCommands()
+        {
+            var script = Lobby(Push("GEM_NOTIFY", @"{ ""loc_id"": ""ID_GEM_NOTIFY_RECEIVED"", ""param"": [""50""] }"))
+                .Replace(@"""after_login"": [ { ""join"": ""Lobby"" } ],", "").Replace("after_join", "after_login");
+            var output = LoggedIn(script).Run("wait MessageBox", "wait 1", "dump");
+
+            Assert.Contains("[server] socket BROADCAST_READY", output);
+            Assert.Contains("Text \"You received 50 gems.\"", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void ForcedKillQuitsAfterItsMessageIsClosed()
         {
             var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }"))).Run("wait MessageBox", "dump", "click CloseButton", "wait 6", "dump");
@@ -175,6 +187,9 @@ namespace Game.Tests
 
         static int Requests(SmartfoxServerClient client) => Field<Queue<RequestData>>(client, "_queue").Count;
 
+        // The requests leave, as on a connected socket (this client's LateUpdate would drop them with their callbacks).
+        static void Sent(SmartfoxServerClient client) => Field<Queue<RequestData>>(client, "_queue").Clear();
+
         [Fact]
         public void OneRequestWaitsPerCommandAndLeavesOnePerFrame()
         {
@@ -184,15 +199,20 @@ namespace Game.Tests
             client.Send("PING");
             Assert.Equal(2, Requests(client));
 
-            // Not connected: the head request is dropped, one per frame.
+            // Not connected: the head request is dropped, one per frame, and frees its command.
             Call(client, "LateUpdate");
             Assert.Equal(1, Requests(client));
+            client.Send(d => { }, () => { }, "MAIL_GET_ALL");
+            Assert.Equal(2, Requests(client));
 
-            // The reply frees the command for the next request.
+            // The reply, or one with an error message, frees the command for the next request.
             Reply(client, "MAIL_GET_ALL");
             Call(client, "LateUpdate");
             client.Send(d => { }, "MAIL_GET_ALL");
-            Assert.Equal(1, Requests(client));
+            Assert.Equal(2, Requests(client));
+            Reply(client, "MAIL_GET_ALL", key: "errorMessage");
+            client.Send(d => { }, "MAIL_GET_ALL");
+            Assert.Equal(3, Requests(client));
         }
 
         [Fact]
@@ -204,6 +224,7 @@ namespace Game.Tests
             int ok = 0, failed = 0, fine = 0;
             client.Send(d => ok++, () => failed++, "BUY_SHOP_ITEM");
             client.Send(d => fine++, "GET_VIP_INFO");
+            Sent(client);
             Reply(client, "BUY_SHOP_ITEM", 5);
             Reply(client, "GET_VIP_INFO");
             Reply(client, "GEM_NOTIFY", key: "errorMessage");
@@ -264,6 +285,7 @@ namespace Game.Tests
                 BCBattleController.Api = go.AddComponent<BCBattleController>();
                 client.Send(d => second++, "USER_FIRE");
                 Assert.Equal(2, Requests(client));
+                Sent(client);
                 Reply(client, "USER_FIRE");
                 Call(client, "LateUpdate");
                 Assert.Equal((0, 1), (first, second));
@@ -283,6 +305,7 @@ namespace Game.Tests
             client.Init("127.0.0.1", 1, "u", 1, "t", "Z", "", "en", "1");
             Call(client, "OnJoinRoomSuccess", "Lobby");
             BCGameController.Api.GetTimeServer();
+            Sent(client);
             Reply(client, "GET_TIME_SERVER", key: "time_server", value: 1765000000000);
             Call(client, "LateUpdate");
 
