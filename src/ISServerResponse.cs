@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
+
 /// <summary>
-/// Marks a listener of lobby server responses (BCGameController.AddServerResponseListener).
+/// A listener of lobby server responses (BCGameController.AddServerResponseListener): each response is handed on to it.
 /// </summary>
 public interface ISServerResponse
 {
+    void OnServerResponse(string cmd, Dictionary<string, object> data, Action<Dictionary<string, object>> onComplete);
 }

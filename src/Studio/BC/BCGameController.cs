@@ -220,6 +220,8 @@ namespace Studio.BC
 
         void OnServerResponse(string cmd, Dictionary<string, object> data, Action<Dictionary<string, object>> onCallComplete)
         {
+            // Every registered listener gets each response first.
+            foreach (var listener in _listServerResponsesListener) listener.OnServerResponse(cmd, data, onCallComplete);
             // Any nonzero "ec" goes to OnServerError and returns before the switch, so the cases
             // below run only for responses with ec == 0, but CARD_PUZZLE_SHOW, which shows its own.
             int ec = Utils.Get<int>(data, "ec");
