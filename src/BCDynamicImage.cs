@@ -42,11 +42,17 @@ public class BCDynamicImage : MonoBehaviour
         if (img != null) {
             img.color = new Color(1, 1, 1, 0);
             if (!(img.enabled = !string.IsNullOrEmpty(AssetName))) {
+                DisableLoadingObject();
                 DebugX.LogError(this + ":SetImage: asset2d is null or empty !");
                 return;
             }
 
             BCResource.Api.LoadAsset2d(this.Type, this.AssetName, (sprite) => {
+                // A stale callback is dropped when a later SetImage has changed AssetName. The
+                // suffixed name must match the sprite name.
+                if (sprite != null && AssetName != sprite.name) {
+                    return;
+                }
                 DisableLoadingObject();
 
                 if (img != null) {
@@ -57,11 +63,6 @@ public class BCDynamicImage : MonoBehaviour
                         return;
                     }
 
-                    // A stale callback is dropped when a later SetImage has changed AssetName. The
-                    // suffixed name must match the sprite name.
-                    if (AssetName != sprite.name) {
-                        return;
-                    }
                     img.sprite = sprite;
 
                     if (_isSetNativeSize) {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Studio;
 using Studio.BC;
 using UnityEngine;
 using Xunit;
@@ -153,13 +154,20 @@ namespace Game.Tests
         [Fact]
         public void CardPuzzleShowsTheConfigCellsTheReplyListsWithItsQuantity()
         {
-            var config = new CardPuzzleData().Parse(Dict("shop_id", 1, "items", new List<object> { Dict("id", 1, "puzzle_require", 10), Dict("id", 2, "puzzle_require", 20), Dict("id", 3) }));
+            BCCache.Api.DataConfig = new DataConfig(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")).JsonToDictionary());
+            var config = new CardPuzzleData().Parse(Dict("shop_id", 1, "items", new List<object> { Dict("id", 1, "card_type", 1, "value", 1, "puzzle_require", 10), Dict("id", 2, "puzzle_require", 20), Dict("id", 3) }));
             var view = View<CardPuzzleView>("CardPuzzleView");
 
             view.SetData(Dict("quantity", 45, "items", new List<object> { 3, 1 }), config);
 
             Assert.Equal(new[] { 1, 3 }, view.CardPuzzleListData.Select(x => x.id));
             Assert.Equal("45", view.CardPuzzleQuantityTxt.text);
+            // The Suite cell, reused for a plain card, confirms the card and not the Suite's item.
+            view.SetData(Dict("quantity", 45, "items", new List<object> { 2 }), config);
+            Assert.Null(((CardPuzzleItemView)view.Scroller.ActiveCells.Single()).PuzzleItemData);
+            // A shop config without items lists no cells.
+            view.SetData(Dict("quantity", 5, "items", new List<object>()), new CardPuzzleData().Parse(Dict("shop_id", 2)));
+            Assert.Empty(view.CardPuzzleListData);
         }
     
 

@@ -121,6 +121,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GoldAboveAFloatsPrecisionCountsToItsExactValue()
+        {
+            var output = LoggedIn(Lobby(Push("UPDATE_USER_RESOURCE", @"{ ""Gold"": 123456789 }"))).Run("wait Central", "wait 1", "dump");
+
+            Assert.Contains("GoldText \"123.456.789\"", GameRun.LastDump(output));
+        }
+
+        [Fact]
         public void ForcedKillQuitsAfterItsMessageIsClosed()
         {
             var output = LoggedIn(Lobby(Push("FORCE_APP", @"{ ""type"": 2, ""message"": ""Bye."" }"))).Run("wait MessageBox", "dump", "click CloseButton", "wait 6", "dump");

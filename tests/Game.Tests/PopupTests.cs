@@ -189,6 +189,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnItemIconShowsAResourcesQuantityAndDoesWithoutItsOptionalTexts()
+        {
+            var views = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/views")));
+            var icon = PrefabData.Build("InventoryUseItemView", views["assets"]["InventoryUseItemView"], null, true).GetComponent<BCInventoryUseItemView>().itemView;
+
+            icon.SetResourceData(EnumItemType.ResourcesGold, 5000, true, true);
+            Assert.Equal("x5k", icon.txtQuantity.text);
+            icon.txtQuantity = null;
+            icon.ExpValueText = null;
+            icon.SetResourceData(EnumItemType.ResourcesGem, 10);
+            icon.SetData("gold_box");
+            icon.SetData(new ItemData { Asset = "card_1" });
+            Assert.Equal("card_1", icon.Item.AssetName);
+        }
+
+        [Fact]
         public void VipInfoShowsTheRequiredAmountAndPagesThroughTheLevels()
         {
             var output = Popups().Run("wait 4", "click Central/VipButton", "wait 2", "dump", "click VipInfoView/btnNext", "wait 0.5", "dump",

@@ -179,6 +179,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AllSkillsCoolDownEveryRegisteredButtonForItsTypesTime()
+        {
+            var bar = Battle().SkillGroupsView;
+            BCItemSkillController Button() => PrefabData.Build("SkillButton", new JArray("Studio.BC.BCItemSkillController"), null, true).GetComponent<BCItemSkillController>();
+            var gun = Button();
+            var slow = Button();
+            bar.ItemSkillGroups[EnumIngameSkillType.GUN_SKILL] = new Dictionary<int, BCItemSkillController> { [1] = gun };
+            bar.ItemSkillGroups[EnumIngameSkillType.EFFECT_SKILL] = new Dictionary<int, BCItemSkillController> { [101] = slow };
+
+            bar.SetCoolDownAllSkill(new List<float> { 0f, 5f, 8f });
+
+            Assert.InRange(gun.CheckSkillCoolDown(), 4.99f, 5f);
+            Assert.InRange(slow.CheckSkillCoolDown(), 7.99f, 8f);
+        }
+
+        [Fact]
         public void AMultipleShotNeedsItsVipLevelAndTheSameChoiceAgainGoesBackToOne()
         {
             var vip = BCModel.Api.Player.InfoBase.VIPLevel;

@@ -60,8 +60,17 @@ namespace Studio.BC
                     go.SetActive(true);
 
                     // Sibling order follows the configured position, not load order, since
-                    // callbacks can finish in any order.
-                    go.transform.SetSiblingIndex(skillData.Pos);
+                    // callbacks can finish in any order: each goes after the loaded buttons placed
+                    // lower.
+                    var index = 0;
+                    foreach (Transform sibling in transform)
+                    {
+                        if (sibling != go.transform && sibling.Find("SkillButton").GetComponent<BCItemSkillController>().Data().Pos < skillData.Pos)
+                        {
+                            index++;
+                        }
+                    }
+                    go.transform.SetSiblingIndex(index);
 
                     var itemSkill = go.transform.Find("SkillButton").GetComponent<BCItemSkillController>();
                     // The type group is created on demand; a repeated id within a type throws on
@@ -104,16 +113,15 @@ namespace Studio.BC
 
         public void SetCoolDownAllSkill(List<float> cooldownTimes)
         {
-            // Treats the enum's integer values as consecutive from 1 up to the group count, and
-            // the inner ids as 0..Count-1; cooldownTimes is indexed by the enum value, so it needs
-            // at least Count entries.
-            for (int i = 1; i < ItemSkillGroups.Count; i++)
+            // Every registered button of each type; cooldownTimes is indexed by the type's enum
+            // value, so it needs an entry at each registered type's value.
+            foreach (var group in ItemSkillGroups)
             {
-                for (int j = 0; j < ItemSkillGroups[(EnumIngameSkillType)i].Count; j++)
+                foreach (var skill in group.Value.Values)
                 {
-                    if (ItemSkillGroups[(EnumIngameSkillType)i][j] != null)
+                    if (skill != null)
                     {
-                        ItemSkillGroups[(EnumIngameSkillType)i][j].Cooldown(cooldownTimes[i], null);
+                        skill.Cooldown(cooldownTimes[(int)group.Key], null);
                     }
                 }
             }

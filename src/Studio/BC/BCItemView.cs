@@ -52,7 +52,10 @@ namespace Studio.BC
 				// The exp badge and text ignore raycasts so taps reach the item button beneath
 				// them.
 				ExpGo.GetComponent<Image>().raycastTarget = false;
-				ExpValueText.raycastTarget = false;
+				if (ExpValueText != null)
+				{
+					ExpValueText.raycastTarget = false;
+				}
 			}
 
 			if (ExpValueText != null)
@@ -93,7 +96,7 @@ namespace Studio.BC
 				ItemBtn.name = data.GetItemName();
 			}
 
-			SetData(data, isShowMark, false, isShowQuantity);
+			SetData(data, isShowMark, isHideOnLoading, isShowQuantity);
 		}
 
 		public void SetItemQuantity(int quantity)
@@ -140,18 +143,23 @@ namespace Studio.BC
 
 		public void SetData(string asset)
 		{
-			txtQuantity.gameObject.SetActive(false);
+			if (txtQuantity != null)
+			{
+				txtQuantity.gameObject.SetActive(false);
+			}
 			SetDefaultBackground("box_avatar_2a");
 			Item.SetImage(asset);
 		}
 
 		public void SetResourceData(EnumItemType type, long quantity, bool isShowMark = true, bool isShowQuantity = false)
 		{
-			// A fresh ItemData has a quantity of 0, and quantity is never set here, so the
-			// formatted quantity shows that value.
+			// The cell shows the given quantity; the fresh ItemData keeps a quantity of 0.
 			Data = new ItemData();
 
-			txtQuantity.gameObject.SetActive(false);
+			if (txtQuantity != null)
+			{
+				txtQuantity.gameObject.SetActive(false);
+			}
 
 			Item.Type = EnumDynamicImageType.Currency;
 			SetDefaultBackground("box_avatar_2a");
@@ -176,7 +184,7 @@ namespace Studio.BC
 
 			if (txtQuantity != null)
 			{
-				txtQuantity.text = Utils.ToQuantityFormat(Data.Quantity, false);
+				txtQuantity.text = Utils.ToQuantityFormat(quantity, isShowMark);
 				txtQuantity.gameObject.SetActive(isShowQuantity);
 			}
 
@@ -239,6 +247,12 @@ namespace Studio.BC
 					}
 				}
 			}
+		}
+
+		private void OnDisable()
+		{
+			// A pending effect load stops with the object; the next EnableSelected starts it again.
+			isCreatingFX = false;
 		}
 
 		private void SetDefaultBackground(string spriteName)

@@ -14,9 +14,9 @@ namespace Studio.BC
     {
         private Text2 txt;
         private bool _beginCounting;
-        private float _currentGold;
-        private float _targetGold;
-        private float _penaltyGold;
+        private double _currentGold;
+        private double _targetGold;
+        private double _penaltyGold;
         private bool _isTargetGoldMoreThanCurrentGold;
         private System.Action _onComplete;
 

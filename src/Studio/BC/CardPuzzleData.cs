@@ -11,7 +11,7 @@ namespace Studio.BC
         public string Name;
         public string Desc;
         public string IconAsset2d;
-        public Dictionary<int, CardPuzzleChildData> childItemDict;
+        public Dictionary<int, CardPuzzleChildData> childItemDict = new Dictionary<int, CardPuzzleChildData>();
 
         public CardPuzzleData Parse(Dictionary<string, object> Data)
         {
@@ -20,8 +20,7 @@ namespace Studio.BC
             this.Desc = Utils.Get<string>(Data, "desc");
             this.IconAsset2d = Utils.Get<string>(Data, "asset2d");
             List<object> itemList = Utils.Get<List<object>>(Data, "items");
-            // With no items, childItemDict stays null, and CardPuzzleView then throws when it
-            // reads Values.
+            // With no items, childItemDict stays empty, and CardPuzzleView lists no cells.
             if (itemList != null && itemList.Count > 0)
             {
                 this.childItemDict = new Dictionary<int, CardPuzzleChildData>();

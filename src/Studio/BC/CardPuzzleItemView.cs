@@ -26,6 +26,8 @@ namespace Studio.BC
         public void SetData(CardPuzzleChildData Data)
         {
             this.PuzzleData = Data;
+            // A recycled cell drops the item of the card it showed before.
+            this.PuzzleItemData = null;
             if (this.CardAsset2d == null)
             {
                 DebugX.Log("Card Asset2d object is null");
