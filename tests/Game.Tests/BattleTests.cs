@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Studio;
 using Studio.BC;
@@ -72,6 +73,21 @@ namespace Game.Tests
             Assert.Contains("502", dump);
             Assert.Contains("SmallFishFX\n          GoldText \"20\"", dump);
             Assert.Contains("Desk0\n        GoldText \"125.019\"", dump);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void ACatchMadeWhileTheLastCatchIsUnansweredGoesOutAfterTheReply()
+        {
+            // The PK match's catch reply comes 2 s late; the second shot's catch, made meanwhile, waits for it.
+            var script = File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/pk_match.json"));
+            var reply = Regex.Match(script, @"""PK_USER_CATCH_FISH"": (\{.*\}),").Groups[1].Value;
+            script = script.Replace(@"""PK_USER_CATCH_FISH"": " + reply, @"""PK_USER_CATCH_FISH"": null")
+                .Replace(@"""PK_USER_CATCH_FISH"": [", @"""PK_USER_CATCH_FISH"": [ { ""delay"": 2, ""push"": ""PK_USER_CATCH_FISH"", ""params"": " + reply + " },");
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script }.Run("wait 5", "click Central/PKButton", "wait ListBone/501",
+                "tap 900 500", "wait 1", "tap 900 500", "wait 4");
+
+            Assert.Equal(2, GameRun.Count(output, @"[server] socket PK_USER_CATCH_FISH {""ListGun"":[{""GunID"":1,""ListFish"":[{""ListFishID"":[501]"));
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -176,6 +192,33 @@ namespace Game.Tests
                 var gun1 = battle.ListCatchedFishBaseOnGunID[0].Get<List<object>>("ListFish").Cast<Dictionary<string, object>>().ToList();
                 Assert.Equal(new[] { 1, 4 }, gun1.Select(x => x.Get<List<int>>("ListFishID")[0]));
                 Assert.Equal(10, battle.ListCatchedFishBaseOnGunID[1].Get<List<object>>("ListFish").Cast<Dictionary<string, object>>().Single().Get<int>("BulletMultiple"));
+            }
+            finally
+            {
+                Reset();
+            }
+        }
+
+        [Fact]
+        public void AGunWithNoCatchOrASpecialFishLeavesTheRestOfItsBatchToDie()
+        {
+            try
+            {
+                var battle = Battle(0, 100);
+                var item = battle.FishManager[1] = new GameObject("item").AddComponent<BCFish>();
+                (item.FishId, item.HasItem) = (1, true);
+                foreach (var id in new[] { 2, 3, 4 })
+                {
+                    var fish = battle.FishManager[id] = UnityEngine.Object.Instantiate(PrefabData.Build("fish", new JArray("Studio.BC.BCFish"), null, true)).GetComponent<BCFish>();
+                    (fish.FishId, fish.FishKind) = (id, 1);
+                }
+
+                battle.CatchFishResponse(@"{""StationID"":0,""Level"":13,""ListGun"":[{""GunID"":2,""catched_fish"":[]},{""GunID"":1,""catched_fish"":[{""FishID"":1},{""FishID"":2}]}]}".JsonToDictionary());
+                battle.CatchSpecialFishResponse(@"{""StationID"":0,""catched_fish"":[{""FishID"":1},{""FishID"":3}]}".JsonToDictionary());
+                battle.SkillCatchFishResponse(@"{""StationID"":0,""catched_fish"":[{""FishID"":1},{""FishID"":4}]}".JsonToDictionary());
+
+                Assert.Equal(new[] { 1 }, battle.FishManager.Keys);
+                Assert.Equal("13", battle.BattleView.UserInDeskList[0].LevelText.text);
             }
             finally
             {

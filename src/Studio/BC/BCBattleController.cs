@@ -809,7 +809,7 @@ namespace Studio.BC
 			var message = Utils.Get<string>(data, "message");
 			message = LanguageManager.api.GetKey(message);
 
-			BCViewHelper.Api.ShowMessageBox(LanguageManager.api.GetKey(message));
+			BCViewHelper.Api.ShowMessageBox(message);
 		}
 
 		internal void OnServerDisconnect(string type, string reason)
@@ -1314,9 +1314,9 @@ namespace Studio.BC
 				InstanceBossAppearFx(bossFishInfo.FishKind);
 			}
 
-			// The test compares against 2 while the wait is worked out from 3. Example: BirthTime
-			// 1 gives a wait of 2 s, and BirthTime 2 or more gives no wait.
-			var delayWait = 2 - bossFishInfo.BirthTime > 0 ? 3 - bossFishInfo.BirthTime : 0;
+			// The boss comes 3 s after its birth. Example: BirthTime 1 gives a wait of 2 s,
+			// BirthTime 2 a wait of 1 s, and BirthTime 3 or more no wait.
+			var delayWait = 3 - bossFishInfo.BirthTime > 0 ? 3 - bossFishInfo.BirthTime : 0;
 			var nTsp = Utils.Get<float>(dataResponse, "nTSP");
 			var nextBossKind = Utils.Get<int>(dataResponse, "NextBossKind");
 			var remainTime = Utils.Get<int>(dataResponse, "remaining_time");
@@ -1621,7 +1621,6 @@ namespace Studio.BC
 						DebugX.Log("SendCatchFishList - Challenge/Tournament: " + ListCatchedFishBaseOnGunID.DeepTrace());
 						BCExternalService.Api.SendRequest((dataResponse) =>
 						{
-							ListCatchedFishBaseOnGunID.Clear();
 							CatchFishResponse(dataResponse);
 						}, "CHALLENGE_USER_CATCH_FISH", "ListGun", ListCatchedFishBaseOnGunID);
 						break;
@@ -1629,7 +1628,6 @@ namespace Studio.BC
 						DebugX.Log("SendCatchFishList - PK: " + ListCatchedFishBaseOnGunID.DeepTrace());
 						BCPKService.Api.SendRequest((dataResponse) =>
 						{
-							ListCatchedFishBaseOnGunID.Clear();
 							CatchFishResponse(dataResponse);
 						}, "PK_USER_CATCH_FISH", "ListGun", ListCatchedFishBaseOnGunID);
 						break;
@@ -1641,9 +1639,8 @@ namespace Studio.BC
 
 		/// <summary>
 		/// Handles the server's catch results for any seat. Within a gun, FishID 0 means the hit
-		/// did not kill and only its effect is applied. A gun entry with no catches ends the whole
-		/// handler, and so does a catch handled as a special fish. In both cases the later guns and
-		/// the level/Exp update are skipped.
+		/// did not kill and only its effect is applied. A gun entry with no catches is skipped, and
+		/// a catch handled as a special fish skips only the plain fish FX.
 		/// </summary>
 		public void CatchFishResponse(Dictionary<string, object> dataResponse)
 		{
@@ -1669,7 +1666,7 @@ namespace Studio.BC
 				var listCatchData = gunItem.Get<List<object>>("catched_fish");
 				if (listCatchData == null || listCatchData.Count <= 0)
 				{
-					return;
+					continue;
 				}
 
 				var gunID = Utils.Get<int>(gunItem, "GunID");
@@ -1774,7 +1771,7 @@ namespace Studio.BC
 						var result = ProcessSpecialFishDie(catchFishItem, fishGoldReward, gunID, stationIdView);
 						if (result)
 						{
-							return;
+							continue;
 						}
 
 						if (FishManager.ContainsKey(fishId) && FishManager[fishId] != null)
@@ -1913,7 +1910,7 @@ namespace Studio.BC
 					var result = ProcessSpecialFishDie(catchFishItem, fishGoldReward, MySelfInfo.ActiveGun, stationIdView);
 					if (result)
 					{
-						return;
+						continue;
 					}
 
 					if (FishManager.ContainsKey(fishId) && FishManager[fishId] != null)
@@ -2452,7 +2449,7 @@ namespace Studio.BC
 
 		/// <summary>
 		/// Gold is added on the client from GoldReward, not taken from a server total. The medal
-		/// plays at the killer's seat when it is found, and otherwise with no seat (-1).
+		/// plays at the killer's seat when it is found; with no seat (-1) none plays.
 		/// </summary>
 		void BossDieResponse(Dictionary<string, object> dataResponse)
 		{
@@ -2930,9 +2927,7 @@ namespace Studio.BC
 			bcBullet.BulletMultiple = bulletMultiple;
 			bcBullet.LockedFishId = lockFishId;
 			bcBullet.OnHitFishEffectAction = OnHitFishEffectAction;
-			// GunID here is our own current gun, whichever station the bullet belongs to. The
-			// gunID argument is not used.
-			bcBullet.Init(stationId, GunID, gunRadius, bulletID);
+			bcBullet.Init(stationId, gunID, gunRadius, bulletID);
 			BCSound.Api.PlaySound("gun_shot");
 			return bcBullet;
 		}
@@ -3076,7 +3071,7 @@ namespace Studio.BC
 					var result = ProcessSpecialFishDie(item, fishGoldReward, MySelfInfo.ActiveGun, stationIdView);
 					if (result)
 					{
-						return;
+						continue;
 					}
 
 					if (FishManager.ContainsKey(fishId) && FishManager[fishId] != null)
@@ -3156,14 +3151,17 @@ namespace Studio.BC
 			switch (medalType)
 			{
 				case FISH_MEDAL_TYPE.REGULAR_MEDAL:
-					if (_medalEffectTime >= BCConfig.Api.M_MedalEffectTime)
+					// The medals need a seat (-1 has none). Once the last medal's time is over, any
+					// size may show its medal again.
+					if (_medalEffectTime >= BCConfig.Api.M_MedalEffectTime && stationId >= 0)
 					{
+						_medalEffectID = 0;
 						switch (medalSize)
 						{
 							case FISH_SIZE.BIG:
-								// The big medal only plays for a fish larger than the last one
-								// shown, so a smaller catch cannot replace a bigger medal already
-								// on screen.
+								// The big medal plays for our own catch once the last medal's
+								// time is over (the id is reset above), so a smaller catch cannot
+								// replace a bigger medal already on screen.
 								if ((_medalEffectID < (int) fishSize) && isMine)
 								{
 									_medalEffectID = (int) fishSize;
@@ -3252,6 +3250,7 @@ namespace Studio.BC
 					break;
 
 				case FISH_MEDAL_TYPE.UNDEAD_BOSS_MEDAL:
+					if (stationId < 0) return;
 					BCObjectPool.Api.GetEffectAsync("medal_boss",
 						(medalboss, inputStationID, inputGoldReward, inputFishKind, inputGunPos, inputShareTime) =>
 						{
