@@ -13,13 +13,13 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Object
     {
-        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
 
         internal float clipLength = 1f;
 
         public float length => clipLength;
 
-        public void AddEvent(AnimationEvent evt) => events.Add(evt);
+        public void AddEvent(AnimationEvent evt) => events = events.Append(evt).ToArray();
     }
 
     [System.Serializable]

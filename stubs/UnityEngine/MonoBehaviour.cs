@@ -32,6 +32,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Stop(c => c.routine == routine);
         public void StopCoroutine(Coroutine routine) => Stop(c => c == routine);
+        public void StopAllCoroutines() => Stop(c => true);
 
         void Stop(System.Func<Coroutine, bool> match)
         {

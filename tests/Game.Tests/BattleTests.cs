@@ -75,6 +75,17 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", output);
         }
 
+        [Fact]
+        public void AnItemFishOfAKindWithNoWikiEntryShowsItsItem()
+        {
+            var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/battle.json"))
+                .Replace(@"""FishID"": 502, ""FishKind"": 2,", @"""FishID"": 502, ""FishKind"": 5, ""shop_id"": 1, ""itemGroupType"": 1,") }
+                .Run("wait 4", "click Central/BattleButton", "wait 502/ItemBubble(Clone)", "dump");
+
+            Assert.Contains("502\n              ItemBubble(Clone)\n                img [image card_1]", GameRun.Dump(output, 1));
+            Assert.DoesNotContain("Exception", output);
+        }
+
         #endregion
 
         #region Rules
@@ -159,6 +170,22 @@ namespace Game.Tests
             {
                 Reset();
             }
+        }
+
+        [Fact]
+        public void APathSetUpAgainHasItsFunEventsOnce()
+        {
+            BCCache.Api.DataConfig = new DataConfig(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")).JsonToDictionary());
+            var effects = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/bundles/effects")));
+            var path = PrefabData.Build("1", effects["assets"]["1"], null, true).GetComponent<BCFishPath>();
+            path.ListBone.Clear();
+            var data = new FishPathChild { FunList = new List<FrameInfo> { new FrameInfo { AnimName = "fun", Start = 5 } } };
+
+            // As a pooled path is set up for each fish it carries.
+            path.InitFish("1", new FishInfo { FishKind = 1 }, data, false);
+            path.InitFish("1", new FishInfo { FishKind = 1 }, data, false);
+            Assert.Single(path.GetComponent<Animation>()[BCFishPath.ANIMATION_NAME].clip.events);
+            UnityEngine.Object.Destroy(path.gameObject);
         }
 
         [Fact]

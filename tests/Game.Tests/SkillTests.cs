@@ -12,16 +12,30 @@ namespace Game.Tests
     public class SkillTests
     {
         // The battle script, its battle zone's USER_FIRE_SKILL reply for that skill (null: the sample's replies), from its first fish on.
-        static string Enter(string skillReply, params string[] then)
+        static string Enter(string skillReply, params string[] then) => Play(script =>
         {
-            var script = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/battle.json")).Replace("${SOCKET_PORT}", "65001"));
             if (skillReply != null)
             {
                 script["zones"]["BanCaBattle"]["replies"]["USER_FIRE_SKILL"] = JObject.Parse(@"{""ec"": 0, ""StationID"": 0, ""GunID"": 1, " + skillReply + "}");
             }
-            return new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script.ToString().Replace("65001", "${SOCKET_PORT}") }
-                .Run(new[] { "wait 4", "click Central/BattleButton", "wait ListBone/501" }.Concat(then).ToArray());
+        }, null, new[] { "wait ListBone/501" }.Concat(then).ToArray());
+
+        // The battle script as edit leaves it and the data config as config leaves it (null: the sample's), from the battle button on.
+        static string Play(Action<JObject> edit, Func<string, string> config, params string[] then)
+        {
+            var script = JObject.Parse(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/battle.json")).Replace("${SOCKET_PORT}", "65001"));
+            edit(script);
+            var run = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = script.ToString().Replace("65001", "${SOCKET_PORT}") };
+            if (config != null)
+            {
+                run.ServerFiles["data_config.json"] = config(File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/data/data_config.json")));
+            }
+            return run.Run(new[] { "wait 4", "click Central/BattleButton" }.Concat(then).ToArray());
         }
+
+        // Marlin's (station 1) USER_FIRE_SKILL pushes of these skills, after that delay.
+        static JArray Marlin(string delay, params int[] skills) => new JArray(skills.Select((id, i) => JObject.Parse(@"{""delay"": " + (i == 0 ? delay : "0") +
+            @", ""push"": ""USER_FIRE_SKILL"", ""params"": {""ec"": 0, ""StationID"": 1, ""GunID"": 1, ""Angle"": 100, ""PosX"": 0, ""PosY"": 0, ""SkillID"": " + id + "}}")));
 
         static int After(string output, string text, string after) => output.IndexOf(text, output.IndexOf(after));
 
@@ -113,6 +127,60 @@ namespace Game.Tests
             Assert.Contains(@"[server] socket BUY_SHOP_ITEM {""shop_id"":3,""quantity"":2,", output);
             Assert.DoesNotContain("BuyItemView", GameRun.Dump(output, 2));
             Assert.Contains("SkillSpeed\n                SkillButton [button]\n                  Icon [image skill_103]\n                  QuantityText \"x2\"", GameRun.Dump(output, 2));
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AnotherPlayersSlowBeamAndScreenWideSkillLeaveOurArmedSkillEnergyAndCatchesAlone()
+        {
+            // Marlin casts a second after our catch, which fills our energy, while our gun skill is armed.
+            var output = Play(script => script["zones"]["BanCaBattle"]["after"]["USER_CATCH_FISH"] = Marlin("1", 101, 1001, 6),
+                config => config.Replace(@"{""id"": 1001,", @"{""id"": 6, ""shop_id"": 6, ""itemGroupType"": 2, ""asset"": ""skill_6"", ""max_catch_fish"": 5, ""number_item_require"": 1}, {""id"": 1001,"),
+                "wait ListBone/501", "tap 900 500", "wait EnergySkillButton", "click SkillGun/SkillButton", "wait 4", "dump");
+
+            Assert.Contains("GemText \"350\"\n        ChangeGunButton [button, not interactable]", GameRun.Dump(output, 1));
+            Assert.Contains("EnergySkillButton [button]", GameRun.Dump(output, 1));
+            Assert.DoesNotContain("[server] socket USE_SKILL_CATCH_FISH", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AParadePathPooledUnderAFreezeCarriesTheNextParadeToItsEnd()
+        {
+            // Marlin freezes the sea, catches the parade on path 50, and a parade near its path's end (2.5 s left) reuses the path.
+            var output = Play(script =>
+            {
+                var pushes = (JArray)script["zones"]["BanCaBattle"]["after"]["QUICK_PLAY"];
+                while (pushes.Count > 2) pushes.RemoveAt(2);
+                pushes.Add(JObject.Parse(@"{""delay"": 0.5, ""push"": ""SPAWN_PARADE_FISH"", ""params"": {""time_server"": ""$now"", ""PathKind"": 50, ""BirthTime"": 3, ""ListFish"": [{""FishID"": 601, ""FishKind"": 1}, {""FishID"": 602, ""FishKind"": 1}]}}"));
+                pushes.Add(Marlin("0.5", 102)[0]);
+                pushes.Add(JObject.Parse(@"{""delay"": 0.5, ""push"": ""USER_CATCH_FISH"", ""params"": {""StationID"": 1, ""ListGun"": [{""GunID"": 1, ""catched_fish"": [{""FishID"": 601}, {""FishID"": 602}]}]}}"));
+                pushes.Add(JObject.Parse(@"{""delay"": 2, ""push"": ""SPAWN_PARADE_FISH"", ""params"": {""time_server"": ""$now"", ""PathKind"": 50, ""BirthTime"": 18, ""ListFish"": [{""FishID"": 611, ""FishKind"": 2}]}}"));
+            }, null, "wait ListBone/0/611", "dump", "wait 4", "dump");
+
+            Assert.Contains("50\n          ListBone\n            0\n              611", GameRun.Dump(output, 1));
+            Assert.DoesNotContain("611", GameRun.Dump(output, 2));
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AQuickBuyOfGunSkillCardsWithNoneLeftAnsweredBeforeItsInventoryShowsTheCards()
+        {
+            // No lock cards (the gun's skill) in the lobby's inventory; BUY_SHOP_ITEM's UPDATE_INVENTORY comes half a second after its reply.
+            var output = Play(script =>
+            {
+                var inventory = (JArray)script["socket"]["after_join"][0]["params"]["inventory"];
+                inventory.Remove(inventory.First(x => (int)x["shop_id"] == 1 && (int)x["itemGroupType"] == 2));
+                var pushes = (JArray)script["socket"]["after"]["BUY_SHOP_ITEM"];
+                pushes[0]["delay"] = 0.5;
+                pushes.Add(pushes[0]);
+                pushes.RemoveAt(0);
+                pushes[0]["params"]["shop_id"] = 1;
+            }, config => config.Replace(@"{""id"": 3, ""shop_id"": 103,", @"{""id"": 4, ""shop_id"": 1, ""itemGroupType"": 2, ""loc_id"": ""skill_lock"", ""asset"": ""skill_1"", ""color"": 1, ""is_hidden"": 0}, {""id"": 3, ""shop_id"": 103,"),
+                "wait ListBone/501", "click SkillGun/SkillButton", "click BuyItemView/btnOK", "wait 1.5", "dump");
+
+            Assert.Contains(@"[server] socket BUY_SHOP_ITEM {""shop_id"":4,", output);
+            Assert.Contains("Icon [image skill_1]\n            QuantityText \"x3\"", GameRun.Dump(output, 1));
             Assert.DoesNotContain("Exception", output);
         }
 

@@ -59,6 +59,7 @@ namespace Studio.BC
                 TextBossMaterial.material.mainTexture = enTexture;
             }
 
+            StopAllCoroutines();
             StartCoroutine(HideFishImage());
         }
 

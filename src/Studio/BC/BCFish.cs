@@ -29,11 +29,13 @@ namespace Studio.BC
         public void Init(int fishKind, float speed, bool isScaleDistance)
         {
             FishKind = fishKind;
-            var fishWiki = BCCache.Api.DataConfig.FishWiki[fishKind];
-            _poolName = fishWiki.Asset3D + (IsBoss ? "_gold" : string.Empty);
+            // A kind with no wiki entry is loaded by its kind number (see BCFishPath.DrawFish) and
+            // keeps its asset's size.
+            BCCache.Api.DataConfig.FishWiki.TryGetValue(fishKind, out var fishWiki);
+            _poolName = (fishWiki != null ? fishWiki.Asset3D : fishKind.ToString()) + (IsBoss ? "_gold" : string.Empty);
             // The wiki size is on screen: the path's scale is taken out of it.
             var pathScale = transform.parent.lossyScale;
-            var size = new Vector2(fishWiki.Size.x / pathScale.x, fishWiki.Size.y / pathScale.y);
+            var size = fishWiki != null ? new Vector2(fishWiki.Size.x / pathScale.x, fishWiki.Size.y / pathScale.y) : GetComponent<RectTransform>().sizeDelta;
             GetComponent<RectTransform>().sizeDelta = size;
             var box = GetComponent<BoxCollider>();
             box.size = new Vector3(size.x, size.y, box.size.z);

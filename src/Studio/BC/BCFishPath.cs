@@ -278,6 +278,7 @@ namespace Studio.BC
 
       _lastTime = null;
       _isDisapear = false;
+      _isPause = false;
       _speed = 1;
       _animation[ANIMATION_NAME].speed = _speed;
       _animation[ANIMATION_NAME].time = 0;
@@ -401,11 +402,13 @@ namespace Studio.BC
     }
 
     /// <summary>
-    /// Events are added to the shared clip asset, so every path using this clip receives them.
+    /// Events are set on the shared clip asset, so every path using this clip receives them. Each
+    /// init replaces them, so they do not pile up on a reused path.
     /// </summary>
     void AddFunEvent(List<FrameInfo> listFunList)
     {
       _evetList = new List<string>();
+      _animation[ANIMATION_NAME].clip.events = new AnimationEvent[0];
       if (listFunList == null)
       {
         return;
@@ -523,11 +526,12 @@ namespace Studio.BC
 
     /// <summary>
     /// Adds a badge over the fish. An item takes priority over a mini-game, and both take priority
-    /// over the group type. Returns false only for a group type that is not listed.
+    /// over the group type. Returns false only for a group type that is not listed, or a kind with
+    /// no wiki entry.
     /// </summary>
     bool DrawSpecialFish(GameObject go, FishInfo data)
     {
-      var foundSpecialFish = BCCache.Api.DataConfig.FishWiki[data.FishKind];
+      BCCache.Api.DataConfig.FishWiki.TryGetValue(data.FishKind, out var foundSpecialFish);
       //is has special type (ITEM)
       if (data.ItemId != 0)
       {
@@ -564,7 +568,7 @@ namespace Studio.BC
         return true;
       }
 
-      switch (foundSpecialFish.GroupType)
+      switch (foundSpecialFish?.GroupType)
       {
         //IsKing
         case EnumFishGroupType.King:

@@ -97,7 +97,7 @@ namespace Studio.BC
             ShowAllResultFXObject(false);
 
             // The countdown starts at the configured duration. When it reaches zero, Update quits
-            // once, because _isQuit is set only after the coroutine starts.
+            // once, because Quit sets _isQuit as soon as it starts.
             _timeDurationCounter = BCCache.Api.DataConfig.OneTwoThreeConfigData.DurationTime;
             TimeDurationtxt.SetLocalize("ID_GUI_ONE_TWO_THREE_TIME_DURATION",
                                             new string[] { BCCache.Api.DataConfig.OneTwoThreeConfigData.DurationTime.ToString() });
@@ -145,8 +145,8 @@ namespace Studio.BC
             }
             else
             {
-                // Until the Quit coroutine sets _isQuit on its next frame, this branch can start
-                // Quit more than once.
+                // Quit sets _isQuit as it starts, so this branch starts it once, and not while a
+                // delayed Quit is pending.
                 if (!_isQuit)
                 {
                     StartCoroutine(Quit(0f));
@@ -203,8 +203,8 @@ namespace Studio.BC
 
         IEnumerator Quit(float delayQuitTime)
         {
-            yield return new WaitForSeconds(delayQuitTime);
             _isQuit = true;
+            yield return new WaitForSeconds(delayQuitTime);
 
             // _currentGold is sent as the amount collected. After a loss it has already been set
             // to 0, so nothing flies to the gun.

@@ -982,8 +982,8 @@ namespace Studio.BC
         /// </summary>
         private void ThanhQuangDietSkill(bool isMine, int stationId, SkillItemData skillData, int bulletId, float angle, Vector3 desPos, Vector3 gunPos, Vector3 bulletPosition)
         {
-            // The energy button is turned off as soon as the beam fires.
-            BattleView.SetActiveEnergySkill(MyStationID, false);
+            // The caster's energy button is turned off as soon as the beam fires.
+            BattleView.SetActiveEnergySkill(stationId, false);
             CreateSkillGo("Skill_1_fire", BattleView.BulletContent, skillFireGo =>
             {
                 BattleView.UserInDeskList[stationId].AddSkill(skillFireGo.name, skillFireGo);
@@ -1604,7 +1604,7 @@ namespace Studio.BC
                 // never appears for a frame at the wrong place.
                 CreateSkillGo("SkillFloatingText", parent, textEffect =>
                 {
-                    textEffect.transform.position = Vector3.zero;
+                    textEffect.transform.localPosition = Vector3.zero;
 
                     var textTmp = textEffect.GetComponent<SkillFloatingTextController>();
 
@@ -1694,7 +1694,7 @@ namespace Studio.BC
                                         // The gun-skill button shows casts, not cards. Example: 7
                                         // cards and 3 per cast show 2; the division drops the
                                         // remainder.
-                                        SetCurrentItemCardQuantity(BCModel.Api.Player.Inventory.GetItem(EnumItemType.SkillItem, shopId).Quantity / skillData.NumberItemRequire);
+                                        SetCurrentItemCardQuantity((BCModel.Api.Player.Inventory.GetItem(EnumItemType.SkillItem, shopId)?.Quantity ?? 0) / skillData.NumberItemRequire);
                                         break;
 
                                     case EnumSkillType.EffectSkill:
