@@ -48,8 +48,8 @@ namespace Game.Tests
         [Fact]
         public void SpawnedFishStandOnTheirPathsAndClearFishLeavesTheBoss()
         {
-            // The boss comes 3 s after SPAWN_BOSS (BirthTime 0), while its appear effect plays (6 s); CLEAR_FISH 4 s later.
-            var output = Enter("wait ListBone/900", "dump", "wait 6", "dump");
+            // The boss comes 3 s after SPAWN_BOSS (BirthTime 0), while its appear effect plays (6 s); CLEAR_FISH 4 s later sweeps the sea 2 s on.
+            var output = Enter("wait ListBone/900", "dump", "wait ClearFish", "wait 0.5", "dump");
             var spawned = GameRun.Dump(output, 1);
 
             Assert.Contains("FishContent\n        1\n          ListBone\n            501\n        2\n          ListBone\n            502\n", spawned);
