@@ -92,13 +92,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnItemFishOfAKindWithNoWikiEntryShowsItsItem()
+        public void AnItemFishOfAKindWithNoWikiEntryShowsItsItemAndOneIsCaught()
         {
             var output = new GameRun { Prefs = GameRun.SamplePrefs, ScriptText = File.ReadAllText(Path.Combine(GameRun.Root, "stubs/Server/scripts/battle.json"))
-                .Replace(@"""FishID"": 502, ""FishKind"": 2,", @"""FishID"": 502, ""FishKind"": 5, ""shop_id"": 1, ""itemGroupType"": 1,") }
-                .Run("wait 4", "click Central/BattleButton", "wait 502/ItemBubble(Clone)", "dump");
+                .Replace(@"""FishID"": 502, ""FishKind"": 2,", @"""FishID"": 502, ""FishKind"": 5, ""shop_id"": 1, ""itemGroupType"": 1,").Replace(@"""FishID"": 501, ""FishKind"": 1,", @"""FishID"": 501, ""FishKind"": 5,") }
+                .Run("wait 4", "click Central/BattleButton", "wait 502/ItemBubble(Clone)", "dump", "tap 900 500", "wait 2.5", "dump");
 
             Assert.Contains("502\n              ItemBubble(Clone)\n                img [image card_1]", GameRun.Dump(output, 1));
+            Assert.DoesNotContain("501", GameRun.Dump(output, 2));
+            Assert.Contains("Desk0\n        GoldText \"125.019\"", GameRun.Dump(output, 2));
             Assert.DoesNotContain("Exception", output);
         }
 

@@ -2062,9 +2062,9 @@ namespace Studio.BC
 				return true;
 			}
 
-			var fishConfig = BCCache.Api.DataConfig.FishWiki[fish.FishKind];
+			BCCache.Api.DataConfig.FishWiki.TryGetValue(fish.FishKind, out var fishConfig);
 
-			switch (fishConfig.GroupType)
+			switch (fishConfig?.GroupType)
 			{
 				case EnumFishGroupType.King:
 					var fishChildKind = BCCache.Api.DataConfig.FishKingData[fishConfig.FishKind];
@@ -3133,7 +3133,7 @@ namespace Studio.BC
 			var isMine = stationId == MySelfInfo.StationId;
 
 			var fishSize = fish.FishSize;
-			var fishWiki = BCCache.Api.DataConfig.FishWiki[fish.FishKind];
+			BCCache.Api.DataConfig.FishWiki.TryGetValue(fish.FishKind, out var fishWiki);
 
 			var medalSize = fishSize;
 			if (customMedalEffect != FISH_SIZE.NONE)
@@ -3147,7 +3147,8 @@ namespace Studio.BC
 				effectSize = customGoldEffect;
 			}
 
-			var medalType = (FISH_MEDAL_TYPE) fishWiki.MedalType;
+			// A kind with no wiki entry has no medal.
+			var medalType = (FISH_MEDAL_TYPE) (fishWiki?.MedalType ?? 0);
 			switch (medalType)
 			{
 				case FISH_MEDAL_TYPE.REGULAR_MEDAL:
