@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The battle's extras (issue 12): its pushes and buttons beyond fire and catch, run with the battle_extras script,
+    // The battle's extras: its pushes and buttons beyond fire and catch, run with the battle_extras script,
     // the special fish and the one-two-three with battle_special, the idle kick with afk_kick_seconds 3.
     public class BattleExtrasTests
     {

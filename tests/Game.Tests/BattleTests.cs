@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The battle (issue 10): enter and quit, fish on their paths, fire and catch, run with the battle script; then the
+    // The battle: enter and quit, fish on their paths, fire and catch, run with the battle script; then the
     // rules underneath (station flipping, the money check and the bullet content, catch batching).
     public class BattleTests
     {

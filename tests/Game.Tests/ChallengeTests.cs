@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Challenge mode (issue 14): the list over the external connection, its detail, register and enter, play with
-    // quick buy (declined short of gold it leaves, issue 23), the end and the notice, run with the challenge script;
+    // Challenge mode: the list over the external connection, its detail, register and enter, play with
+    // quick buy (declined short of gold it leaves), the end and the notice, run with the challenge script;
     // then the rules (catch batching by gun, the register/enter choice).
     public class ChallengeTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The events (issue 8): the events view and its panels, the daily login, the card puzzle and the daily wheel, run
+    // The events: the events view and its panels, the daily login, the card puzzle and the daily wheel, run
     // with the events script; then the rules underneath (kept events, tab to panel, daily login days, puzzle cells).
     public class EventsTests
     {

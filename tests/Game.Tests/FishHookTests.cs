@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The fish hook game (issue 13): a catch, a bomb on a shield, the shop's unpaid buy, the leaderboard (issue 23) and a
+    // The fish hook game: a catch, a bomb on a shield, the shop's unpaid buy, the leaderboard and a
     // finished ad, run with the fish hook settings; then the rules (the bomb's loss, game over, replay and the stars, the ad button's cooldown and daily limit).
     public class FishHookTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The lobby (issue 3): log in with the saved login, the Central screen, session pushes, disconnect and logout, run
+    // The lobby: log in with the saved login, the Central screen, session pushes, disconnect and logout, run
     // with the stand-in server's scripts; then the rules underneath (SmartfoxServerClient, secret keys, resources).
     public class LobbyTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The battle skills (issue 11): the skill bar, a gun skill, an effect skill, lock and auto fire, the energy skill,
+    // The battle skills: the skill bar, a gun skill, an effect skill, lock and auto fire, the energy skill,
     // a multiple shot and a quick buy, run with the battle script; then the rules (card need, cooldown, the VIP
     // requirement of a multiple shot).
     public class SkillTests

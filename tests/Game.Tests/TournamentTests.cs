@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Tournament and PK match (issue 15): the tournament notice's enter into the battle with its rank, quick buy (its id,
-    // issue 23) and quit; the PK match from the waiting room to the lobby; then the rules (each mode's battle actions).
+    // Tournament and PK match: the tournament notice's enter into the battle with its rank, quick buy (its id)
+    // and quit; the PK match from the waiting room to the lobby; then the rules (each mode's battle actions).
     public class TournamentTests
     {
 
