@@ -95,7 +95,7 @@ namespace Studio.BC
           var angle = transform.eulerAngles.z;
           var boundVec = new Vector3(0, newPosition.y);
           var normal = newPosition.x > 0 ? (boundVec - newPosition).normalized : (newPosition - boundVec).normalized;
-          var angle1 = Mathf.Atan2(normal.y, normal.x) * Mathf.Rad2Deg;
+          var normalAngle = Mathf.Atan2(normal.y, normal.x) * Mathf.Rad2Deg;
           forward = -1;
         }
         else if (newPosition.y > Screen.height / 2 || newPosition.y < -Screen.height / 2)
@@ -106,7 +106,7 @@ namespace Studio.BC
           var angle = transform.eulerAngles.z;
           var boundVec = new Vector3(0, newPosition.y);
           var normal = newPosition.x > 0 ? (boundVec - newPosition).normalized : (newPosition - boundVec).normalized;
-          var angle1 = Mathf.Atan2(normal.y, normal.x) * Mathf.Rad2Deg;
+          var normalAngle = Mathf.Atan2(normal.y, normal.x) * Mathf.Rad2Deg;
           forward = -1;
         }
         else
