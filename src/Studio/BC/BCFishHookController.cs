@@ -125,8 +125,8 @@ public class BCFishHookController : MonoBehaviour
 						{
 							// Random.Range with ints excludes the upper bound, so the bomb penalty
 							// is -100 to -51.
-							int bomgGold = UnityEngine.Random.Range(-100, -50);
-							LosingPoint(bomgGold, bombObject);
+							int bombGold = UnityEngine.Random.Range(-100, -50);
+							LosingPoint(bombGold, bombObject);
 						});
 				}
 			}
