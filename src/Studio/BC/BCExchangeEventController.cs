@@ -58,9 +58,9 @@ namespace Studio.BC
                 ExchangeItemData.Clear();
             }
             var itemInfoResponses = Utils.Get<List<object>>(activity_data, "items", true);
-            foreach (Dictionary<string, object> variable in itemInfoResponses)
+            foreach (Dictionary<string, object> itemInfoResponse in itemInfoResponses)
             {
-                ExchangeItemData.Add(new ExChangeEventItemData().Parse(variable));
+                ExchangeItemData.Add(new ExChangeEventItemData().Parse(itemInfoResponse));
             }
             
             Scroller.ReloadData();

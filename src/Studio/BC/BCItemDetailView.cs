@@ -39,8 +39,8 @@ namespace Studio.BC
 			switch (data.SubType)
 			{
 				case EnumItemSubType.Gun:
-					var ssss = (ConsumableItemData)data;
-					var gunInfo = BCCache.Api.DataConfig.Skins.GetGunBaseOnGunID(ssss.EffectValue);
+					var gunItem = (ConsumableItemData)data;
+					var gunInfo = BCCache.Api.DataConfig.Skins.GetGunBaseOnGunID(gunItem.EffectValue);
 					if (gunInfo != null)
 					{
 						param = gunInfo.ParamList;
@@ -48,8 +48,8 @@ namespace Studio.BC
 					
 					break;
 				case EnumItemSubType.Wing:
-					var bb = (ConsumableItemData)data;
-					var wingInfo = BCCache.Api.DataConfig.Skins.GetWingBaseOnWingID(bb.EffectValue);
+					var wingItem = (ConsumableItemData)data;
+					var wingInfo = BCCache.Api.DataConfig.Skins.GetWingBaseOnWingID(wingItem.EffectValue);
 					{
 						if (wingInfo != null)
 						{
@@ -74,13 +74,13 @@ namespace Studio.BC
 				BCGameService.Api.InventoryUseItem(Data.Id, 1, Data.ItemType, response =>
 				{
 					BCViewHelper.Api.HideLoading();
-					var c = Data as ConsumableItemData;
-					if (c != null)
+					var consumable = Data as ConsumableItemData;
+					if (consumable != null)
 					{
 						// An EffectValue of 0 or less is shown as 1 in the message, e.g.
 						// EffectValue 0 reads as an amount of 1.
-						var em = c.EffectValue > 0 ? c.EffectValue : 1;
-						var mc_notice = LanguageManager.api.GetKey("ID_MESSAGE_USE_ITEM_" + (int)c.SubType, new[] { em.ToString() });
+						var amount = consumable.EffectValue > 0 ? consumable.EffectValue : 1;
+						var mc_notice = LanguageManager.api.GetKey("ID_MESSAGE_USE_ITEM_" + (int)consumable.SubType, new[] { amount.ToString() });
 						BCViewHelper.Api.ShowFlyText(mc_notice, Color.white);
 					}
 				});
@@ -99,11 +99,11 @@ namespace Studio.BC
 					BCGameController.Api.ShowEvents(EnumEventType.EXCHANGE_EVENT);
 					break;
 				case EnumItemSubType.Li_xi:
-					var d = BCCache.Api.DataConfig.ListConsumable[Data.ShopId];
+					var consumableConfig = BCCache.Api.DataConfig.ListConsumable[Data.ShopId];
 					// Without a consumable config or a drop-rate entry for its EffectValue there
 					// are no rewards to list, so no popup opens.
-					if (d == null || !BCCache.Api.DataConfig.SuiteDropRateData.ContainsKey(d.EffectValue)) return;
-					var listResultItem = BCCache.Api.DataConfig.GetSuiteDropRateRewards(d.EffectValue);
+					if (consumableConfig == null || !BCCache.Api.DataConfig.SuiteDropRateData.ContainsKey(consumableConfig.EffectValue)) return;
+					var listResultItem = BCCache.Api.DataConfig.GetSuiteDropRateRewards(consumableConfig.EffectValue);
 					BCViewHelper.Api.PopupNotify.Show("InventoryUseItemView", (go) =>
 					{
 						var view = go.GetComponent<BCInventoryUseItemView>();

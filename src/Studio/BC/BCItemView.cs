@@ -208,8 +208,8 @@ namespace Studio.BC
 			{
 				BCViewHelper.Api.PopupNotify.Show("ItemDetail", go =>
 				{
-					var c = go.GetComponent<BCOnClickItemDetailView>();
-					c.SetData(Data);
+					var detailView = go.GetComponent<BCOnClickItemDetailView>();
+					detailView.SetData(Data);
 				});
 			}
 		}
