@@ -151,10 +151,10 @@ public class BCInventoryUseItemView : BaseView, IDynamicScrollerDelegate
                     {
                         Dictionary<string, object> equipData = Utils.Get<Dictionary<string, object>>(response, "equipment_data");
                         int id = Utils.Get<int>(equipData, "id");
-                        EQUIPMENT_TYPE typeGun = (EQUIPMENT_TYPE)Utils.Get<int>(equipData, "type");
+                        EQUIPMENT_TYPE equipmentType = (EQUIPMENT_TYPE)Utils.Get<int>(equipData, "type");
                         int exp = Utils.Get<int>(equipData, "exp_value");
                         int expReach = Utils.Get<int>(equipData, "level_total_exp");
-                        BCViewHelper.Api.ShowEquipmentUnlockSuccess(id, typeGun, expReach, true);
+                        BCViewHelper.Api.ShowEquipmentUnlockSuccess(id, equipmentType, expReach, true);
                     }
                     return;
                 default:

@@ -185,10 +185,10 @@ namespace Studio.BC
 		{
 			// The previous selection may have scrolled out of view, in which case no cell comes
 			// back and there is nothing to unhighlight.
-			var oldIndex = Scroller.GetCellView(selectedIndex) as BCItemView;
-			if (oldIndex != null)
+			var oldCell = Scroller.GetCellView(selectedIndex) as BCItemView;
+			if (oldCell != null)
 			{
-				oldIndex.EnableSelected(false);
+				oldCell.EnableSelected(false);
 			}
 
 			DetailView.gameObject.SetActive(true);

@@ -16,7 +16,7 @@ namespace Studio.BC
         private bool _beginCounting;
         private double _currentGold;
         private double _targetGold;
-        private double _penaltyGold;
+        private double _goldStep;
         private bool _isTargetGoldMoreThanCurrentGold;
         private System.Action _onComplete;
 
@@ -27,7 +27,7 @@ namespace Studio.BC
                     // Target 1000 from 0 at 0.05 gives a step of 50 and about 20 frames. An
                     // overshoot is clamped to the target on the next frame.
                     if (_currentGold < _targetGold) {
-                        _currentGold += _penaltyGold;
+                        _currentGold += _goldStep;
                         txt.text = Utils.ToMoneyFormat((long)_currentGold);
                     } else {
                         _currentGold = _targetGold;
@@ -39,7 +39,7 @@ namespace Studio.BC
                     }
                 } else {
                     if (_targetGold < _currentGold) {
-                        _currentGold -= _penaltyGold;
+                        _currentGold -= _goldStep;
                         txt.text = Utils.ToMoneyFormat((long)_currentGold);
                     } else {
                         _currentGold = _targetGold;
@@ -79,10 +79,10 @@ namespace Studio.BC
             // the next frame.
             if (_targetGold > _currentGold) {
                 _isTargetGoldMoreThanCurrentGold = true;
-                _penaltyGold = (_targetGold - _currentGold) * addingPercentPerTick;
+                _goldStep = (_targetGold - _currentGold) * addingPercentPerTick;
             } else {
                 _isTargetGoldMoreThanCurrentGold = false;
-                _penaltyGold = (_currentGold - _targetGold) * addingPercentPerTick;
+                _goldStep = (_currentGold - _targetGold) * addingPercentPerTick;
             }
 
             _beginCounting = true;

@@ -25,7 +25,7 @@ namespace Studio.BC
         private CardPuzzleData _configData;
         private int _quantity;
         private List<CardPuzzleChildData> _cardPuzzleListData;
-        private float _cellWidth;
+        private float _cellHeight;
         #endregion
 
         public List<CardPuzzleChildData> CardPuzzleListData
@@ -46,7 +46,7 @@ namespace Studio.BC
         }
         public float GetCellSize(DynamicScroller scroller, int dataIndex)
         {
-            return _cellWidth;
+            return _cellHeight;
         }
         public DynamicScrollerCellView GetCellView(DynamicScroller scroller, int dataIndex)
         {
@@ -58,7 +58,7 @@ namespace Studio.BC
         void Awake()
         {
             // The prefab's height is used as the size of every cell.
-            _cellWidth = this.PrefabItem.GetComponent<RectTransform>().rect.size.y;
+            _cellHeight = this.PrefabItem.GetComponent<RectTransform>().rect.size.y;
             PrefabItem.gameObject.SetActive(false);
             Scroller.Delegate = this;
             BCUtils.AddClickListener(CloseButton, "Card_Puzzle_View", new System.Action(OnCloseButtonClick));
