@@ -89,22 +89,21 @@ public class BCDynamicImage : MonoBehaviour
             }
 
             img.color = new Color(1, 1, 1, 0);
-            Image imgtemp = img;
             BCFacebook.Api.GetAvatar(assetName, (sprite) => {
                 // A Unity null check, so a callback that arrives after the object is destroyed
                 // does nothing.
-                if (this == null || imgtemp == null) {
+                if (this == null || img == null) {
                     return;
                 }
 
-                imgtemp.color = new Color(1, 1, 1, 1);
+                img.color = new Color(1, 1, 1, 1);
                 if (sprite == null) {
-                    imgtemp.enabled = false;
+                    img.enabled = false;
                     DebugX.LogError(this + ":SetImage: not found asset2d <" + AssetName + ">");
                     return;
                 }
 
-                imgtemp.sprite = sprite;
+                img.sprite = sprite;
             });
         }
     }

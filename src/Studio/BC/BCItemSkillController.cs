@@ -44,9 +44,8 @@ namespace Studio.BC
 
             HideExtraButton();
             var extraSkills = new Dictionary<int, BCItemSkillController>();
-            foreach (var item in data.ListSkillItems)
+            foreach (var itemData in data.ListSkillItems)
             {
-                var itemData = item;
                 BCObjectPool.Api.GetSkillAsync(itemData.PrefabName, (go) =>
                 {
                     go.transform.SetParent(ExtraContent, false);
