@@ -367,7 +367,7 @@ namespace Studio.BC
                 this.ShowDownloadFail();
                 yield break;
             }
-            var atlasGo = Instantiate(atlasPrefab) as GameObject;
+            var atlasGo = Instantiate(atlasPrefab);
             atlasGo.name = "_AtlasUI";
             atlasGo.transform.localPosition = Vector3.zero;
             atlasGo.transform.localScale = Vector3.one;
