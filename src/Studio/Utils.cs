@@ -290,8 +290,7 @@ namespace Studio
             string m = mins <= 0 ? "00" : (mins < 10 ? "0" + mins : mins + string.Empty);
 
             // something like "05:10"
-            string timeText = h + ":" + m;
-            return timeText;
+            return h + ":" + m;
         }
 
         /// <summary>
@@ -402,8 +401,7 @@ namespace Studio
 
         public static string GenerateFakeVersionForWeb()
         {
-            string fakeVersion = "rnd=" + System.DateTime.Now.ToString("yyyyMMddHHmmsstt");
-            return fakeVersion;
+            return "rnd=" + System.DateTime.Now.ToString("yyyyMMddHHmmsstt");
         }
 
         /// <summary>
@@ -621,8 +619,7 @@ namespace Studio
                 tmp += ch;
             }
 
-            int num = ToInt(tmp);
-            return num;
+            return ToInt(tmp);
         }
 
         /// <summary>
@@ -909,8 +906,6 @@ namespace Studio
                 byte[] tempByte = System.Text.Encoding.UTF8.GetBytes(text);
                 string encodedText = System.Convert.ToBase64String(tempByte);
 
-                string temp = string.Empty;
-                encodedText += temp;
                 encodedText = Encrypt2(encodedText);
                 encodedText = tempTextBegin + encodedText;
                 return encodedText;
@@ -940,9 +935,7 @@ namespace Studio
                 // trimmed.
                 encodedText = encodedText.Substring(0, encodedText.Length - tempTextLength);
                 byte[] tempByte = System.Convert.FromBase64String(encodedText);
-                string decodedText = System.Text.Encoding.UTF8.GetString(tempByte, 0, tempByte.Length);
-
-                return decodedText;
+                return System.Text.Encoding.UTF8.GetString(tempByte, 0, tempByte.Length);
             }
 
             private static string Decrypt2(string decodedText)

@@ -121,16 +121,13 @@ namespace Studio.BC
         /// </summary>
         public void SendWebRequest(Action<Dictionary<string, object>> onComplete, Action<Dictionary<string, object>> onError, string command, params object[] wParame)
         {
-            List<object> wParams;
-
             // The standard fields come first; caller pairs follow, so the caller's arguments must
             // be whole key/value pairs.
-            List<object> hashRequired = new List<object>
+            List<object> wParams = new List<object>
             {
                 "gameOS",BCConfig.Api.M_gameOS,"gameVersion", BCConfig.Api.M_gameVersion,
                 "language",BCConfig.Api.M_Language,"emulator", BCConfig.Api.IsEmulator ? 1 : 0
             };
-            wParams = hashRequired;
 
             if (wParame != null && wParame.Length > 0)
             {
@@ -147,14 +144,11 @@ namespace Studio.BC
         /// </summary>
         protected void SendWebRequest(Action<Dictionary<string, object>> onComplete, string command, params object[] wParame)
         {
-            List<object> wParams;
-
-            List<object> hashRequired = new List<object>
+            List<object> wParams = new List<object>
             {
                 "gameOS",BCConfig.Api.M_gameOS,"gameVersion", BCConfig.Api.M_gameVersion,
                 "language",BCConfig.Api.M_Language,"emulator", BCConfig.Api.IsEmulator ? 1 : 0
             };
-            wParams = hashRequired;
 
             if (wParame != null && wParame.Length > 0)
             {

@@ -310,8 +310,7 @@ namespace Studio.BC
                 this.DownloadStatus.SetDownloadProgress(process);
             }));
 
-            AsyncOperation unloadResource = Resources.UnloadUnusedAssets();
-            yield return unloadResource;
+            yield return Resources.UnloadUnusedAssets();
 
             System.GC.Collect();
             if (BCConfig.Api.IsPlayFishHook) {
