@@ -606,11 +606,11 @@ public class ServiceConfigData
         {
             if (txt != null)
             {
-                List<object> llist = new List<object>();
-                llist.Add(data.LevelUnlock);
+                List<object> tokens = new List<object>();
+                tokens.Add(data.LevelUnlock);
                 // Only the level is shown in the label, even when the lock comes from the VIP
                 // requirement.
-                txt.alternativeText = LanguageManager.api.GetKey("ID_GUI_LEVEL_UNLOCK", llist);
+                txt.alternativeText = LanguageManager.api.GetKey("ID_GUI_LEVEL_UNLOCK", tokens);
                 txt.OnLanguageChanged();
             }
             btn.interactable = false;
@@ -643,9 +643,9 @@ public class ServiceConfigData
         {
             if (txt != null)
             {
-                List<object> llist = new List<object>();
-                llist.Add(data.LevelUnlock);
-                txt.alternativeText = LanguageManager.api.GetKey("ID_GUI_LEVEL_UNLOCK", llist);
+                List<object> tokens = new List<object>();
+                tokens.Add(data.LevelUnlock);
+                txt.alternativeText = LanguageManager.api.GetKey("ID_GUI_LEVEL_UNLOCK", tokens);
                 txt.OnLanguageChanged();
             }
             btn.interactable = false;

@@ -196,12 +196,12 @@ namespace Studio.BC
 
             // "lastLogin" keeps the name and password without the login type. ClearLogin does not
             // delete it, so it survives a logout.
-            var data2 = new Dictionary<string, object>
+            var dataLastLogin = new Dictionary<string, object>
             {
                 {"login_name", BCModel.Api.AccountInfo.BaseUserName},
                 {"login_pass", BCModel.Api.AccountInfo.BasePassword},
             };
-            ObscuredPrefs.SetString("lastLogin", Utils.DictionaryToJson(data2));
+            ObscuredPrefs.SetString("lastLogin", Utils.DictionaryToJson(dataLastLogin));
 
             ObscuredPrefs.SetString("login", Utils.DictionaryToJson(dataLogin));
             // Writes all three prefs in one save, after every key has been set.
