@@ -310,8 +310,7 @@ namespace Studio.BC
                 this.DownloadStatus.SetDownloadProgress(process);
             }));
 
-            AsyncOperation unloadResource = Resources.UnloadUnusedAssets();
-            yield return unloadResource;
+            yield return Resources.UnloadUnusedAssets();
 
             System.GC.Collect();
             if (BCConfig.Api.IsPlayFishHook) {
@@ -367,7 +366,7 @@ namespace Studio.BC
                 this.ShowDownloadFail();
                 yield break;
             }
-            var atlasGo = Instantiate(atlasPrefab) as GameObject;
+            var atlasGo = Instantiate(atlasPrefab);
             atlasGo.name = "_AtlasUI";
             atlasGo.transform.localPosition = Vector3.zero;
             atlasGo.transform.localScale = Vector3.one;
