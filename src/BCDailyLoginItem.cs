@@ -70,10 +70,10 @@ public class BCDailyLoginItem : DynamicScrollerCellView
             {
                 if (data.DayReceiptPernalty >= data.NextDayReceipt)
                 {
-                    var num = data.NextDayReceipt - data.BaseData.MileStoneValue;
-                    if (num > 0)
+                    var filledDays = data.NextDayReceipt - data.BaseData.MileStoneValue;
+                    if (filledDays > 0)
                     {
-                        CompleteLine.SetLineLength(num * data.LineLengthPerDay);
+                        CompleteLine.SetLineLength(filledDays * data.LineLengthPerDay);
                     }
                     else
                     {
@@ -83,10 +83,10 @@ public class BCDailyLoginItem : DynamicScrollerCellView
                 }
                 else
                 {
-                    var num = data.DayReceiptPernalty - data.BaseData.MileStoneValue;
-                    if (num > 0)
+                    var filledDays = data.DayReceiptPernalty - data.BaseData.MileStoneValue;
+                    if (filledDays > 0)
                     {
-                        CompleteLine.SetLineLength(num * data.LineLengthPerDay);
+                        CompleteLine.SetLineLength(filledDays * data.LineLengthPerDay);
                     }
                     else
                     {
