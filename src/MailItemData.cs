@@ -99,24 +99,24 @@ public class MailItemData
         TitleLocId = data.Get<string>("title_loc_id", true);
         // A missing or null parameter list leaves TitleLocParam empty. Each entry is stored as its
         // ToString(), so numbers arrive as text.
-        var titleParams = data.Get<List<object>>("title_loc_param", true);
+        var locParams = data.Get<List<object>>("title_loc_param", true);
         TitleLocParam.Clear();
-        if (titleParams != null)
+        if (locParams != null)
         {
-            for (int i = 0; i < titleParams.Count; ++i)
+            for (int i = 0; i < locParams.Count; ++i)
             {
-                TitleLocParam.Add(titleParams[i].ToString());
+                TitleLocParam.Add(locParams[i].ToString());
             }
         }
 
         DescLocId = data.Get<string>("desc_loc_id", true);
-        titleParams = data.Get<List<object>>("desc_loc_param", true);
+        locParams = data.Get<List<object>>("desc_loc_param", true);
         DescLocParam.Clear();
-        if (titleParams != null)
+        if (locParams != null)
         {
-            for (int i = 0; i < titleParams.Count; ++i)
+            for (int i = 0; i < locParams.Count; ++i)
             {
-                DescLocParam.Add(titleParams[i].ToString());
+                DescLocParam.Add(locParams[i].ToString());
             }
         }
 
