@@ -13,7 +13,7 @@ namespace Studio.BC
         /// </summary>
         private class BroadcastView
         {
-            public int Time;
+            public int LoopsLeft;
             public BroadcastInfo Data;
             public RectTransform View;
 
@@ -29,7 +29,7 @@ namespace Studio.BC
 
                 if (pos.x + View.sizeDelta.x + 10 < 0)
                 {
-                    Time--;
+                    LoopsLeft--;
                     return false;
                 }
                 return true;
@@ -108,7 +108,7 @@ namespace Studio.BC
                         {
                             _broadcastMessageList.RemoveAt(i);
 
-                            if (item.Time > 0)
+                            if (item.LoopsLeft > 0)
                             {
                                 _broadcastMessageList.Add(item);
                                 SortBroadcast();
@@ -183,7 +183,7 @@ namespace Studio.BC
 
                 _broadcastMessageList.Add(new BroadcastView()
                 {
-                    Time = BCConfig.Api.M_BroadcastMessageLoop,
+                    LoopsLeft = BCConfig.Api.M_BroadcastMessageLoop,
                     Data = broadcastInfo,
                     View = null
                 });
