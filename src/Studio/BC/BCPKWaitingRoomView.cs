@@ -116,13 +116,13 @@ namespace Studio.BC
             // Unknown IDs are ignored, so a repeated leave event does nothing.
             int userLeftID = Utils.Get<int>(data, "UserID");
 
-            BCPKWaitingRoomUserData unreadyUser = ListUser.Find(x => x.UserID == userLeftID);
-            if (unreadyUser == null)
+            BCPKWaitingRoomUserData leftUser = ListUser.Find(x => x.UserID == userLeftID);
+            if (leftUser == null)
             {
                 return;
             }
 
-            ListUser.Remove(unreadyUser);
+            ListUser.Remove(leftUser);
             _currentPlayer = ListUser.Count;
             PlayerCountText.SetLocalize("ID_GUI_PK_ROOM_JOIN_COUNT", _currentPlayer.ToString(), _totalPlayer.ToString());
             Scroller.ReloadData();
