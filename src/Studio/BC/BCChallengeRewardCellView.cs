@@ -13,18 +13,15 @@ namespace Studio.BC
 		{
 			// A range collapses to one number when RankTo is not above RankFrom, e.g. 4–10 shows
 			// "4-10", 1–1 shows "1".
-			string rankText = data.RankTo > data.RankFrom ? data.RankFrom + "-" + data.RankTo : data.RankFrom.ToString();
-			txtRank.text = rankText.ToString();
+			txtRank.text = data.RankTo > data.RankFrom ? data.RankFrom + "-" + data.RankTo : data.RankFrom.ToString();
 
 			// Only the first reward of each suite is shown.
 			var reward = BCCache.Api.DataConfig.GetSuiteCommonRewards(data.Gold)[0];
-			var QuantityReward = reward.Quantity;
-			txtGold.text = QuantityReward.ToString ();	
+			txtGold.text = reward.Quantity.ToString ();	
 
 
 			var rewardMedal = BCCache.Api.DataConfig.GetSuiteCommonRewards(data.Medal)[0];
-			var QuantityRewardMedal = rewardMedal.Quantity;
-			txtMedal.text = QuantityRewardMedal.ToString ();
+			txtMedal.text = rewardMedal.Quantity.ToString ();
 		}
 	}
 }

@@ -102,8 +102,7 @@ namespace WELRALIX.DynamicScroller
 		public DynamicScrollerCellView GetCellView(int dataIndex)
         {
             // Returns null when no cell in this line holds dataIndex.
-            DynamicScrollerCellView cell = cells.Find(delegate (DynamicScrollerCellView x) { return x.DataIndex == dataIndex; });
-            return cell;
+            return cells.Find(delegate (DynamicScrollerCellView x) { return x.DataIndex == dataIndex; });
         }
     }
 }
