@@ -10,7 +10,7 @@ namespace Studio.BC
 
     void Start()
     {
-      BCUtils.AddClickListener(CloseButton, "FishWiki New", new Action(OnCloseButtonClick));
+      BCUtils.AddClickListener(CloseButton, "FishWiki New", OnCloseButtonClick);
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace Studio.BC
     private BCFishHookController _fishHookView;
     public void Init(BCFishHookController fishHookView)
     {
-      Studio.BC.BCUtils.AddClickListener(this.ConfirmButton, "Fish Hook", new Action(this.OnConfirmButtonClick));
+      Studio.BC.BCUtils.AddClickListener(this.ConfirmButton, "Fish Hook", this.OnConfirmButtonClick);
       this._fishHookView = fishHookView;
     }
 
