@@ -336,7 +336,7 @@ public class BCEventView : BaseView
             gemiapview gemIAPView = go.GetComponent<gemiapview>();
             if (gemIAPView != null)
             {
-                gemIAPView.Init(1, null);
+                gemIAPView.Init((int)EnumChargeUnit.Gold, null);
             }
         }, true, null, true);
     }
