@@ -2651,7 +2651,7 @@ namespace Studio.BC
 			var offset = BCConfig.Api.MaxMultipleShotAngle / (angleList.Count + 1);
 
 			// since this value indicates angle of first bullet so far only belong to shooter, not platform. 
-			var firstAngle = (float) angleList[0] - (index - angleList.Count) * offset;
+			var firstAngle = angleList[0] - (index - angleList.Count) * offset;
 
 			if (CheckMaxRangeGun(firstAngle, MySelfInfo.StationId))
 			{
@@ -2888,7 +2888,7 @@ namespace Studio.BC
 				var offset = BCConfig.Api.MaxMultipleShotAngle / (listAngle.Count + 1);
 
 				// since this value indicates angle of first bullet so far only belong to shooter, not platform. 
-				var firstAngle = (float) listAngle[0] - (index - listAngle.Count) * offset;
+				var firstAngle = listAngle[0] - (index - listAngle.Count) * offset;
 				// Angles from the server are in real space and are mirrored into our view.
 				firstAngle *= GetAngleView(stationView);
 				BattleView.UserShot(stationView, firstAngle, bulletMultiple, gunID, gold);

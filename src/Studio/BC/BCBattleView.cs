@@ -441,7 +441,7 @@ namespace Studio.BC
         {
             for (var left = remainTime; left >= 0; left--)
             {
-                JackpotTimeText.text = ((long) left).GetTimeFormatString();
+                JackpotTimeText.text = left.GetTimeFormatString();
                 yield return new WaitForSeconds(1);
             }
         }

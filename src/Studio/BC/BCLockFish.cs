@@ -26,7 +26,7 @@ namespace Studio.BC
     {
       // The distance is divided by the board scale so spacing is in board units. At scale 2, a
       // 400-unit gap gives 200, which is 4 dots at spacing 50.
-      var dis = (float) ((fishPos - bulletPos) / _boardScale).magnitude;
+      var dis = ((fishPos - bulletPos) / _boardScale).magnitude;
       var pointCount = (int) (dis / Distance2Point);
 
       Content.position = bulletPos;
