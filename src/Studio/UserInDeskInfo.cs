@@ -659,12 +659,11 @@ namespace Studio
 
 			public string Trace()
 			{
-				string str = "Fish ID: " + FishId + "\nFish kind: " + FishKind
+				return "Fish ID: " + FishId + "\nFish kind: " + FishKind
 						  + "\nSpecial kind: " + SpecialKind
 						  + "\nPos: " + Pos
 						  + "\nPath kind: " + PathKind
 						  + "\nItemId: " + ItemId;
-				return str;
 			}
 
 		}
@@ -712,9 +711,8 @@ namespace Studio
             }
 			public string Trace()
 			{
-				string str = "Path kind: " + PathKind
+				return "Path kind: " + PathKind
 						  + "\nBirth time: " + BirthTime;
-				return str;
 			}
 		}
 
@@ -744,11 +742,10 @@ namespace Studio
 
 			public string Trace()
 			{
-				string str = "Fish id: " + FishId + "\nFish kind: " + FishKind
+				return "Fish id: " + FishId + "\nFish kind: " + FishKind
 						  + "\nPath kind: " + PathKind
 						  + "\nBirth time: " + BirthTime
 						  + "\n Item id: " + ItemId;
-				return str;
 			}
         }
 

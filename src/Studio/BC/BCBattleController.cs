@@ -922,11 +922,9 @@ namespace Studio.BC
 			_stationAngleViewManger.Add(2, -1);
 			_stationAngleViewManger.Add(3, -1);
 
-			var view = GetStationView(userInDeskInfo.StationId);
-			userInDeskInfo.StationId = view;
+			userInDeskInfo.StationId = GetStationView(userInDeskInfo.StationId);
 			BattleView.MySelf(userInDeskInfo);
-			var viewMyself = GetStationView(MySelfInfo.StationId);
-			MySelfInfo.StationId = viewMyself;
+			MySelfInfo.StationId = GetStationView(MySelfInfo.StationId);
 
 			// Update User Skill Info
 			SkillController.Api.UpdateUserSkillEnergy(MySelfInfo.UserSkillPercent);
@@ -2460,8 +2458,7 @@ namespace Studio.BC
 			var isMine = userId == MySelfInfo.UserId;
 			if (isMine)
 			{
-				var newGold = goldReward + MySelfInfo.Gold;
-				MySelfInfo.Gold = newGold;
+				MySelfInfo.Gold = goldReward + MySelfInfo.Gold;
 			}
 
 			var isDeadFish = bossId > 0;

@@ -133,8 +133,7 @@ namespace Studio.BC
 					BCBattleController.Api.ChangeBattlePoint(battlePoint);
 				}
 				if( data.ContainsKey("num_buy") ){
-					int numberBuy = Utils.Get<int>(data, "num_buy");
-					BCConfig.Api.M_ChallengeQuickBuyNumber = numberBuy;
+					BCConfig.Api.M_ChallengeQuickBuyNumber = Utils.Get<int>(data, "num_buy");
 				}
 				BCViewHelper.Api.HideLoading();
 
@@ -204,8 +203,7 @@ namespace Studio.BC
 					BCBattleController.Api.UpdateMyselfGold(battleGold);
 				}
 				if( data.ContainsKey("num_buy") ){
-					int numberBuy = Utils.Get<int>(data, "num_buy");
-					BCConfig.Api.M_ChallengeQuickBuyNumber = numberBuy;
+					BCConfig.Api.M_ChallengeQuickBuyNumber = Utils.Get<int>(data, "num_buy");
 				}
 				break;
 

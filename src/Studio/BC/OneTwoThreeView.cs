@@ -282,10 +282,8 @@ namespace Studio.BC
             {
                 int _timesPlayLeft = Utils.Get<int>(dataResponse, "times_play_left");
                 _oneTwoThreeID = Utils.Get<int>(dataResponse, "one_two_three_id");
-                long _currentGoldNew = Utils.Get<long>(dataResponse, "current_gold");
-                _currentGold = _currentGoldNew;
-                long _prizeGoldNew = Utils.Get<long>(dataResponse, "prize_gold");
-                _prizeGold = _prizeGoldNew;
+                _currentGold = Utils.Get<long>(dataResponse, "current_gold");
+                _prizeGold = Utils.Get<long>(dataResponse, "prize_gold");
                 OneTwoThreeResultType _result = (OneTwoThreeResultType)Utils.Get<int>(dataResponse, "result");
 
                 // The last round ends at once with a 1 s delay unless it was lost. A loss still
