@@ -47,10 +47,10 @@ public class BCLightFishFxView : MonoBehaviour
     leanTweenId.Add(lt.id);
     var lt1 = LeanTween.delayedCall(AppearTime + ExitsTime, () =>
     {
-      var aa = LeanTween.value(rectTrans.sizeDelta.x, 0, DisappearTime).
+      var ltDisappear = LeanTween.value(rectTrans.sizeDelta.x, 0, DisappearTime).
         setOnUpdate((value) => { rectTrans.sizeDelta = new Vector2(value, rectTrans.sizeDelta.y); }).
         setOnComplete(()=>BCObjectPool.Api.PushEffect(gameObject.name, gameObject));
-      leanTweenId.Add(aa.id);
+      leanTweenId.Add(ltDisappear.id);
     });
     leanTweenId.Add(lt1.id);
   }

@@ -207,10 +207,10 @@ namespace Studio
 					foreach (Dictionary<string, object> pDic in properties)
 					{
 						var key = Utils.Get<string>(pDic, "name");
-						var v = pDic["value"];
+						var value = pDic["value"];
 						// Dictionary.Add throws on a repeated property name, so the server must
 						// send unique names per gun.
-						Properties.Add(key, v);
+						Properties.Add(key, value);
 					}
 				}
 				return this;
@@ -266,9 +266,9 @@ namespace Studio
 					foreach (Dictionary<string, object> pDic in properties)
 					{
 						var key = Utils.Get<string>(pDic, "name");
-						var v = pDic["value"];
+						var value = pDic["value"];
 						// Repeated property names throw here too, as in the gun property list.
-						Properties.Add(key, v);
+						Properties.Add(key, value);
 					}
 				}
 				return this;

@@ -1379,12 +1379,12 @@ namespace Studio.BC
 			var pathChild = BCConfig.Api.M_FishPathData.GetFishPathFromKind(kind);
 			var scale = Vector3.one * BCConfig.Api.M_ScalePath;
 
-			var temp = fishInfo.Pos.y;
+			var posY = fishInfo.Pos.y;
 			// This writes into fishInfo.Pos, so the same FishInfo must not be passed through here
 			// twice.
-			fishInfo.Pos.y = hasFlipView ? (800f - temp) : temp;
+			fishInfo.Pos.y = hasFlipView ? (800f - posY) : posY;
 			var pathDirection = fishInfo.Pos.x < 640f ? (pathChild.IsLeft ? -1 : 1) : (pathChild.IsLeft ? 1 : -1);
-			var temp2 = pathChild.IsLeft ? -1 : 1;
+			var pathSide = pathChild.IsLeft ? -1 : 1;
 
 			var angle = Vector3.zero;
 			angle.x = hasFlipView ? 180 : 0;
@@ -1409,7 +1409,7 @@ namespace Studio.BC
 					pathGo.transform.localRotation = Quaternion.Euler(angle);
 					pathGo.SetActive(true);
 					pathGo.GetComponent<BCFishPath>()
-						.InitFish(fishInfoTemp.PathKind + string.Empty, fishInfoTemp, pathChildTemp, hasFlipViewTemp, BattleView.IsFlipFish, temp2);
+						.InitFish(fishInfoTemp.PathKind + string.Empty, fishInfoTemp, pathChildTemp, hasFlipViewTemp, BattleView.IsFlipFish, pathSide);
 				});
 		}
 

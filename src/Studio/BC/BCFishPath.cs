@@ -581,11 +581,11 @@ namespace Studio.BC
             var animationData = BCCache.Api.DataConfig.FishAnimations[foundSpecialFish.FishAnimationId];
             if (crown != null && animationData != null)
             {
-              var t = goTemp.transform.Find(animationData.CrownPath);
-              if (t != null)
+              var bone = goTemp.transform.Find(animationData.CrownPath);
+              if (bone != null)
               {
                 crown = Object.Instantiate(crown);
-                crown.transform.SetParent(t, false);
+                crown.transform.SetParent(bone, false);
                 crown.transform.localScale = animationData.CrownScale;
                 crown.transform.localPosition = animationData.CrownPos;
                 crown.transform.localEulerAngles = animationData.CrownRotation;
