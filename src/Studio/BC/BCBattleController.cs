@@ -2688,7 +2688,7 @@ namespace Studio.BC
 			}
 		}
 
-		public void ShowNotEnoughMoneyBox(GunKindInfo gunKindInfo, bool isBuyMore, List<BuyMoreData> buyMoreData)
+		public void ShowNotEnoughMoneyBox(GunKindInfo gunKindInfo, bool isUseAmmo, List<BuyMoreData> buyMoreData)
 		{
 			// Only one box is ever made, because the field is never cleared. Either button leaves
 			// the battle and opens the gem shop.

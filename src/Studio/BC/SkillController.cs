@@ -1327,9 +1327,9 @@ namespace Studio.BC
                 SetCoolDownEffectAllSkills(duration);
             }
 
-            CreateSkillGo("Skill_Ice_fader", BattleView.EffectContent, skillname =>
+            CreateSkillGo("Skill_Ice_fader", BattleView.EffectContent, faderGo =>
             {
-                var tmp = skillname.GetComponent<IceEffectSkillController>();
+                var tmp = faderGo.GetComponent<IceEffectSkillController>();
                 tmp.InitEffect(_iceSkillEffectManager, skillId, duration, onCompleteAction);
             });
         }
@@ -1354,9 +1354,9 @@ namespace Studio.BC
 
             if (isMine)
             {
-                CreateSkillGo("Skill_Speed_fader", BattleView.EffectContent, skillname =>
+                CreateSkillGo("Skill_Speed_fader", BattleView.EffectContent, faderGo =>
                 {
-                    StartCoroutine(BCObjectPool.Api.DelayPushSkill(duration, "Skill_Speed_fader", skillname));
+                    StartCoroutine(BCObjectPool.Api.DelayPushSkill(duration, "Skill_Speed_fader", faderGo));
                 });
             }
             StartCoroutine(EffectSkill_Speed_End(skillId, duration));
