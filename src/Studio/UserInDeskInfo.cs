@@ -207,10 +207,10 @@ namespace Studio
 					foreach (Dictionary<string, object> pDic in properties)
 					{
 						var key = Utils.Get<string>(pDic, "name");
-						var v = pDic["value"];
+						var value = pDic["value"];
 						// Dictionary.Add throws on a repeated property name, so the server must
 						// send unique names per gun.
-						Properties.Add(key, v);
+						Properties.Add(key, value);
 					}
 				}
 				return this;
@@ -266,9 +266,9 @@ namespace Studio
 					foreach (Dictionary<string, object> pDic in properties)
 					{
 						var key = Utils.Get<string>(pDic, "name");
-						var v = pDic["value"];
+						var value = pDic["value"];
 						// Repeated property names throw here too, as in the gun property list.
-						Properties.Add(key, v);
+						Properties.Add(key, value);
 					}
 				}
 				return this;
@@ -659,12 +659,11 @@ namespace Studio
 
 			public string Trace()
 			{
-				string str = "Fish ID: " + FishId + "\nFish kind: " + FishKind
+				return "Fish ID: " + FishId + "\nFish kind: " + FishKind
 						  + "\nSpecial kind: " + SpecialKind
 						  + "\nPos: " + Pos
 						  + "\nPath kind: " + PathKind
 						  + "\nItemId: " + ItemId;
-				return str;
 			}
 
 		}
@@ -712,9 +711,8 @@ namespace Studio
             }
 			public string Trace()
 			{
-				string str = "Path kind: " + PathKind
+				return "Path kind: " + PathKind
 						  + "\nBirth time: " + BirthTime;
-				return str;
 			}
 		}
 
@@ -744,11 +742,10 @@ namespace Studio
 
 			public string Trace()
 			{
-				string str = "Fish id: " + FishId + "\nFish kind: " + FishKind
+				return "Fish id: " + FishId + "\nFish kind: " + FishKind
 						  + "\nPath kind: " + PathKind
 						  + "\nBirth time: " + BirthTime
 						  + "\n Item id: " + ItemId;
-				return str;
 			}
         }
 

@@ -922,11 +922,9 @@ namespace Studio.BC
 			_stationAngleViewManger.Add(2, -1);
 			_stationAngleViewManger.Add(3, -1);
 
-			var view = GetStationView(userInDeskInfo.StationId);
-			userInDeskInfo.StationId = view;
+			userInDeskInfo.StationId = GetStationView(userInDeskInfo.StationId);
 			BattleView.MySelf(userInDeskInfo);
-			var viewMyself = GetStationView(MySelfInfo.StationId);
-			MySelfInfo.StationId = viewMyself;
+			MySelfInfo.StationId = GetStationView(MySelfInfo.StationId);
 
 			// Update User Skill Info
 			SkillController.Api.UpdateUserSkillEnergy(MySelfInfo.UserSkillPercent);
@@ -1381,12 +1379,12 @@ namespace Studio.BC
 			var pathChild = BCConfig.Api.M_FishPathData.GetFishPathFromKind(kind);
 			var scale = Vector3.one * BCConfig.Api.M_ScalePath;
 
-			var temp = fishInfo.Pos.y;
+			var posY = fishInfo.Pos.y;
 			// This writes into fishInfo.Pos, so the same FishInfo must not be passed through here
 			// twice.
-			fishInfo.Pos.y = hasFlipView ? (800f - temp) : temp;
+			fishInfo.Pos.y = hasFlipView ? (800f - posY) : posY;
 			var pathDirection = fishInfo.Pos.x < 640f ? (pathChild.IsLeft ? -1 : 1) : (pathChild.IsLeft ? 1 : -1);
-			var temp2 = pathChild.IsLeft ? -1 : 1;
+			var pathSide = pathChild.IsLeft ? -1 : 1;
 
 			var angle = Vector3.zero;
 			angle.x = hasFlipView ? 180 : 0;
@@ -1411,7 +1409,7 @@ namespace Studio.BC
 					pathGo.transform.localRotation = Quaternion.Euler(angle);
 					pathGo.SetActive(true);
 					pathGo.GetComponent<BCFishPath>()
-						.InitFish(fishInfoTemp.PathKind + string.Empty, fishInfoTemp, pathChildTemp, hasFlipViewTemp, BattleView.IsFlipFish, temp2);
+						.InitFish(fishInfoTemp.PathKind + string.Empty, fishInfoTemp, pathChildTemp, hasFlipViewTemp, BattleView.IsFlipFish, pathSide);
 				});
 		}
 
@@ -2460,8 +2458,7 @@ namespace Studio.BC
 			var isMine = userId == MySelfInfo.UserId;
 			if (isMine)
 			{
-				var newGold = goldReward + MySelfInfo.Gold;
-				MySelfInfo.Gold = newGold;
+				MySelfInfo.Gold = goldReward + MySelfInfo.Gold;
 			}
 
 			var isDeadFish = bossId > 0;
@@ -2651,7 +2648,7 @@ namespace Studio.BC
 			var offset = BCConfig.Api.MaxMultipleShotAngle / (angleList.Count + 1);
 
 			// since this value indicates angle of first bullet so far only belong to shooter, not platform. 
-			var firstAngle = (float) angleList[0] - (index - angleList.Count) * offset;
+			var firstAngle = angleList[0] - (index - angleList.Count) * offset;
 
 			if (CheckMaxRangeGun(firstAngle, MySelfInfo.StationId))
 			{
@@ -2691,7 +2688,7 @@ namespace Studio.BC
 			}
 		}
 
-		public void ShowNotEnoughMoneyBox(GunKindInfo gunKindInfo, bool isBuyMore, List<BuyMoreData> buyMoreData)
+		public void ShowNotEnoughMoneyBox(GunKindInfo gunKindInfo, bool isUseAmmo, List<BuyMoreData> buyMoreData)
 		{
 			// Only one box is ever made, because the field is never cleared. Either button leaves
 			// the battle and opens the gem shop.
@@ -2888,7 +2885,7 @@ namespace Studio.BC
 				var offset = BCConfig.Api.MaxMultipleShotAngle / (listAngle.Count + 1);
 
 				// since this value indicates angle of first bullet so far only belong to shooter, not platform. 
-				var firstAngle = (float) listAngle[0] - (index - listAngle.Count) * offset;
+				var firstAngle = listAngle[0] - (index - listAngle.Count) * offset;
 				// Angles from the server are in real space and are mirrored into our view.
 				firstAngle *= GetAngleView(stationView);
 				BattleView.UserShot(stationView, firstAngle, bulletMultiple, gunID, gold);
