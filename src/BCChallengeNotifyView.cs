@@ -87,7 +87,7 @@ public class BCChallengeNotifyView : BaseView {
 		}
         else if (BCConfig.Api.MinigameGameState())
         {
-            BCConfig.Api.CloseCurrentMinigameVỉew?.Invoke();
+            BCConfig.Api.CloseCurrentMinigameView?.Invoke();
             Enter();
         }
         else {

@@ -119,7 +119,7 @@ namespace Studio.BC
         public bool isShowLixiButton;
         public bool isShowWebIap;
         public List<string> DynamicImageTitles = new List<string>();
-        public Action CloseCurrentMinigameVỉew;
+        public Action CloseCurrentMinigameView;
 
         #endregion
 
@@ -186,7 +186,7 @@ namespace Studio.BC
             MyselfGunKindInfo = null;
             CurrentMultipleShot = 1;
             NextRemainingTime = 0;
-            CloseCurrentMinigameVỉew = null;
+            CloseCurrentMinigameView = null;
             _gunBulletSpeeds.Clear();
         }
 
@@ -213,7 +213,7 @@ namespace Studio.BC
         /// </summary>
         public bool MinigameGameState()
         {
-            return CloseCurrentMinigameVỉew != null;
+            return CloseCurrentMinigameView != null;
         }
 
         #region Localize before the language table is loaded
