@@ -559,7 +559,7 @@ public class SmartfoxServerClient : MonoBehaviour
     #endregion
     #region Customer Events
 
-    private void RateDisconnect(string type, string reason)
+    private void RaiseDisconnect(string type, string reason)
     {
         if (_onDisconect != null)
         {
@@ -567,7 +567,7 @@ public class SmartfoxServerClient : MonoBehaviour
         }
     }
 
-    private void RateReconnect()
+    private void RaiseReconnect()
     {
         if (_onReconnectCompleteAction != null)
         {
@@ -584,7 +584,7 @@ public class SmartfoxServerClient : MonoBehaviour
 
         Disconnect();
         // A failed join drops the whole connection and does not retry.
-        RateDisconnect(ConnectionLostType.JoinRoomError.ToString(), ClientDisconnectionReason.UNKNOWN);
+        RaiseDisconnect(ConnectionLostType.JoinRoomError.ToString(), ClientDisconnectionReason.UNKNOWN);
     }
 
     void onLogout(BaseEvent evt)
@@ -597,10 +597,10 @@ public class SmartfoxServerClient : MonoBehaviour
         DebugX.Log("Login ErrorString:" + evt.Type);
 
         Disconnect();
-        RateDisconnect(ConnectionLostType.LoginError.ToString(), ClientDisconnectionReason.UNKNOWN);
+        RaiseDisconnect(ConnectionLostType.LoginError.ToString(), ClientDisconnectionReason.UNKNOWN);
 
         // When login fail... still reconnect 
-        RateReconnect();
+        RaiseReconnect();
     }
 
     void onConnectionLost(BaseEvent evt)
@@ -618,7 +618,7 @@ public class SmartfoxServerClient : MonoBehaviour
             DebugX.LogError("reason:: " + Utils.DeepTrace(evt.Params));
             Disconnect();
             //trigger check network
-            RateDisconnect(ConnectionLostType.DisconnectServer.ToString(), ((IDictionary<string, object>)evt.Params)["reason"].ToString());
+            RaiseDisconnect(ConnectionLostType.DisconnectServer.ToString(), ((IDictionary<string, object>)evt.Params)["reason"].ToString());
         }
     }
 
@@ -659,8 +659,8 @@ public class SmartfoxServerClient : MonoBehaviour
         else
         {
             DebugX.Log("Connect Failed");
-            RateDisconnect(ConnectionLostType.ConnectFail.ToString(), ClientDisconnectionReason.UNKNOWN);
-            RateReconnect();
+            RaiseDisconnect(ConnectionLostType.ConnectFail.ToString(), ClientDisconnectionReason.UNKNOWN);
+            RaiseReconnect();
         }
     }
 
@@ -671,7 +671,7 @@ public class SmartfoxServerClient : MonoBehaviour
         _reconnectTime = sm.GetReconnectionSeconds();
         DebugX.Log("reconnect second:: " + _reconnectTime);
         sm.EnableLagMonitor(true);
-        RateReconnect();
+        RaiseReconnect();
         // With no room name the client stays logged in to the zone without joining any room.
         if (string.IsNullOrEmpty(_roomName))
         {
